@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class JapanesePanel : MonoBehaviour
+{
+
+    public void Open()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void Close()
+    {
+        gameObject.GetComponent<CanvasGroup>().LeanAlpha(0, 0.3f).setEaseInOutSine().setOnComplete(() =>
+        {
+            gameObject.SetActive(false);
+        });
+    }
+}
