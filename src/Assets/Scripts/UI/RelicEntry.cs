@@ -64,7 +64,7 @@ public class RelicEntry : MonoBehaviour
         return false;
     }
 
-    public void SetStatusText(string status, float duration)
+    public void SetStatusText(string status, float duration = 0f)
     {
         statusText.text = status;
 

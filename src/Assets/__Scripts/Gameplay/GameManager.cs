@@ -270,8 +270,8 @@ public class GameManager : MonoBehaviour
 
         if (uiManager.diceSelectionPanel.isSelecting)
         {
-            shop.LetGoBuyRefreshButton(ignoreCooldown: true);
-            rollManager.LetGoBuyRollsButton(ignoreCooldown: true);
+            shop.LetGoBuyRefreshButton(isKeyPress: true);
+            rollManager.LetGoBuyRollsButton(isKeyPress: true);
         }
 
         if (lostGame || wonGame)
@@ -296,8 +296,8 @@ public class GameManager : MonoBehaviour
                 }
             }
 
-            shop.LetGoBuyRefreshButton(ignoreCooldown: true);
-            rollManager.LetGoBuyRollsButton(ignoreCooldown: true);
+            shop.LetGoBuyRefreshButton(isKeyPress: true);
+            rollManager.LetGoBuyRollsButton(isKeyPress: true);
             return;
         }
 
@@ -342,19 +342,19 @@ public class GameManager : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.B))
         {
-            rollManager.HoldBuyRollsButton(ignoreCooldown: true);
+            rollManager.HoldBuyRollsButton(isKeyPress: true);
         }
         if (Input.GetKeyUp(KeyCode.B))
         {
-            rollManager.LetGoBuyRollsButton(ignoreCooldown: true);
+            rollManager.LetGoBuyRollsButton(isKeyPress: true);
         }
         if (Input.GetKeyDown(KeyCode.R))
         {
-            shop.HoldBuyRefreshButton(ignoreCooldown: true);
+            shop.HoldBuyRefreshButton(isKeyPress: true);
         }
         if (Input.GetKeyUp(KeyCode.R))
         {
-            shop.LetGoBuyRefreshButton(ignoreCooldown: true);
+            shop.LetGoBuyRefreshButton(isKeyPress: true);
         }
         if (Input.GetKeyDown(KeyCode.U))
         {

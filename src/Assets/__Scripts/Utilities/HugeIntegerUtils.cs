@@ -11,7 +11,7 @@ public static class HugeIntegerUtils
         SetHugeInteger(key, huge);
     }
 
-    public static HugeInteger GetHugeInteger(string key, long notFoundValue)
+    public static HugeInteger GetHugeInteger(string key, long notFoundValue = 0)
     {
         int lowerBits = FBPP.GetInt(key + "_LOWER", 0);
         int upperBits = FBPP.GetInt(key + "_UPPER", 0);

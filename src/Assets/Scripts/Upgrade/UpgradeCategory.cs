@@ -1,0 +1,4 @@
+// Upgrade.upgradeCategories holds these; no script names a category.
+public enum UpgradeCategory
+{
+}

@@ -1,0 +1,7 @@
+// Keys of the per-mode win counts that GameManager.WinGame stores.
+public enum Unlocks
+{
+    STANDARD,
+    JOURNEY,
+    MAYHEM
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MaterialSkin : Skin
+{
+    public Material material;
+
+    public override SkinType GetSkinType()
+    {
+        return SkinType.MATERIAL;
+    }
+}

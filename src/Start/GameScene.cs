@@ -1,0 +1,352 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using MoreMountains.Feedbacks;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.Rendering;
+using UnityEngine.UI;
+
+// Scene 1 ("Game"), built in code the way its scene file would hold it: GameEvents, the GameManager and every manager
+// it holds, the canvas with the HUD, shop, dice, menus and panels (GameSceneUI.cs), the block/entry/particle prefabs
+// (GameScenePrefabs.cs), the camera rig and a ground box and an event box on the way.
+// Awake order = creation order, Start order too: managers first, then the camera and the UI that read them.
+public static partial class GameScene
+{
+    // Every root this builder makes (scene objects and prefabs), for the serializer defaults at the end.
+    static readonly List<GameObject> built = new List<GameObject>();
+
+    static GameManager gm;
+    static GameObject canvas;
+    static Camera mainCamera;
+    static Camera canvasCamera;
+    static GameModeManager gameModeManager;
+
+    public static void Build()
+    {
+        built.Clear();
+        // Time.timeScale outlives scene loads (as in Unity); the pause menu sets it to 0 and restarting from there
+        // (hold X) would start the new run frozen: the scene starts running.
+        Time.timeScale = 1f;
+
+        GameEvents gameEvents = Root<GameEvents>("GameEvents");
+
+        AccountManager accountManager = Root<AccountManager>("AccountManager");
+        accountManager.ranks = GameData.Ranks;
+
+        SoundManager soundManager = BuildSoundManager();
+
+        // ---- managers ----
+        gm = Root<GameManager>("GameManager");
+        gm.sequence = Root<Sequence>("Sequence");
+        gm.upgradeManager = Root<UpgradeManager>("UpgradeManager");
+        gm.diceManager = Root<DiceManager>("DiceManager");
+        gm.challengeManager = Root<ChallengeManager>("ChallengeManager");
+        gm.blockManager = Root<BlockManager>("BlockManager");
+        gm.monumentManager = Root<MonumentManager>("MonumentManager");
+        gm.monumentColorManager = Root<MonumentColorManager>("MonumentColorManager");
+        gm.specialTileManager = Root<SpecialTileManager>("SpecialTileManager");
+        gm.soundManager = soundManager;
+        gm.rollManager = Root<RollManager>("RollManager");
+        gm.relicManager = Root<RelicManager>("RelicManager");
+        gm.accountManager = accountManager;
+        gm.skinManager = Root<SkinManager>("SkinManager");
+        gm.achievementManager = Root<AchievementManager>("AchievementManager");
+        gameModeManager = Root<GameModeManager>("GameModeManager");
+        gameModeManager.journeyMonumentEntries = GameData.JourneyMonumentEntries;
+        Root<SimulationLogger>("SimulationLogger");
+        BuildLeaderboards();
+
+        // Scene values of the GameManager (the inspector's); writeLogs and enableDevHotkeys are off in the shipped
+        // scene, the environment can turn them on (WRITE_LOGS=1, DEV_HOTKEYS=1).
+        SetPrivate(gm, "rollsLeft", 10);
+        SetPrivate(gm, "freeRefreshes", 3);
+        gm.writeLogs = Environment.GetEnvironmentVariable("WRITE_LOGS") == "1";
+        gm.enableDevHotkeys = Environment.GetEnvironmentVariable("DEV_HOTKEYS") == "1";
+
+        BuildUpgradeManager(gm.upgradeManager);
+        BuildBlockManager(gm.blockManager);
+        gm.rollManager.costIntervals = GameData.CostIntervals;
+        gm.rollManager.costIntervalsEasy = GameData.CostIntervalsEasy;
+        gm.rollManager.wiggleCurve = Curve(0f, 0f, 0.25f, 1f, 0.75f, -1f, 1f, 0f);
+        gm.relicManager.relicEntryPrefab = RelicEntryPrefab();
+        gm.skinManager.blockManager = gm.blockManager;
+        gm.skinManager.soundManager = soundManager;
+
+        // ---- cameras ----
+        BuildCameras();
+        gm.canvasCamera = canvasCamera;
+
+        // ---- canvas: HUD, shop, dice, menus (GameSceneUI.cs) ----
+        BuildCanvas();
+        gm.canvas = canvas;
+
+        FeelManager feel = BuildFeel();
+        BuildWorld();
+
+        WireGameplay();
+
+        foreach (GameObject go in built) FillSerializedDefaults(go);
+    }
+
+    // ---- the seven boards the lose/win menus send the records to (same board names as the main menu's) ----
+    static void BuildLeaderboards()
+    {
+        Transform parent = RootObj("Leaderboards").transform;
+        gm.highestTileLeaderboardCasual = Leaderboard("HighestTile_Casual", parent);
+        gm.highestTileLeaderboardNormal = Leaderboard("HighestTile_Normal", parent);
+        gm.highestRollLeaderboardCasual = Leaderboard("HighestRoll_Casual", parent);
+        gm.highestRollLeaderboardNormal = Leaderboard("HighestRoll_Normal", parent);
+        gm.mayhemTimedCasual = Leaderboard("MayhemTimed_Casual", parent);
+        gm.mayhemTimedNormal = Leaderboard("MayhemTimed_Normal", parent);
+        gm.challengeLeaderboard = Leaderboard("Challenge_Normal", parent);
+    }
+
+    static LeastSquares.SteamLeaderboard Leaderboard(string name, Transform parent)
+    {
+        LeastSquares.SteamLeaderboard board = UI.Add<LeastSquares.SteamLeaderboard>(name, parent);
+        board.leaderboardName = name;
+        return board;
+    }
+
+    // ---- sound ----
+    static SoundManager BuildSoundManager()
+    {
+        SoundManager soundManager = Root<SoundManager>("SoundManager");
+        soundManager.audioMixer = GameData.Mixer;
+        foreach (Sound sound in Enum.GetValues(typeof(Sound)))
+        {
+            AudioSource source = UI.Add<AudioSource>(sound.ToString(), soundManager.transform);
+            source.playOnAwake = false;
+            source.clip = GameData.SoundClip(sound);
+        }
+        soundManager.audioClips = new List<AudioClip>(GameData.SpawnClips);
+        soundManager.smashAudioClips = new List<AudioClip>(GameData.SmashClips);
+        return soundManager;
+    }
+
+    // ---- upgrades ----
+    static void BuildUpgradeManager(UpgradeManager upgradeManager)
+    {
+        upgradeManager.startingUpgrades = GameData.StartingUpgrades;
+        upgradeManager.shopUpgradePool = GameData.ShopUpgrades;
+        upgradeManager.allShopUpgrades = GameData.ShopTiers;
+        upgradeManager.curseUpgrades = GameData.CurseUpgrades;
+        upgradeManager.curseEffects = GameData.CurseEffects;
+        upgradeManager.blessingEffects = GameData.BlessingEffects;
+    }
+
+    // ---- blocks ----
+    static void BuildBlockManager(BlockManager blockManager)
+    {
+        blockManager.normalBlockPrefab = NormalBlockPrefab();
+        blockManager.purpleBlockPrefab = PurpleBlockPrefab<PurpleBlock>("Purple Block");
+        blockManager.rollBlockPrefab = PurpleBlockPrefab<PurpleBlock>("Roll Block");
+        blockManager.energyBlockPrefab = PurpleBlockPrefab<EnergyBlock>("Energy Block");
+        blockManager.refreshBlockPrefab = PurpleBlockPrefab<RefreshBlock>("Refresh Block");
+        blockManager.multiplyBlockPrefab = PurpleBlockPrefab<MultiplyBlock>("Multiply Block");
+        blockManager.curseBlockPrefab = PurpleBlockPrefab<CurseBlock>("Curse Block");
+        blockManager.blessingBlockPrefab = PurpleBlockPrefab<CurseBlock>("Blessing Block");
+        blockManager.smashParticleController = ParticlePrefab("Smash Particles");
+        blockManager.deductionCurseParticleController = ParticlePrefab("Deduction Curse Particles");
+        blockManager.spawnParticleController = null; // the SPAWN skin's (SkinManager); none by default
+
+        blockManager.darkMaterial = UI.Material("Dark Block");
+        blockManager.lightMaterial = UI.Material("Light Block");
+        blockManager.finalYellowBlockMaterial = UI.Material("Final Yellow Block");
+        blockManager.yellowUnlockedMaterial = UI.Material("Yellow Unlocked Block");
+        blockManager.yellowLockedMaterial = UI.Material("Yellow Locked Block");
+        blockManager.yellowUnlockableMaterial = UI.Material("Yellow Unlockable Block");
+        blockManager.invisibleBlockMaterial = UI.Material("Invisible Block");
+        blockManager.splitBlockMaterial = UI.Material("Split Block");
+        blockManager.multiplyBlockMaterial2 = UI.Material("Multiply Block 2");
+    }
+
+    // ---- cameras ----
+    static void BuildCameras()
+    {
+        // The rig moves along the blocks (CameraControllerv2 drives its Rigidbody); the camera looks down at it.
+        GameObject rig = RootObj("Camera Rig");
+        Rigidbody rb = rig.AddComponent<Rigidbody>();
+        rb.useGravity = false;
+        CameraControllerv2 controller = rig.AddComponent<CameraControllerv2>();
+        controller.speed = 1.5f;
+        controller.originalSize = 4.3f;
+
+        GameObject cameraObject = UI.Obj("Main Camera", rig.transform);
+        cameraObject.tag = "MainCamera";
+        cameraObject.transform.localPosition = new Vector3(-10f, 10f, -10f); // isometric, looking at the rig
+        cameraObject.transform.localRotation = Quaternion.Euler(35.264f, 45f, 0f);
+        mainCamera = cameraObject.AddComponent<Camera>();
+        mainCamera.orthographic = true;
+        mainCamera.orthographicSize = 4.3f;
+        controller.mainCamera = mainCamera;
+        AddPointer(cameraObject);
+
+        GameObject canvasCameraObject = RootObj("Canvas Camera");
+        canvasCamera = canvasCameraObject.AddComponent<Camera>();
+        canvasCamera.orthographic = true;
+    }
+
+    // ---- Feel: camera shakes and the post-process volume ----
+    static FeelManager BuildFeel()
+    {
+        FeelManager feel = Root<FeelManager>("FeelManager");
+        feel.rollPlayer = FeedbackPlayer("Roll Feedback", feel.transform, false);
+        feel.roll20Player = FeedbackPlayer("Roll 20 Feedback", feel.transform, false);
+        feel.chooseRelicPlayer = FeedbackPlayer("Choose Relic Feedback", feel.transform, true);
+        feel.chooseRelicEndPlayer = FeedbackPlayer("Choose Relic End Feedback", feel.transform, false);
+        feel.rollCurve = Curve(0f, 0f, 1f, 1f);
+        feel.leanSmash = UI.Obj("Lean Smash", feel.transform);
+
+        Volume volume = UI.Add<Volume>("Global Volume", feel.transform);
+        volume.profile = ScriptableObject.CreateInstance<VolumeProfile>(); // the profile holds vignette, bloom, lens distortion
+        feel.volume = volume;
+        return feel;
+    }
+
+    static MMF_Player FeedbackPlayer(string name, Transform parent, bool looper)
+    {
+        MMF_Player player = UI.Add<MMF_Player>(name, parent);
+        player.FeedbacksList.Add(new MMF_CameraShake());
+        if (looper) player.FeedbacksList.Add(new MMF_Looper());
+        return player;
+    }
+
+    // ---- the world on the way: a ground box that lifts the ground of the blocks over it, an event box that wakes up
+    // falling rocks when a block enters it ----
+    static void BuildWorld()
+    {
+        GameObject groundBox = RootObj("Ground Box");
+        groundBox.transform.position = new Vector3(0f, 0f, 12.5f);
+        BoxCollider groundCollider = groundBox.AddComponent<BoxCollider>();
+        groundCollider.size = new Vector3(3f, 0.5f, 5f);
+        groundCollider.isTrigger = true;
+        groundBox.AddComponent<GroundBox>();
+
+        GameObject rocks = RootObj("Falling Rocks");
+        rocks.transform.position = new Vector3(2f, 3f, 25f);
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject rock = UI.Obj("Rock " + i, rocks.transform);
+            rock.transform.localPosition = new Vector3(i * 0.5f, 0f, 0f);
+            rock.AddComponent<MeshRenderer>().material = UI.Material("Rock");
+            Rigidbody rockBody = rock.AddComponent<Rigidbody>();
+            rockBody.isKinematic = true;
+        }
+
+        GameObject eventBoxObject = RootObj("Event Box");
+        eventBoxObject.transform.position = new Vector3(0f, 0.5f, 25f);
+        BoxCollider eventCollider = eventBoxObject.AddComponent<BoxCollider>();
+        eventCollider.size = new Vector3(2f, 2f, 1f);
+        eventCollider.isTrigger = true;
+        EventBox eventBox = eventBoxObject.AddComponent<EventBox>();
+        eventBox.hideObjectsOnStart = true;
+        eventBox.activateObjects = new List<GameObject> { rocks };
+        eventBox.onHitEventBox = new UnityEvent();
+        eventBox.onHitEventBox.AddListener(() => eventBox.SetGameObjects(true));
+        eventBox.onHitEventBox.AddListener(() => eventBox.EnableRigidBodies(true));
+        eventBox.onHitEventBox.AddListener(() => eventBox.AddForce(100));
+        eventBox.onHitEventBox.AddListener(() => SoundManager.instance.PlaySound("SMASH"));
+    }
+
+    // ---- the new gameplay classes' scene fields (see /work/notes/FIELDS-gameplay.md) ----
+    static void WireGameplay()
+    {
+        MonumentManager monumentManager = gm.monumentManager;
+        monumentManager.standardMonumentEntries = GameData.StandardMonumentEntries;
+        monumentManager.mayhemMonumentEntries = GameData.MayhemMonumentEntries;
+        monumentManager.gameModeManager = gameModeManager;
+
+        MonumentColorManager colorManager = gm.monumentColorManager;
+        colorManager.cameraOffset = -10f; // the camera stands 10 behind (z) the point the rig follows
+        colorManager.tileTypeTextColorBehaviors = new List<TileTypeTextColorBehavior>
+        {
+            new TileTypeTextColorBehavior(TileType.LIGHT) { useBlackText = true },
+            new TileTypeTextColorBehavior(TileType.DARK) { useBlackText = false },
+        };
+    }
+
+    // The pointer: raycasts from the main camera under the mouse (tooltips of blocks, clicks on blocks).
+    static void AddPointer(GameObject cameraObject)
+    {
+        cameraObject.AddComponent<BlockPointer>();
+    }
+
+    // ---- helpers ----
+    static T Root<T>(string name) where T : Component
+    {
+        return RootObj(name).AddComponent<T>();
+    }
+
+    static GameObject RootObj(string name)
+    {
+        GameObject go = UI.Obj(name);
+        built.Add(go);
+        return go;
+    }
+
+    static AnimationCurve Curve(params float[] timeValue)
+    {
+        AnimationCurve curve = new AnimationCurve();
+        for (int i = 0; i + 1 < timeValue.Length; i += 2) curve.AddKey(timeValue[i], timeValue[i + 1]);
+        return curve;
+    }
+
+    static void SetPrivate(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+    }
+
+    // What Unity's serializer gives every serialized field of a scene or prefab object that the scene file leaves
+    // empty: "" for strings, empty lists and arrays, an UnityEvent, an empty AnimationCurve (never null).
+    static void FillSerializedDefaults(GameObject root)
+    {
+        foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true))
+        {
+            if (behaviour.GetType().Assembly != typeof(GameManager).Assembly) continue;
+            FillSerializedDefaults(behaviour);
+        }
+    }
+
+    static void FillSerializedDefaults(MonoBehaviour behaviour)
+    {
+        for (Type t = behaviour.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+        {
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsInitOnly || f.IsLiteral) continue;
+                if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
+                if (f.IsDefined(typeof(NonSerializedAttribute), true)) continue;
+                if (f.GetValue(behaviour) != null) continue;
+                Type ft = f.FieldType;
+                if (ft == typeof(string)) f.SetValue(behaviour, "");
+                else if (ft.IsArray) f.SetValue(behaviour, Array.CreateInstance(ft.GetElementType(), 0));
+                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(behaviour, Activator.CreateInstance(ft));
+                else if (ft == typeof(AnimationCurve)) f.SetValue(behaviour, new AnimationCurve());
+                else if (ft.Namespace == "UnityEngine.Events" && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(behaviour, Activator.CreateInstance(ft));
+            }
+        }
+    }
+}
+
+// A UI object's pointer down / up events (what an EventTrigger component holds in the scene file): the hold-to-repeat
+// buttons (buy rolls, refresh) call their Hold... method on pointer down and their LetGo... method on pointer up.
+public class PointerHoldTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+{
+    public UnityEvent onPointerDown = new UnityEvent();
+    public UnityEvent onPointerUp = new UnityEvent();
+
+    public void OnPointerDown(PointerEventData eventData)
+    {
+        onPointerDown.Invoke();
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        onPointerUp.Invoke();
+    }
+}

@@ -1,0 +1,528 @@
+using System.Collections.Generic;
+using Nova;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The game scene's canvas: HUD (points, energy, rolls, distance, energy bar, buy-roll button), the shop, the dice and its
+// face selection, the tiles bar, the relic bar, the lose and win menus, the tutorial, the pause (settings) menu, the
+// tooltip, the unlock notice, the refresh notice, the big "energy" text and the fades.
+public static partial class GameScene
+{
+    static UIManager ui;
+
+    static void BuildCanvas()
+    {
+        canvas = RootObj("Canvas");
+        canvas.AddComponent<RectTransform>();
+        canvas.AddComponent<Canvas>();
+        Transform c = canvas.transform;
+
+        ui = UI.Add<UIManager>("UIManager", c);
+        gm.uiManager = ui;
+        ui.curseTextColor = new Color(0.75f, 0.2f, 0.9f);
+        ui.blessingTextColor = new Color(1f, 0.85f, 0.3f);
+
+        // ---- HUD ----
+        CanvasGroup mainUI = Group("Main UI", c);
+        ui.mainUI = mainUI.gameObject;
+        Transform m = mainUI.transform;
+
+        ui.pointsTextContainer = Rect("Points", m);
+        ui.pointsText = UI.Text("Points Text", ui.pointsTextContainer.transform, "0");
+
+        ui.energyObject = Rect("Energy", m);
+        Image energyIcon = UI.Image("Energy Icon", ui.energyObject.transform);
+        energyIcon.color = new Color(0.4f, 0.9f, 1f);
+        ui.energyIcon = energyIcon.gameObject;
+        ui.energyText = UI.Text("Energy Text", ui.energyObject.transform, "0");
+
+        ui.rollsLeftText = UI.Text("Rolls Left Text", m, "0");
+        ui.distanceText = UI.Text("Distance Text", m, "0");
+        ui.refreshCostText = UI.Text("Refresh Cost Text", m, "");
+        ui.freeRefreshesText = GroupText("Free Refreshes Text", m, "");
+        ui.rollText = GroupText("Roll Text", m, "");
+        ui.rollText.GetComponent<CanvasGroup>().alpha = 0f;
+        ui.timerText = UI.Text("Timer Text", m, "15:00");
+        ui.timerText.gameObject.SetActive(false);
+        ui.tierNotificationText = GroupText("Tier Notification Text", m, "");
+        ui.tierNotificationText.GetComponent<CanvasGroup>().alpha = 0f;
+
+        UI.Button("Pause Button", m, () => GameManager.instance.OpenIngameMenu());
+
+        BuildEnergyBar(m);
+        BuildDice(m);
+        BuildShop(m);
+        BuildTilesBar(m);
+
+        GameObject relicBar = Rect("Relic Bar", m);
+        gm.relicManager.relicPanel = relicBar;
+
+        // ---- particles of the HUD ----
+        ui.winGameParticles = Particles("Win Game Particles", c);
+        ui.openPortalParticles = Particles("Open Portal Particles", c);
+
+        BuildChallengeBanner(c);
+        BuildDiceSelectionPanel(c);
+
+        ui.refreshNotification = BuildRefreshNotification(c);
+
+        BigTextAnimation bigText = UI.Add<BigTextAnimation>("Big Text Animation", c);
+        bigText.background = Rect("Big Text", bigText.transform, false);
+        bigText.bigTexts = new List<GameObject>
+        {
+            UI.Text("Big Text 1", bigText.background.transform, "+ENERGY").gameObject,
+            UI.Text("Big Text 2", bigText.background.transform, "!").gameObject,
+        };
+        bigText.appearTime = 0.3f;
+        bigText.stayTime = 0.8f;
+        bigText.appearDelay = 0.1f;
+
+        ui.loseMenu = BuildFinalMenu<LoseMenu>("Lose Menu", "Lose", c, "Game over.");
+        ui.winMenu = BuildFinalMenu<WinMenu>("Win Menu", "Win", c, "You made it to the end!");
+
+        gm.tutorialManager = BuildTutorial(c);
+        gm.ingameSettingsMenu = BuildSettingsMenu(c);
+
+        UnlockEntry unlockEntry = BuildUnlockEntry(c);
+        gm.skinManager.unlockEntryPrefab = unlockEntry;
+        gm.skinManager.unlockEntryParent = c;
+        gm.achievementManager.unlockEntryPrefab = unlockEntry;
+        gm.achievementManager.unlockEntryParent = c;
+
+        BuildTooltip(c);
+
+        // ---- fades (last: drawn over everything) ----
+        GameObject blackFade = Rect("Black Fade", c, false);
+        blackFade.AddComponent<Image>().color = Color.black;
+        blackFade.AddComponent<CanvasGroup>().alpha = 0f;
+        ui.blackFadeImage = blackFade;
+
+        Image startFade = UI.Image("Start Fade", c);
+        startFade.color = Color.black;
+        startFade.fillAmount = 1f;
+        ui.startFadeImage = startFade.gameObject;
+    }
+
+    // ---- energy bar (RollProgressBar) and the buy-roll button ----
+    static void BuildEnergyBar(Transform parent)
+    {
+        RollManager rollManager = gm.rollManager;
+        RollProgressBar bar = ProgressBarObject<RollProgressBar>("Energy Bar", parent, "Energy Bar Text");
+        Tip(bar.gameObject);
+        rollManager.progressBar = bar;
+
+        rollManager.notificationText = UI.Text("Energy Bar Notification Text", parent, "");
+        rollManager.notificationText.transform.localScale = Vector3.zero;
+
+        GameObject buyRolls = UI.Image("Buy Roll Button", parent).gameObject;
+        Tip(buyRolls);
+        PointerHoldTrigger hold = buyRolls.AddComponent<PointerHoldTrigger>();
+        hold.onPointerDown.AddListener(() => GameManager.instance.rollManager.HoldBuyRollsButton(false));
+        hold.onPointerUp.AddListener(() => GameManager.instance.rollManager.LetGoBuyRollsButton(false));
+        rollManager.buyRollsButton = buyRolls;
+    }
+
+    static T ProgressBarObject<T>(string name, Transform parent, string textName) where T : ProgressBar
+    {
+        T bar = UI.Add<T>(name, parent);
+        bar.gameObject.AddComponent<RectTransform>();
+        bar.background = UI.Image(name + " Background", bar.transform);
+        bar.fill = UI.Image(name + " Fill", bar.transform);
+        bar.fill.rectTransform.offsetMax = new Vector2(-300f, 0f); // empty: the fill's right edge 300 left of full
+        bar.isHorizontal = true;
+        bar.speed = 0.3f;
+        bar.fullDuration = 0.3f;
+        bar.progressText = UI.Text(textName, bar.transform, "");
+        return bar;
+    }
+
+    // ---- the dice: the 3D dice (DiceRoller, six DiceFaces) inside the dice UI; clicking it rolls ----
+    static void BuildDice(Transform parent)
+    {
+        GameObject diceUI = Rect("Dice UI", parent);
+        ui.diceUI = diceUI;
+        GameObject diceContainerParent = Rect("Dice Container Parent", diceUI.transform);
+        GameObject diceContainer = Rect("Dice Container", diceContainerParent.transform);
+        GameObject pivot = UI.Obj("Dice Pivot", diceContainer.transform);
+        pivot.transform.localRotation = Quaternion.Euler(90f, -90f, 0f);
+
+        GameObject diceObject = UI.Obj("Dice", pivot.transform);
+        Dice dice = diceObject.AddComponent<Dice>();
+        DiceRoller roller = diceObject.AddComponent<DiceRoller>();
+        diceObject.AddComponent<RotateObject>();
+        diceObject.AddComponent<MeshRenderer>().material = UI.Material("Dice");
+        diceObject.AddComponent<BoxCollider>();
+        Button rollButton = diceObject.AddComponent<Button>();
+        rollButton.onClick.AddListener(() => GameManager.instance.RollAll());
+
+        gm.diceManager.dices = new List<Dice> { dice };
+        gm.diceManager.diceFaceMaterials = new List<Material>();
+        for (int i = 1; i <= 10; i++) gm.diceManager.diceFaceMaterials.Add(UI.Material("Dice Face " + i));
+
+        roller.diceFaces = new List<DiceFace>();
+        for (int i = 1; i <= 6; i++)
+        {
+            GameObject faceObject = UI.Obj("Dice Face " + i, diceObject.transform);
+            DiceFace face = faceObject.AddComponent<DiceFace>();
+            face.index = i;
+            face.image = UI.Obj("Face Pips", faceObject.transform);
+            face.image.AddComponent<MeshRenderer>().material = gm.diceManager.diceFaceMaterials[i - 1];
+            face.image10 = UI.Obj("Face Ten", faceObject.transform, false);
+            face.image10.AddComponent<MeshRenderer>().material = gm.diceManager.diceFaceMaterials[9];
+            face.text = UI.Add<TextMeshPro>("Face Value", faceObject.transform);
+            face.text.text = "";
+            face.text.gameObject.SetActive(false);
+            face.selectionImage = UI.Obj("Face Selection", faceObject.transform, false);
+            face.selectionImage.AddComponent<MeshRenderer>().material = UI.Material("Face Selection");
+            Button faceButton = faceObject.AddComponent<Button>();
+            faceButton.onClick.AddListener(() => GameManager.instance.uiManager.diceSelectionPanel.OnClickDiceFace(face));
+            roller.diceFaces.Add(face);
+        }
+
+        ui.diceSelectionPanel = null; // set by BuildDiceSelectionPanel
+        diceUIParts = (roller, diceContainer, diceContainerParent);
+    }
+
+    static (DiceRoller roller, GameObject container, GameObject containerParent) diceUIParts;
+
+    static void BuildDiceSelectionPanel(Transform parent)
+    {
+        CanvasGroup panelGroup = Group("Dice Selection Panel", parent);
+        panelGroup.alpha = 0f;
+        DiceSelectionPanel panel = panelGroup.gameObject.AddComponent<DiceSelectionPanel>();
+        panel.diceRoller = diceUIParts.roller;
+        panel.diceContainer = diceUIParts.container;
+        panel.parentDiceContainer = diceUIParts.containerParent;
+        UI.Text("Dice Selection Title", panel.transform, "Choose a dice face");
+
+        Button confirm = UI.Button("Confirm Face Button", panel.transform, () => GameManager.instance.uiManager.diceSelectionPanel.PressFinishSelectionButton());
+        CanvasGroup confirmGroup = confirm.gameObject.AddComponent<CanvasGroup>();
+        confirmGroup.alpha = 0.3f;
+        confirmGroup.interactable = false;
+        panel.selectionButton = confirm.gameObject;
+        panel.selectionButtonText = UI.Text("Confirm Face Text", confirm.transform, "");
+        ui.diceSelectionPanel = panel;
+    }
+
+    // ---- the shop ----
+    static void BuildShop(Transform parent)
+    {
+        GameObject shopObject = Rect("Shop", parent);
+        Shop shop = shopObject.AddComponent<Shop>();
+        gm.shop = shop;
+        shop.costIntervals = GameData.CostIntervals;
+        shop.shopUpgradeBlinkColor = new Color(1f, 0.85f, 0.3f);
+
+        GameObject background = Rect("Shop Background", shopObject.transform);
+        background.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
+        background.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 200f);
+        shop.backgroundContainer = background;
+        shop.backgroundPanel = background;
+        shop.newSizeDelta = new Vector2(800f, 200f);
+        shop.newAnchoredPosition = new Vector2(100f, 0f);
+
+        Button refresh = UI.Button("Refresh Button", shopObject.transform);
+        Tip(refresh.gameObject);
+        PointerHoldTrigger hold = refresh.gameObject.AddComponent<PointerHoldTrigger>();
+        hold.onPointerDown.AddListener(() => GameManager.instance.shop.HoldBuyRefreshButton(false));
+        hold.onPointerUp.AddListener(() => GameManager.instance.shop.LetGoBuyRefreshButton(false));
+        shop.refreshButton = refresh;
+        shop.refreshIcon = UI.Image("Refresh Icon", refresh.transform).gameObject;
+
+        Button upgradeShop = UI.Button("Upgrade Shop Button", shopObject.transform, () => GameManager.instance.shop.BuyUpgradeShop());
+        Tip(upgradeShop.gameObject);
+        UI.Image("Upgrade Shop Icon", upgradeShop.transform);
+        shop.upgradeShopButton = upgradeShop;
+        shop.upgradeShopParticleController = Particles("Upgrade Shop Particles", shopObject.transform);
+
+        shop.allShopEntries = new List<ShopEntry>();
+        for (int i = 1; i <= 5; i++)
+            shop.allShopEntries.Add(BuildShopEntry<ShopEntry>("Shop Entry " + i, shopObject.transform, i <= 3));
+        shop.allShopEntries.Add(BuildShopEntry<TemporaryShopEntry>("Temporary Shop Entry", shopObject.transform, false));
+        shop.curseShopEntry = BuildShopEntry<CurseShopEntry>("Curse Shop Entry", shopObject.transform, false);
+    }
+
+    static T BuildShopEntry<T>(string name, Transform parent, bool unlocked) where T : ShopEntry
+    {
+        GameObject entryObject = Rect(name, parent, unlocked);
+        entryObject.AddComponent<Image>();
+        T entry = entryObject.AddComponent<T>();
+        entry.unlocked = unlocked;
+        Tip(entryObject);
+        Button button = entryObject.AddComponent<Button>();
+        button.onClick.AddListener(() => GameManager.instance.shop.BuyUpgrade(entry));
+
+        entry.uiBlock2D = UI.Add<UIBlock2D>(name + " Glow", entryObject.transform);
+        entry.uiBlock2D.Gradient.Color = new Color(0.3f, 0.3f, 0.35f);
+        entry.hoverColor = new Color(0.5f, 0.5f, 0.6f);
+
+        CanvasGroup texts = Group(name + " Texts", entryObject.transform);
+        texts.alpha = 0.6f;
+        entry.textsContainer = texts.gameObject;
+        entry.costBackground = UI.Image("Cost Background", texts.transform).gameObject;
+        entry.costText = UI.Text("Cost Text", entry.costBackground.transform, "");
+        entry.valueText = UI.Text("Value Text", texts.transform, "");
+        entry.probabilityText = UI.Text("Probability Text", texts.transform, "");
+        entry.rarityText = UI.Text("Rarity Text", texts.transform, "");
+        entry.iconImage = UI.Image("Icon", entryObject.transform);
+        entry.bottomBorder = UI.Image("Bottom Border", entryObject.transform).gameObject;
+        entry.darkIcon = UI.Sprite("Dark Tile Icon");
+        entry.lightIcon = UI.Sprite("Light Tile Icon");
+        entry.allIcon = UI.Sprite("All Tiles Icon");
+
+        // The "bought" flash: ShopEntry copies it onto the canvas when the mirror relic doubles a buy.
+        GameObject buyFeedback = Rect("Buy Feedback", entryObject.transform);
+        buyFeedback.AddComponent<CanvasGroup>();
+        entry.buyPlayer = buyFeedback.AddComponent<MoreMountains.Feedbacks.MMF_Player>();
+        return entry;
+    }
+
+    // ---- the tiles bar: one entry per tile type (chance and values in its tooltip) ----
+    static void BuildTilesBar(Transform parent)
+    {
+        GameObject barObject = Rect("Tiles Bar", parent);
+        TilesBar tilesBar = barObject.AddComponent<TilesBar>();
+        ui.tilesBar = tilesBar;
+        tilesBar.allTileEntries = new List<TileEntry>();
+        TileType[] types = { TileType.LIGHT, TileType.DARK, TileType.ROLL, TileType.ENERGY, TileType.REFRESH,
+            TileType.MULTIPLY, TileType.CURSE, TileType.BLESSING };
+        foreach (TileType type in types)
+        {
+            bool normal = type == TileType.LIGHT || type == TileType.DARK;
+            string label = type.ToString().Substring(0, 1) + type.ToString().Substring(1).ToLower();
+            GameObject entryObject = Rect(label + " Tile Entry", barObject.transform, normal);
+            entryObject.AddComponent<Image>().sprite = UI.Sprite(label + " Tile Icon");
+            TileEntry entry = entryObject.AddComponent<TileEntry>();
+            entry.tileType = type;
+            entry.isUnlocked = normal;
+            Tip(entryObject);
+            tilesBar.allTileEntries.Add(entry);
+        }
+    }
+
+    // ---- challenge banner ("You're in!") ----
+    static void BuildChallengeBanner(Transform parent)
+    {
+        ChallengeManager challenge = gm.challengeManager;
+        CanvasGroup banner = Group("Challenge Banner", parent);
+        banner.gameObject.SetActive(false);
+        challenge.enteredChallengeObject = banner.gameObject;
+        challenge.enteredChallengeText = UI.Text("Challenge Text", banner.transform, "");
+        challenge.enteredChallengeParticleController = Particles("Challenge Particles", parent);
+    }
+
+    static RefreshNotification BuildRefreshNotification(Transform parent)
+    {
+        CanvasGroup group = Group("Refresh Notification", parent);
+        group.alpha = 0f;
+        UI.Text("Refresh Notification Text", group.transform, "Out of rolls? Refresh the shop to earn energy!");
+        return group.gameObject.AddComponent<RefreshNotification>();
+    }
+
+    // ---- lose / win menus ----
+    static T BuildFinalMenu<T>(string name, string prefix, Transform parent, string title) where T : FinalMenu
+    {
+        CanvasGroup group = Group(name, parent);
+        group.gameObject.SetActive(false);
+        T menu = group.gameObject.AddComponent<T>();
+        Transform t = menu.transform;
+
+        menu.blurBackground = UI.Add<UIBlock2D>(prefix + " Blur", t, false);
+        menu.blurBackground.Color = new Color(0f, 0f, 0f, 0f);
+        menu.title = GroupText(prefix + " Title", t, title);
+        menu.subTitle = GroupText(prefix + " Subtitle", t, "");
+        if (typeof(T) == typeof(WinMenu)) menu.challengeText = GroupText(prefix + " Challenge Text", t, "");
+
+        menu.rankText = UI.Text(prefix + " Rank Text", t, "");
+        menu.rankImage = UI.Image(prefix + " Rank Icon", t);
+        menu.levelText = UI.Text(prefix + " Level Text", t, "");
+
+        EndingProgressBar xpBar = ProgressBarObject<EndingProgressBar>(prefix + " XP Bar", t, prefix + " XP Text");
+        xpBar.gameObject.AddComponent<CanvasGroup>();
+        xpBar.speed = 1f;
+        xpBar.fullDuration = 0.3f;
+        menu.endingProgressBar = xpBar;
+
+        menu.tabText = GroupText(prefix + " Tab Text", t, "Press X to start a new run, Escape for the main menu");
+        menu.levelUpParticles = Particles(prefix + " Level Up Particles", t);
+        menu.rankUpParticles = Particles(prefix + " Rank Up Particles", t);
+
+        CanvasGroup overlay = Group(prefix + " Rank Up Overlay", t);
+        overlay.alpha = 0f;
+        menu.rankUpEmblemOverlay = overlay.gameObject;
+        menu.rankUpEmblemIcon = UI.Image(prefix + " Rank Up Emblem", overlay.transform).gameObject;
+
+        CanvasGroup buttons = Group(prefix + " Buttons", t);
+        buttons.alpha = 0f;
+        buttons.interactable = false;
+        buttons.blocksRaycasts = false;
+        menu.buttonsContainer = buttons.gameObject;
+        UI.Button("Restart Button", buttons.transform, () => menu.StartNewRun());
+        UI.Button("Main Menu Button", buttons.transform, () => menu.OpenMainMenu(false));
+        UI.Button("Loadout Button", buttons.transform, () => menu.OpenMainMenu(true));
+        return menu;
+    }
+
+    // ---- tutorial: panels in turn (roll, points, shop, the end) ----
+    static TutorialManager BuildTutorial(Transform parent)
+    {
+        CanvasGroup group = Group("Tutorial", parent);
+        group.alpha = 0f;
+        group.interactable = false;
+        group.blocksRaycasts = false;
+        TutorialManager tutorial = group.gameObject.AddComponent<TutorialManager>();
+
+        GameObject blocker = Rect("Tutorial Raycast Blocker", tutorial.transform, false);
+        blocker.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0.3f);
+        tutorial.raycastBlocker = blocker;
+
+        tutorial.tutorialPanels = new List<TutorialPanel>
+        {
+            TutorialPanelObject("Tutorial Panel 1", tutorial.transform,
+                "Press Space or click the dice to roll. Each tile you cover gives its points.", false, false, false),
+            TutorialPanelObject("Tutorial Panel 2", tutorial.transform,
+                "Points fill the energy bar. Each fill gives energy: buy rolls with it (B) or refresh the shop (R).", true, false, false),
+            TutorialPanelObject("Tutorial Panel 3", tutorial.transform,
+                "Spend your points in the shop: click an offer to buy it.", false, false, false),
+            TutorialPanelObject("Tutorial Panel 4", tutorial.transform,
+                "Reach the monuments and choose their relics. Good luck!", true, false, false),
+        };
+        return tutorial;
+    }
+
+    static TutorialPanel TutorialPanelObject(string name, Transform parent, string text, bool canContinue, bool disableInput, bool blockRaycast)
+    {
+        CanvasGroup group = Group(name, parent);
+        TutorialPanel panel = group.gameObject.AddComponent<TutorialPanel>();
+        panel.canContinue = canContinue;
+        panel.disableInput = disableInput;
+        panel.blockRaycast = blockRaycast;
+        UI.Text(name + " Text", panel.transform, text);
+
+        Button continueButton = UI.Button(canContinue ? "Continue Button" : name + " Continue", panel.transform, () => panel.PressContinue());
+        CanvasGroup continueGroup = continueButton.gameObject.AddComponent<CanvasGroup>();
+        continueGroup.interactable = false;
+        continueGroup.blocksRaycasts = false;
+        panel.continueButton = continueButton;
+        CanvasGroup icon = Group(name + " Continue Icon", continueButton.transform);
+        icon.gameObject.AddComponent<Image>();
+        panel.continueIcon = icon.gameObject;
+        return panel;
+    }
+
+    // ---- pause menu: settings over the stopped game, resume / restart / main menu / loadout / surrender ----
+    static IngameSettingsMenu BuildSettingsMenu(Transform parent)
+    {
+        GameObject menuObject = Rect("Ingame Settings Menu", parent);
+        IngameSettingsMenu menu = menuObject.AddComponent<IngameSettingsMenu>();
+        menu.blurBackground = UI.Add<UIBlock2D>("Pause Blur", menuObject.transform, false);
+
+        CanvasGroup panel = Group("Pause Menu", menuObject.transform);
+        panel.alpha = 0f;
+        panel.interactable = false;
+        panel.blocksRaycasts = false;
+        menu.settingsPanel = panel.gameObject;
+        Transform p = panel.transform;
+
+        menu.musicVolumeSlider = UI.Slider("Music Volume Slider", p, v => menu.SetMusicVolume(v));
+        menu.effectsVolumeSlider = UI.Slider("Effects Volume Slider", p, v => menu.SetEffectsVolume(v));
+        menu.brightnessSlider = UI.Slider("Brightness Slider", p, v => menu.SetBrightness(v));
+        menu.screenShakeToggle = UI.Toggle("Screen Shake Toggle", p, v => menu.SetScreenShake(v));
+        menu.vsyncToggle = UI.Toggle("Vsync Toggle", p, v => menu.SetVSync(v));
+        menu.qualityDropdown = UI.Dropdown("Quality Dropdown", p, v => menu.SetQuality(v));
+        menu.qualityDropdown.AddOptions(new List<string> { "Low", "Medium", "High" });
+        menu.displayModeDropdown = UI.Dropdown("Display Mode Dropdown", p, v => menu.SetDisplayMode(v));
+        menu.displayModeDropdown.AddOptions(new List<string> { "Fullscreen", "Borderless", "Windowed" });
+        menu.resolutionDropdown = UI.Dropdown("Resolution Dropdown", p, v => menu.SetResolution(v));
+
+        GameObject buttons = Rect("Pause Buttons", p);
+        UI.Button("Resume Button", buttons.transform, () => GameManager.instance.CloseIngameMenu());
+        UI.Button("Restart Button", buttons.transform, () => GameManager.instance.uiManager.StartNewRun());
+        UI.Button("Main Menu Button", buttons.transform, () => GameManager.instance.uiManager.OpenMainMenu(false));
+        UI.Button("Loadout Button", buttons.transform, () => GameManager.instance.uiManager.OpenMainMenu(true));
+        UI.Button("Surrender Button", buttons.transform, () => GameManager.instance.PressSurrenderButton());
+        return menu;
+    }
+
+    // ---- the unlock notice (skins and achievements); SkinManager/AchievementManager copy it ----
+    static UnlockEntry BuildUnlockEntry(Transform parent)
+    {
+        GameObject entryObject = Rect("Unlock Entry", parent, false);
+        UnlockEntry entry = entryObject.AddComponent<UnlockEntry>();
+        Transform t = entryObject.transform;
+
+        GameObject skin = Rect("Skin Container", t);
+        skin.transform.localPosition = new Vector3(700f, 0f, 0f);
+        entry.skinContainer = skin;
+        UI.Text("Skin Unlocked Title", skin.transform, "New skin unlocked!");
+        entry.skinDescription = UI.Text("Skin Description", skin.transform, "");
+        entry.icon = UI.Image("Skin Icon", skin.transform);
+        entry.backgroundIcon = UI.Image("Skin Background Icon", skin.transform).gameObject;
+        entry.raysIcon = UI.Image("Skin Rays Icon", skin.transform).gameObject;
+        entry.soundIcon = UI.Image("Skin Sound Icon", skin.transform).gameObject;
+        entry.iconPlane = UI.Obj("Skin Icon Plane", skin.transform);
+        entry.iconPlane.AddComponent<MeshRenderer>();
+        entry.cubeHolder = UI.Obj("Skin Cube Holder", skin.transform);
+        entry.cubeRenderer = UI.Add<MeshRenderer>("Skin Cube", entry.cubeHolder.transform);
+
+        GameObject achievement = Rect("Achievement Container", t);
+        achievement.transform.localPosition = new Vector3(700f, 0f, 0f);
+        achievement.AddComponent<Image>();
+        entry.achievementContainer = achievement;
+        entry.achievementTitle = UI.Text("Achievement Title", achievement.transform, "");
+        entry.achievementDescription = UI.Text("Achievement Description", achievement.transform, "");
+        return entry;
+    }
+
+    // ---- tooltip ----
+    static void BuildTooltip(Transform parent)
+    {
+        TooltipSystem system = UI.Add<TooltipSystem>("Tooltip System", parent);
+        GameObject tooltipObject = Rect("Tooltip", system.transform);
+        tooltipObject.AddComponent<CanvasGroup>();
+        LayoutElement layout = tooltipObject.AddComponent<LayoutElement>();
+        layout.preferredWidth = 300f;
+        Tooltip tooltip = tooltipObject.AddComponent<Tooltip>();
+        tooltip.layoutElement = layout;
+        tooltip.headerField = UI.Text("Tooltip Header", tooltipObject.transform, "");
+        tooltip.contentField = UI.Text("Tooltip Content", tooltipObject.transform, "");
+        tooltip.chararacterWrapLimit = 60;
+        tooltip.canvasCamera = canvasCamera;
+        system.tooltip = tooltip;
+    }
+
+    // ---- helpers ----
+    static GameObject Rect(string name, Transform parent, bool active = true)
+    {
+        GameObject go = UI.Obj(name, parent, active);
+        go.AddComponent<RectTransform>();
+        return go;
+    }
+
+    static CanvasGroup Group(string name, Transform parent)
+    {
+        return Rect(name, parent).AddComponent<CanvasGroup>();
+    }
+
+    static TextMeshProUGUI GroupText(string name, Transform parent, string text)
+    {
+        TextMeshProUGUI t = UI.Text(name, parent, text);
+        t.gameObject.AddComponent<CanvasGroup>();
+        return t;
+    }
+
+    static TooltipTrigger Tip(GameObject go)
+    {
+        TooltipTrigger trigger = go.AddComponent<TooltipTrigger>();
+        trigger.header = "";
+        trigger.content = "";
+        trigger.chararacterWrapLimit = 60;
+        return trigger;
+    }
+
+    static ParticleController Particles(string name, Transform parent)
+    {
+        return UI.Add<ParticleController>(name, parent);
+    }
+}

@@ -1,0 +1,86 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+// Helpers that both scene builders use to make the objects a scene file would hold.
+public static class UI
+{
+    public static GameObject Obj(string name, Transform parent = null, bool active = true)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        if (!active) go.SetActive(false);
+        return go;
+    }
+
+    public static T Add<T>(string name, Transform parent = null, bool active = true) where T : Component
+    {
+        return Obj(name, parent, active).AddComponent<T>();
+    }
+
+    public static TextMeshProUGUI Text(string name, Transform parent, string text = "")
+    {
+        TextMeshProUGUI t = Add<TextMeshProUGUI>(name, parent);
+        t.text = text;
+        return t;
+    }
+
+    public static Button Button(string name, Transform parent, UnityAction onClick = null)
+    {
+        GameObject go = Obj(name, parent);
+        Image image = go.AddComponent<Image>();
+        image.sprite = Sprite(name);
+        Button button = go.AddComponent<Button>();
+        button.targetGraphic = image;
+        if (onClick != null) button.onClick.AddListener(onClick);
+        return button;
+    }
+
+    public static Image Image(string name, Transform parent)
+    {
+        Image image = Add<Image>(name, parent);
+        image.sprite = Sprite(name);
+        return image;
+    }
+
+    public static Slider Slider(string name, Transform parent, UnityAction<float> onValueChanged = null)
+    {
+        Slider slider = Add<Slider>(name, parent);
+        if (onValueChanged != null) slider.onValueChanged.AddListener(onValueChanged);
+        return slider;
+    }
+
+    public static Toggle Toggle(string name, Transform parent, UnityAction<bool> onValueChanged = null)
+    {
+        Toggle toggle = Add<Toggle>(name, parent);
+        if (onValueChanged != null) toggle.onValueChanged.AddListener(onValueChanged);
+        return toggle;
+    }
+
+    public static TMP_Dropdown Dropdown(string name, Transform parent, UnityAction<int> onValueChanged = null)
+    {
+        TMP_Dropdown dropdown = Add<TMP_Dropdown>(name, parent);
+        if (onValueChanged != null) dropdown.onValueChanged.AddListener(onValueChanged);
+        return dropdown;
+    }
+
+    public static Sprite Sprite(string name)
+    {
+        Sprite sprite = UnityEngine.Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+        sprite.name = name;
+        return sprite;
+    }
+
+    public static Material Material(string name)
+    {
+        Material material = new Material(Shader.Find("Standard"));
+        material.name = name;
+        return material;
+    }
+
+    public static AudioClip Clip(string name)
+    {
+        return AudioClip.Create(name, 1, 1, 44100, false);
+    }
+}
