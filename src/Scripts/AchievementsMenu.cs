@@ -30,7 +30,7 @@ public class AchievementsMenu : MonoBehaviour
                 achievements.Add(achievementObject.GetComponent<Achievement>());
             }
 
-            achievementEntries = new List<AchievementEntry>(GetComponentsInChildren<AchievementEntry>());
+            achievementEntries = new List<AchievementEntry>(GetComponentsInChildren<AchievementEntry>(true));
 
             for (int i = 0; i < achievements.Count; i++)
             {

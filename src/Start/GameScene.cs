@@ -15,8 +15,6 @@ using UnityEngine.UI;
 // Awake order = creation order, Start order too: managers first, then the camera and the UI that read them.
 public static partial class GameScene
 {
-    // Every root this builder makes (scene objects and prefabs), for the serializer defaults at the end.
-    static readonly List<GameObject> built = new List<GameObject>();
 
     static GameManager gm;
     static GameObject canvas;
@@ -26,7 +24,6 @@ public static partial class GameScene
 
     public static void Build()
     {
-        built.Clear();
         // Time.timeScale outlives scene loads (as in Unity); the pause menu sets it to 0 and restarting from there
         // (hold X) would start the new run frozen: the scene starts running.
         Time.timeScale = 1f;
@@ -87,8 +84,6 @@ public static partial class GameScene
         BuildWorld();
 
         WireGameplay();
-
-        foreach (GameObject go in built) FillSerializedDefaults(go);
     }
 
     // ---- the seven boards the lose/win menus send the records to (same board names as the main menu's) ----
@@ -236,6 +231,8 @@ public static partial class GameScene
             Rigidbody rockBody = rock.AddComponent<Rigidbody>();
             rockBody.isKinematic = true;
         }
+        TextMeshPro rockSign = UI.Add<TextMeshPro>("Rockfall Sign", rocks.transform);
+        rockSign.text = "Rockfall!";
 
         GameObject eventBoxObject = RootObj("Event Box");
         eventBoxObject.transform.position = new Vector3(0f, 0.5f, 25f);
@@ -283,9 +280,7 @@ public static partial class GameScene
 
     static GameObject RootObj(string name)
     {
-        GameObject go = UI.Obj(name);
-        built.Add(go);
-        return go;
+        return UI.Obj(name);
     }
 
     static AnimationCurve Curve(params float[] timeValue)
@@ -295,58 +290,20 @@ public static partial class GameScene
         return curve;
     }
 
+    // The hold-to-repeat buttons (buy rolls, refresh): an EventTrigger calls Hold... on pointer down, LetGo... on pointer up.
+    static void HoldTrigger(GameObject go, UnityAction onDown, UnityAction onUp)
+    {
+        EventTrigger trigger = go.AddComponent<EventTrigger>();
+        EventTrigger.Entry down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
+        down.callback.AddListener(data => onDown());
+        trigger.triggers.Add(down);
+        EventTrigger.Entry up = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
+        up.callback.AddListener(data => onUp());
+        trigger.triggers.Add(up);
+    }
+
     static void SetPrivate(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
-    // What Unity's serializer gives every serialized field of a scene or prefab object that the scene file leaves
-    // empty: "" for strings, empty lists and arrays, an UnityEvent, an empty AnimationCurve (never null).
-    static void FillSerializedDefaults(GameObject root)
-    {
-        foreach (MonoBehaviour behaviour in root.GetComponentsInChildren<MonoBehaviour>(true))
-        {
-            if (behaviour.GetType().Assembly != typeof(GameManager).Assembly) continue;
-            FillSerializedDefaults(behaviour);
-        }
-    }
-
-    static void FillSerializedDefaults(MonoBehaviour behaviour)
-    {
-        for (Type t = behaviour.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-        {
-            foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsInitOnly || f.IsLiteral) continue;
-                if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), true)) continue;
-                if (f.IsDefined(typeof(NonSerializedAttribute), true)) continue;
-                if (f.GetValue(behaviour) != null) continue;
-                Type ft = f.FieldType;
-                if (ft == typeof(string)) f.SetValue(behaviour, "");
-                else if (ft.IsArray) f.SetValue(behaviour, Array.CreateInstance(ft.GetElementType(), 0));
-                else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(behaviour, Activator.CreateInstance(ft));
-                else if (ft == typeof(AnimationCurve)) f.SetValue(behaviour, new AnimationCurve());
-                else if (ft.Namespace == "UnityEngine.Events" && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
-                    f.SetValue(behaviour, Activator.CreateInstance(ft));
-            }
-        }
-    }
-}
-
-// A UI object's pointer down / up events (what an EventTrigger component holds in the scene file): the hold-to-repeat
-// buttons (buy rolls, refresh) call their Hold... method on pointer down and their LetGo... method on pointer up.
-public class PointerHoldTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
-{
-    public UnityEvent onPointerDown = new UnityEvent();
-    public UnityEvent onPointerUp = new UnityEvent();
-
-    public void OnPointerDown(PointerEventData eventData)
-    {
-        onPointerDown.Invoke();
-    }
-
-    public void OnPointerUp(PointerEventData eventData)
-    {
-        onPointerUp.Invoke();
     }
 }

@@ -8,7 +8,6 @@ public static partial class GameScene
     static GameObject NormalBlockPrefab()
     {
         NormalBlock block = GameData.BlockPrefab<NormalBlock>("Normal Block");
-        built.Add(block.gameObject);
         return block.gameObject;
     }
 
@@ -18,14 +17,12 @@ public static partial class GameScene
         T block = GameData.BlockPrefab<T>(name);
         block.autoActivate = true;
         if (block is EnergyBlock energyBlock) energyBlock.scaleCurve = Curve(0f, 0f, 0.5f, 1.2f, 1f, 1f);
-        built.Add(block.gameObject);
         return block.gameObject;
     }
 
     static ParticleController ParticlePrefab(string name)
     {
         GameObject prefab = Host.NewPrefab(name);
-        built.Add(prefab);
         return prefab.AddComponent<ParticleController>();
     }
 
@@ -33,7 +30,6 @@ public static partial class GameScene
     static GameObject RelicEntryPrefab()
     {
         GameObject prefab = Host.NewPrefab("Relic Entry");
-        built.Add(prefab);
         prefab.AddComponent<RectTransform>();
         RelicEntry entry = prefab.AddComponent<RelicEntry>();
         Tip(prefab);

@@ -117,9 +117,8 @@ public static partial class GameScene
 
         GameObject buyRolls = UI.Image("Buy Roll Button", parent).gameObject;
         Tip(buyRolls);
-        PointerHoldTrigger hold = buyRolls.AddComponent<PointerHoldTrigger>();
-        hold.onPointerDown.AddListener(() => GameManager.instance.rollManager.HoldBuyRollsButton(false));
-        hold.onPointerUp.AddListener(() => GameManager.instance.rollManager.LetGoBuyRollsButton(false));
+        HoldTrigger(buyRolls, () => GameManager.instance.rollManager.HoldBuyRollsButton(false),
+            () => GameManager.instance.rollManager.LetGoBuyRollsButton(false));
         rollManager.buyRollsButton = buyRolls;
     }
 
@@ -194,7 +193,6 @@ public static partial class GameScene
         panel.diceRoller = diceUIParts.roller;
         panel.diceContainer = diceUIParts.container;
         panel.parentDiceContainer = diceUIParts.containerParent;
-        UI.Text("Dice Selection Title", panel.transform, "Choose a dice face");
 
         Button confirm = UI.Button("Confirm Face Button", panel.transform, () => GameManager.instance.uiManager.diceSelectionPanel.PressFinishSelectionButton());
         CanvasGroup confirmGroup = confirm.gameObject.AddComponent<CanvasGroup>();
@@ -224,9 +222,8 @@ public static partial class GameScene
 
         Button refresh = UI.Button("Refresh Button", shopObject.transform);
         Tip(refresh.gameObject);
-        PointerHoldTrigger hold = refresh.gameObject.AddComponent<PointerHoldTrigger>();
-        hold.onPointerDown.AddListener(() => GameManager.instance.shop.HoldBuyRefreshButton(false));
-        hold.onPointerUp.AddListener(() => GameManager.instance.shop.LetGoBuyRefreshButton(false));
+        HoldTrigger(refresh.gameObject, () => GameManager.instance.shop.HoldBuyRefreshButton(false),
+            () => GameManager.instance.shop.LetGoBuyRefreshButton(false));
         shop.refreshButton = refresh;
         shop.refreshIcon = UI.Image("Refresh Icon", refresh.transform).gameObject;
 

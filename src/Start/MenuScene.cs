@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // The main-menu scene (build index 0), built the way its scene file would hold it:
@@ -188,12 +189,18 @@ public static partial class MenuScene
         tooltip.enabled = false;
     }
 
-    // A MenuButton with the parts MenuButton animates; its Button's onClick calls OnButtonClick.
+    // A MenuButton with the parts MenuButton animates; its Button's onClick calls OnButtonClick,
+    // its EventTrigger the pointer enter/exit/down/up methods.
     static T MenuButton<T>(string name, Transform parent, string title, bool withProgressText) where T : MenuButton
     {
         Button button = UI.Button(name, parent);
         T menuButton = button.gameObject.AddComponent<T>();
         button.onClick.AddListener(menuButton.OnButtonClick);
+        EventTrigger trigger = button.gameObject.AddComponent<EventTrigger>();
+        Trigger(trigger, EventTriggerType.PointerEnter, menuButton.OnButtonEnter);
+        Trigger(trigger, EventTriggerType.PointerExit, menuButton.OnButtonExit);
+        Trigger(trigger, EventTriggerType.PointerDown, menuButton.OnButtonDown);
+        Trigger(trigger, EventTriggerType.PointerUp, menuButton.OnButtonUp);
 
         menuButton.animationContainer = Panel("Animation Container", button.transform);
         Transform container = menuButton.animationContainer.transform;
@@ -216,6 +223,14 @@ public static partial class MenuScene
         menuButton.lockedBackgroundColor = new Color(0.3f, 0.3f, 0.3f, 1f);
         menuButton.onClickDelayed = new List<UnityEvent>();
         return menuButton;
+    }
+
+    static void Trigger(EventTrigger trigger, EventTriggerType type, UnityAction action)
+    {
+        EventTrigger.Entry entry = new EventTrigger.Entry();
+        entry.eventID = type;
+        entry.callback.AddListener(data => action());
+        trigger.triggers.Add(entry);
     }
 
     static void AddDelayed(MenuButton button, UnityAction action)

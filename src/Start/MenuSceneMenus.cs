@@ -6,11 +6,10 @@ using UnityEngine.UI;
 // The main menu's sub menus: achievements, loadout (skins), leaderboards, and the settings panel.
 public static partial class MenuScene
 {
-    // Active at load: its Awake fills the entries (GetComponentsInChildren finds active children only),
-    // and the Achievements button's Start reads its progress. The Back Button closes and hides it.
+    // Inactive until opened: the Achievements button's Start reads its progress, which fills the entries.
     static AchievementsMenu AchievementsMenu(Transform canvas)
     {
-        GameObject menuObject = Panel("Achievements Menu", canvas);
+        GameObject menuObject = Panel("Achievements Menu", canvas, false);
         AchievementsMenu menu = menuObject.AddComponent<AchievementsMenu>();
         Transform t = menuObject.transform;
         menu.progressText = UI.Text("Progress Text", t);
@@ -28,8 +27,7 @@ public static partial class MenuScene
             entry.unlockedBackground.AddComponent<CanvasGroup>();
         }
 
-        Button back = UI.Button("Back Button", t, menu.Close);
-        back.onClick.AddListener(() => menuObject.SetActive(false));
+        UI.Button("Back Button", t, menu.Close);
         return menu;
     }
 
@@ -103,7 +101,8 @@ public static partial class MenuScene
         menu.challengePanel = challengePanel;
         UI.Text("Title", challengePanel.transform, "Challenge");
         menu.challengeLeaderboardNormal = Board("Challenge Board", challengePanel.transform, "Challenge_Normal");
-        UI.Button("Close Button", challengePanel.transform, menu.CloseChallengePanel);
+        // Made before the menu's own Back Button: Escape (the first active "Back Button") closes the panel first.
+        UI.Button("Back Button", challengePanel.transform, menu.CloseChallengePanel);
 
         UI.Button("Refresh Button", t, menu.RefreshLeaderboards);
         UI.Button("Back Button", t, menu.Close);
@@ -124,19 +123,30 @@ public static partial class MenuScene
         Transform t = panel.transform;
         settings.musicVolumeSlider = UI.Slider("Music Volume", t, settings.SetMusicVolume);
         settings.effectsVolumeSlider = UI.Slider("Effects Volume", t, settings.SetEffectsVolume);
-        settings.brightnessSlider = UI.Slider("Brightness", t, settings.SetBrightness);
         settings.screenShakeToggle = UI.Toggle("Screen Shake", t, settings.SetScreenShake);
-        settings.vsyncToggle = UI.Toggle("VSync", t, settings.SetVSync);
         settings.displayModeDropdown = Dropdown("Display Mode", t, settings.SetDisplayMode, "Fullscreen", "Borderless", "Windowed");
         settings.resolutionDropdown = Dropdown("Resolution", t, settings.SetResolution);
-        settings.qualityDropdown = Dropdown("Quality", t, settings.SetQuality, "Low", "Medium", "High");
+
+        // SettingsMenu does not set these three from the saved settings: the scene holds the defaults
+        // (SettingsData's), set before the setters are wired.
+        settings.brightnessSlider = UI.Slider("Brightness", t);
+        settings.brightnessSlider.value = 0.5f;
+        settings.brightnessSlider.onValueChanged.AddListener(settings.SetBrightness);
+        settings.vsyncToggle = UI.Toggle("VSync", t);
+        settings.vsyncToggle.isOn = true;
+        settings.vsyncToggle.onValueChanged.AddListener(settings.SetVSync);
+        settings.qualityDropdown = Dropdown("Quality", t, null, "Low", "Medium", "High");
+        settings.qualityDropdown.value = 2;
+        settings.qualityDropdown.onValueChanged.AddListener(settings.SetQuality);
         settings.difficultyDropdown = Dropdown("Difficulty", t, settings.SetDifficulty, "Casual", "Normal");
     }
 
+    // The settings' dropdowns are the game's BetterDropdown.
     static TMP_Dropdown Dropdown(string name, Transform parent, UnityEngine.Events.UnityAction<int> onValueChanged, params string[] options)
     {
-        TMP_Dropdown dropdown = UI.Dropdown(name, parent, onValueChanged);
+        BetterDropdown dropdown = UI.Add<BetterDropdown>(name, parent);
         dropdown.AddOptions(new List<string>(options));
+        if (onValueChanged != null) dropdown.onValueChanged.AddListener(onValueChanged);
         return dropdown;
     }
 }
