@@ -44,6 +44,12 @@ public class Sequence : MonoBehaviour
         isGenerating = false;
         List<Tile> newTiles = new List<Tile>();
 
+        if (GameManager.instance.wonGame || GameManager.instance.lostGame)
+        {
+            // The run is over: the rest of the roll is not made.
+            tilesLeft = 0;
+        }
+
         while (tilesLeft > 0)
         {
             int sequenceNumber = currentTile + 1;

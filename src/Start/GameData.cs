@@ -47,9 +47,11 @@ using UnityEngine.Audio;
 //   JourneyMonumentEntries  List<MonumentEntry> GameModeManager.journeyMonumentEntries (Ending at 2500)
 //   GetMonument(name) Monument            one of Monuments by monumentName
 //   Achievements      List<Achievement>   "Achievements" (prefabs): high tile values, WIN_GAMEMODE per mode, WIN_CITY_SFX
-//   MaterialSkins     List<MaterialSkin>  "Skins/MaterialSkins" (MaterialStandard, one per UpgradeMonument)
-//   ParticleSkins     List<ParticleSkin>  "Skins/ParticleSkins" (SmashStandard, SpawnNone, the rank skins "Tier<n>")
-//   SoundSkins        List<SoundSkin>     "Skins/SoundSkins" (SoundStandard, City)
+//   MaterialSkins     List<MaterialSkin>  "Skins/MaterialSkins" (MaterialStandard, one per UpgradeMonument, Tier3, Tier7)
+//   ParticleSkins     List<ParticleSkin>  "Skins/ParticleSkins" (SmashStandard, SpawnNone, Tier2, Tier4, Tier6, Tier8)
+//   SoundSkins        List<SoundSkin>     "Skins/SoundSkins" (SoundStandard, City, Tier5)
+//                                         (source = the unlock key: "Tier<n>" = reaching Rank n, a monument's name = reaching
+//                                         it, "City" comes with the City monument; the loadout shows the hint from it)
 //   AllSkins          List<Skin>          all of the above (SkinMenu.allSkins; one SkinEntry each in the loadout)
 // ---- Shared builder for a block's parts (monument blocks here, BlockManager's block prefabs in GameScene) ----
 //   AddBlockParts(Block block)            gives a Block object its parts and sets its fields: "Model" (MeshRenderer, the

@@ -27,13 +27,15 @@ public static partial class GameData
         // The last level never ends (RollManager reads costIntervals[rollLevel] without a bound).
         CostIntervals = new List<CostInterval>
         {
-            Interval(5, 5), Interval(6, 15), Interval(8, 40), Interval(10, 100), Interval(12, 250), Interval(15, 600),
-            Interval(20, 1500), Interval(25, 4000), Interval(30, 10000), Interval(40, 30000), Interval(1000000, 100000)
+            Interval(4, 3), Interval(5, 4), Interval(6, 6), Interval(8, 8), Interval(10, 11), Interval(12, 15),
+            Interval(15, 20), Interval(20, 27), Interval(25, 36), Interval(30, 50), Interval(40, 80),
+            Interval(50, 130), Interval(60, 200), Interval(1000000, 300)
         };
         CostIntervalsEasy = new List<CostInterval>
         {
-            Interval(5, 4), Interval(6, 10), Interval(8, 25), Interval(10, 60), Interval(12, 150), Interval(15, 400),
-            Interval(20, 1000), Interval(25, 2500), Interval(30, 6000), Interval(40, 20000), Interval(1000000, 60000)
+            Interval(4, 2), Interval(5, 3), Interval(6, 4), Interval(8, 6), Interval(10, 8), Interval(12, 11),
+            Interval(15, 15), Interval(20, 20), Interval(25, 27), Interval(30, 36), Interval(40, 55),
+            Interval(50, 90), Interval(60, 140), Interval(1000000, 200)
         };
         PointsIntervals = new List<PointsInterval>
         {

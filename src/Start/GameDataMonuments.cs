@@ -85,7 +85,7 @@ public static partial class GameData
         plank.AddComponent<MeshFilter>();
         plank.AddComponent<MeshRenderer>().material = UI.Material("Plank");
         Rigidbody body = plank.AddComponent<Rigidbody>();
-        body.isKinematic = true;
+        body.useGravity = false;
         trigger.plank = plank;
 
         Monuments.Add(monument);

@@ -64,9 +64,9 @@ public static partial class GameData
             "Add {val} to a single dice face.", "+{val}"));
         pool.Add(NewUpgrade("Roll Tiles", UpgradeType.ROLLS_ADD, Rarity.RARE, 20, 1f, TileType.ROLL, 0.03f, 0,
             "Each tile has a {prob%} chance to be a Roll tile that gives {val} roll.", "+{val}"));
-        pool.Add(NewUpgrade("Energy Tiles", UpgradeType.ENERGY_ADD, Rarity.COMMON, 15, 1f, TileType.ENERGY, 0.04f, 0,
+        pool.Add(NewUpgrade("Energy Tiles", UpgradeType.ENERGY_ADD, Rarity.RARE, 15, 1f, TileType.ENERGY, 0.04f, 0,
             "Each tile has a {prob%} chance to be an Energy tile that gives {val} energy.", "+{val}"));
-        pool.Add(NewUpgrade("Refresh Tiles", UpgradeType.REFRESH_ADD, Rarity.COMMON, 10, 2f, TileType.REFRESH, 0.04f, 0,
+        pool.Add(NewUpgrade("Refresh Tiles", UpgradeType.REFRESH_ADD, Rarity.RARE, 10, 2f, TileType.REFRESH, 0.04f, 0,
             "Each tile has a {prob%} chance to be a Refresh tile that gives {val} free refreshes.", "+{val}"));
 
         // Tier 1

@@ -15,7 +15,6 @@ using UnityEngine.UI;
 // Awake order = creation order, Start order too: managers first, then the camera and the UI that read them.
 public static partial class GameScene
 {
-
     static GameManager gm;
     static GameObject canvas;
     static Camera mainCamera;
@@ -25,10 +24,10 @@ public static partial class GameScene
     public static void Build()
     {
         // Time.timeScale outlives scene loads (as in Unity); the pause menu sets it to 0 and restarting from there
-        // (hold X) would start the new run frozen: the scene starts running.
+        // (hold X) would start the new run frozen. The game scene starts running.
         Time.timeScale = 1f;
 
-        GameEvents gameEvents = Root<GameEvents>("GameEvents");
+        Root<GameEvents>("GameEvents");
 
         AccountManager accountManager = Root<AccountManager>("AccountManager");
         accountManager.ranks = GameData.Ranks;
@@ -80,7 +79,7 @@ public static partial class GameScene
         BuildCanvas();
         gm.canvas = canvas;
 
-        FeelManager feel = BuildFeel();
+        BuildFeel();
         BuildWorld();
 
         WireGameplay();
@@ -186,7 +185,7 @@ public static partial class GameScene
     }
 
     // ---- Feel: camera shakes and the post-process volume ----
-    static FeelManager BuildFeel()
+    static void BuildFeel()
     {
         FeelManager feel = Root<FeelManager>("FeelManager");
         feel.rollPlayer = FeedbackPlayer("Roll Feedback", feel.transform, false);
@@ -199,7 +198,6 @@ public static partial class GameScene
         Volume volume = UI.Add<Volume>("Global Volume", feel.transform);
         volume.profile = ScriptableObject.CreateInstance<VolumeProfile>(); // the profile holds vignette, bloom, lens distortion
         feel.volume = volume;
-        return feel;
     }
 
     static MMF_Player FeedbackPlayer(string name, Transform parent, bool looper)
@@ -210,16 +208,17 @@ public static partial class GameScene
         return player;
     }
 
-    // ---- the world on the way: a ground box that lifts the ground of the blocks over it, an event box that wakes up
+    // ---- the world on the way: a ground box that lifts the ground of the block over it, an event box that wakes up
     // falling rocks when a block enters it ----
     static void BuildWorld()
     {
+        // A raised bit of ground under tile 10 (z 12.5): it lifts that block's ground by its top (0.25).
         GameObject groundBox = RootObj("Ground Box");
         groundBox.transform.position = new Vector3(0f, 0f, 12.5f);
         BoxCollider groundCollider = groundBox.AddComponent<BoxCollider>();
-        groundCollider.size = new Vector3(3f, 0.5f, 5f);
+        groundCollider.size = new Vector3(3f, 0.5f, 1.25f);
         groundCollider.isTrigger = true;
-        groundBox.AddComponent<GroundBox>();
+        groundBox.AddComponent<GroundBox>().isSingleBlock = true;
 
         GameObject rocks = RootObj("Falling Rocks");
         rocks.transform.position = new Vector3(2f, 3f, 25f);

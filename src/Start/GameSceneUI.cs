@@ -179,8 +179,7 @@ public static partial class GameScene
             roller.diceFaces.Add(face);
         }
 
-        ui.diceSelectionPanel = null; // set by BuildDiceSelectionPanel
-        diceUIParts = (roller, diceContainer, diceContainerParent);
+        diceUIParts = (roller, diceContainer, diceContainerParent); // for the face selection panel (drawn later)
     }
 
     static (DiceRoller roller, GameObject container, GameObject containerParent) diceUIParts;
@@ -240,6 +239,8 @@ public static partial class GameScene
         shop.curseShopEntry = BuildShopEntry<CurseShopEntry>("Curse Shop Entry", shopObject.transform, false);
     }
 
+    // A shop slot; clicking it buys its offer. The temporary slot (its offer is held while it shows, free) and the curse
+    // slot (forces its upgrade) have no buy button.
     static T BuildShopEntry<T>(string name, Transform parent, bool unlocked) where T : ShopEntry
     {
         GameObject entryObject = Rect(name, parent, unlocked);
@@ -247,8 +248,11 @@ public static partial class GameScene
         T entry = entryObject.AddComponent<T>();
         entry.unlocked = unlocked;
         Tip(entryObject);
-        Button button = entryObject.AddComponent<Button>();
-        button.onClick.AddListener(() => GameManager.instance.shop.BuyUpgrade(entry));
+        if (typeof(T) == typeof(ShopEntry))
+        {
+            Button button = entryObject.AddComponent<Button>();
+            button.onClick.AddListener(() => GameManager.instance.shop.BuyUpgrade(entry));
+        }
 
         entry.uiBlock2D = UI.Add<UIBlock2D>(name + " Glow", entryObject.transform);
         entry.uiBlock2D.Gradient.Color = new Color(0.3f, 0.3f, 0.35f);

@@ -389,6 +389,18 @@ namespace UnityEngine
                     Frame();
                     break;
                 }
+                case "drag":  // drag DX DY S: mouse button 0 held while the mouse moves DX, DY pixels over S seconds
+                {
+                    var a = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    float dx = 0f, dy = 0f, secs = 0f;
+                    if (a.Length != 3 || !float.TryParse(a[0], NumberStyles.Float, CultureInfo.InvariantCulture, out dx) || !float.TryParse(a[1], NumberStyles.Float, CultureInfo.InvariantCulture, out dy)
+                        || !float.TryParse(a[2], NumberStyles.Float, CultureInfo.InvariantCulture, out secs)) { Console.WriteLine($"[host] bad command {line}"); Frame(); break; }
+                    int frames = Math.Max(1, (int)Math.Round(secs / FrameTime));
+                    Input.Press(KeyCode.Mouse0); Frame();
+                    for (int i = 0; i < frames; i++) { Input.mousePosition += new Vector3(dx / frames, dy / frames, 0f); Frame(); }
+                    Input.Release(KeyCode.Mouse0); Frame();
+                    break;
+                }
                 case "click":
                 case "hover":
                 case "leave":

@@ -104,11 +104,14 @@ namespace UnityEngine
             for (int i = 0; i < cols.Count; i++) bounds[i] = cols[i].bounds;
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
-            for (int i = 0; i < cols.Count; i++)
-                for (int j = i + 1; j < cols.Count; j++)
+            // Only pairs with a trigger can raise OnTriggerEnter: each trigger against every other collider, each pair once.
+            for (int t = 0; t < cols.Count; t++)
+                for (int o = 0; cols[t].isTrigger && o < cols.Count; o++)
                 {
+                    if (o == t || cols[o].isTrigger && o < t) continue;
+                    int i = System.Math.Min(t, o), j = System.Math.Max(t, o);
                     var a = cols[i]; var b = cols[j];
-                    if (!a.isTrigger && !b.isTrigger || a.go == b.go || !bounds[i].Intersects(bounds[j])) continue;
+                    if (a.go == b.go || !bounds[i].Intersects(bounds[j])) continue;
                     now.Add((a, b));
                     if (!touching.Contains((a, b))) entered.Add((a, b));
                 }

@@ -1,0 +1,266 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// The rules the jobs rest on, related cases grouped.
+public class RulesTests : Play
+{
+    [Fact]
+    public void GeneratedTilesHaveTheValuesAndChancesTheTileEntriesShow()
+    {
+        StartGame();
+        Unlock(Pool("Light Lucky Polish")); // Light +3 for half the tiles
+        Unlock(Pool("Light Amplifier"));    // Light x(1 + 0.5)
+        Unlock(Pool("Dark Resonance"));     // Dark x1.5
+        Unlock(Pool("Dark Tint"));
+        Unlock(Pool("Dark Tint"));          // Dark +10% chance
+        TileEntry light = Tiles(TileType.LIGHT), dark = Tiles(TileType.DARK);
+        Assert.Equal((2, 3.75f, 6), (light.GetMinValue(), light.GetExpectedValue(), light.GetMaxValue()));
+        Assert.Equal((2, 1.5f, 2), (dark.GetMinValue(), dark.GetExpectedValue(), dark.GetMaxValue()));
+        Assert.Equal(0.55f, dark.GetChance(), 4);
+        Assert.Equal(0.5f, light.GetChance(), 4);
+
+        Faces(99);
+        Roll();
+        var tiles = GM.sequence.tiles.Cast<NormalTile>().ToList();
+        Assert.Equal(99, tiles.Count);
+        Assert.All(tiles.Where(t => t.tileType == TileType.DARK), t => Assert.Equal(2, t.value));
+        Assert.All(tiles.Where(t => t.tileType == TileType.LIGHT), t => Assert.Contains(t.value, new long[] { 2, 6 }));
+        Assert.InRange(tiles.Count(t => t.tileType == TileType.DARK) / 99f, 0.55f - 0.16f, 0.55f + 0.16f);
+        Assert.InRange(tiles.Where(t => t.tileType == TileType.LIGHT).Average(t => t.value), 3.75f - 1.1f, 3.75f + 1.1f);
+        Assert.Equal(tiles.Sum(t => t.value), GM.GetPoints());
+    }
+
+    [Fact]
+    public void ShopCostAddsTheTileValueShareAndTakesTheDiscounts()
+    {
+        Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
+        StartGame();
+        ShopEntry entry = GM.shop.allShopEntries[0];
+        Assert.Equal((10, 3f, 0.1f), (Pool("Light Polish").cost, Pool("Light Carving").value, Pool("Bargain").value)); // the data below
+        entry.SetUpgrade(Pool("Light Polish")); // costs 10
+        Assert.Equal("30", entry.costText.text); // + ceil(20 * (1 * 50% + 1 * 50%))
+        Unlock(Pool("Light Carving"));           // Light tiles worth 4
+        Assert.Equal("60", entry.costText.text); // + ceil(20 * (4 * 50% + 1 * 50%))
+        Unlock(Pool("Bargain"));
+        Assert.Equal("54", entry.costText.text); // -10%
+        Unlock(Pool("Bargain"));
+        Assert.Equal("48", entry.costText.text); // -10% of that
+        Run("key KeypadDivide", "click Shop Entry 1");
+        Assert.Equal(100 - 48, GM.GetPoints());
+    }
+
+    [Fact]
+    public void RollAndRefreshCostsRiseWithTheTier()
+    {
+        Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
+        StartGame();
+        Assert.Equal(new[] { 1, 2, 3, 4, 5, 10, 7 }, Enumerable.Range(0, 7).Select(GM.rollManager.GetRollCost));
+        Assert.Equal(1, GM.shop.GetRefreshCost());
+        Upgrade zero = Pool("Sculpt"); // tiles worth 0: energy only from the dev key
+        zero.value = -1;
+        Unlock(zero);
+        Faces(150);
+        string text = "";
+        while (GM.monumentManager.GetCurrentTier() < 3)
+        {
+            RollToMonument();
+            text = Choose(PathBlock(0)) + Text("Tier Notification Text");
+        }
+        Assert.Contains("Rolls now cost 4 energy.\nRefreshing now costs 2 energy.", text);
+        Run("key Keypad7", "key R", "key R", "key R");
+        int energy = GM.GetEnergy();
+        Run("key R");
+        Assert.Equal(energy - 2, GM.GetEnergy());
+        Run("key B");
+        Assert.Equal(energy - 2 - 4, GM.GetEnergy());
+    }
+
+    [Fact]
+    public void TheEnergyBarGivesLevelPlusOneEnergyPerFillAndLevelsUpAfterItsFills()
+    {
+        StartGame();
+        CostInterval level1 = GameData.CostIntervals[0], level2 = GameData.CostIntervals[1];
+        int tile = (int)level1.costIncrement;
+        Upgrade worth = Pool("Sculpt"); // every tile fills the first level's bar once
+        worth.value = tile - 1;
+        Unlock(worth);
+        Faces(level1.upperLimit + 1);
+        Roll();
+        Run("wait " + (level1.upperLimit * 0.6f + 1));
+        Assert.Equal((1, 0), (GM.rollManager.rollLevel, GM.rollManager.currentIteration));
+        int energy = level1.upperLimit - 1 + 2; // the fill that levels up gives the new level's energy
+        Assert.Equal(energy, GM.GetEnergy());
+        Assert.Equal(tile + " | " + level2.costIncrement, Text("Energy Bar Text"));
+
+        int more = (int)((2 * level2.costIncrement - 1) / tile); // tiles for two fills of the second level
+        long left = tile * (more + 1) - 2 * level2.costIncrement;
+        Assert.InRange(left, 0, level2.costIncrement - 1);
+        Faces(more);
+        Roll();
+        Run("wait 2");
+        Assert.Equal((1, 2), (GM.rollManager.rollLevel, GM.rollManager.currentIteration));
+        Assert.Equal(energy + 2 + 2, GM.GetEnergy());
+        Assert.Equal(left + " | " + level2.costIncrement, Text("Energy Bar Text"));
+        Assert.Equal("Level 2 (2/" + level2.upperLimit + ")", GM.rollManager.progressBar.GetComponent<TooltipTrigger>().header);
+    }
+
+    [Fact]
+    public void RelicsTriggerOnTheirConditions()
+    {
+        Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
+        StartGame();
+        Upgrade zero = Pool("Sculpt"); // tiles worth 0: the energy bar stays empty
+        zero.value = -1;
+        Unlock(zero);
+        Run("key Keypad7");
+
+        RelicEntry milestone = Relic(RelicType.DISTANCE_GET_ROLL); // every 25 tiles: 1 energy
+        RelicEntry dejaVu = Relic(RelicType.SAME_ROLL_STREAK);     // the same roll twice in a row: 3 energy
+        Faces(5);
+        Roll(5);
+        Assert.Equal(20 + 1 + 3 + 3, GM.GetEnergy());
+        Assert.Equal("100", milestone.statusText.text);
+        Assert.Equal("5", dejaVu.statusText.text);
+
+        RelicEntry recycler = Relic(RelicType.REFRESH_GET_ENERGY); // every 5 refreshes: 2 energy
+        Relic(RelicType.SHOP_TEMP_SLOT);                           // each refresh: a temporary offer, yours until the next
+        void Refresh(string key = "key R")
+        {
+            Run(key);
+            if (GM.uiManager.diceSelectionPanel.isSelecting) // the temporary offer was a dice face
+                Run("click Dice Face 1", "click Confirm Face Button", "wait 0.6");
+        }
+        for (int i = 0; i < 4; i++) Refresh();
+        Assert.Equal("4", recycler.statusText.text);
+        ShopEntry temporary = GM.shop.GetTemporaryShopEntry();
+        Assert.True(temporary.unlocked && temporary.gameObject.activeInHierarchy);
+        Assert.Equal(new[] { temporary.GetUpgrade() }, GM.upgradeManager.unlockedUpgrades.Where(u => u.upgradeSource == UpgradeSource.SHOP_TEMP));
+        Refresh();
+        Run("wait 1.2");
+        Assert.Equal(27 - 2 + 2, GM.GetEnergy());
+        Assert.Equal("0", recycler.statusText.text);
+        Assert.Equal(new[] { temporary.GetUpgrade() }, GM.upgradeManager.unlockedUpgrades.Where(u => u.upgradeSource == UpgradeSource.SHOP_TEMP));
+
+        Run("key Keypad0");
+        Relic(RelicType.GOLD_DICE); // at most 3 rolls, every face +3
+        Assert.Equal(3, GM.GetRollsLeft());
+        Assert.All(Dice.GetCalculatedFaces(), f => Assert.Equal(8, f));
+        Relic(RelicType.UPGRADE_SHOP); // the shop goes up a tier for free (new offers)
+        Refresh("wait 0.1");
+        Assert.Equal(1, GM.shop.shopLevel);
+        Assert.Equal(27, GM.GetEnergy());
+
+        Relic(RelicType.MIRROR_SHOP).relic.probability = 1f; // buying a Light or Dark upgrade also gives its twin
+        GM.shop.allShopEntries[0].SetUpgrade(Pool("Light Polish"));
+        int dark = Tiles(TileType.DARK).GetMaxValue();
+        Run("key KeypadDivide", "click Shop Entry 1");
+        Assert.Contains(GM.upgradeManager.unlockedUpgrades, u => u.upgradeName == "Dark Polish");
+        Assert.Equal(dark + 1, Tiles(TileType.DARK).GetMaxValue());
+    }
+
+    [Fact]
+    public void ARollWaitsAtTheMonumentEvenWithoutRollsAndGoesOnAfterTheChoice()
+    {
+        Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
+        StartGame();
+        Upgrade zero = Pool("Sculpt"); // no points, no energy
+        zero.value = -1;
+        Unlock(zero);
+        Faces(30);
+        Roll(3);
+        for (int i = 0; i < 6; i++) Run("key Ampersand");
+        Assert.Equal(1, GM.GetRollsLeft());
+        Roll();
+        Assert.True(GM.sequence.IsGenerating());
+        Run("wait 3");
+        Assert.False(GM.lostGame);
+        Assert.Equal(100, GM.blockManager.blocks.Count);
+        Block chosen = PathBlock(2), other = PathBlock(0);
+        Choose(chosen);
+        Assert.Equal(120, GM.blockManager.blocks.Count);
+        Assert.Same(chosen, GM.blockManager.blocks[99]);
+        Choose(other);
+        Assert.Single(GM.relicManager.relicEntries);
+        Run("wait 1.5");
+        Assert.True(GM.lostGame);
+    }
+
+    [Fact]
+    public void XpOfARunCanRaiseSeveralLevelsAndARankAndTheTopRankHasNoNext()
+    {
+        StartGame(GameMode.STANDARD, ("XPFromLastTime", 500));
+        Assert.Equal((3, 5), (GameData.Ranks[1].levelRequired, GameData.Ranks[2].levelRequired)); // the data below
+        Run("key Escape", "click Surrender Button", "wait 12");
+        Assert.Equal(500, Int("TotalExperience")); // 200 to level 2, 250 to level 3, 50 more
+        Assert.Equal("Lvl. 3", Text("Lose Level Text"));
+        Assert.Equal("50/300", Text("Lose XP Text"));
+        Assert.Equal(GameData.Ranks[1].rankName, Text("Lose Rank Text")); // the second rank, at level 3
+        Assert.Equal(1, Int("Tier2"));
+        Assert.Equal(0, Int("Tier3"));
+
+        Saved(("TotalExperience", 200000));
+        Restart();
+        Run("wait 3.1", "key Space", "wait 0.8");
+        Assert.Equal(GameData.Ranks.Last().rankName, Text("User Panel/Rank Text"));
+        Assert.DoesNotContain("Next Rank", Text("Account Progress Bar/Progress Text"));
+    }
+
+    [Fact]
+    public void WinsAndLossesKeepTheirRecords()
+    {
+        Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
+        StartGame(GameMode.MAYHEM_TIMED, ("MAYHEM", 1), ("BestScore", 50));
+        GM.gameTime = 10f;
+        Run("wait 0.02");
+        Assert.Equal("14:50", Text("Timer Text"));
+        GM.gameTime = 100.5f;
+        Run("key Keypad9", "wait 1");
+        Assert.InRange(FBPP.GetFloat("MAYHEM_TIMED_NORMAL_BestTime", -1), 100.5f, 100.55f);
+        Assert.Contains("01:40", Text("Win Subtitle"));
+        Assert.Equal((1, 1), (Int("Wins"), Int("MAYHEM_TIMED")));
+
+        Restart();
+        Run("wait 3.1", "key Space", "wait 0.8", "click Timed Button", "wait 1.2");
+        Faces(1);
+        Roll();
+        GM.gameTime = 899.5f;
+        Run("wait 1");
+        Assert.True(GM.lostGame);
+        Assert.Equal("You were too slow...", Text("Lose Title"));
+        Assert.Contains("<color=yellow>50<color=white>", Text("Lose Subtitle"));
+        Assert.Equal(50, Int("BestScore"));
+        Assert.InRange(FBPP.GetFloat("MAYHEM_TIMED_NORMAL_BestTime", -1), 100.5f, 100.55f);
+        Assert.Equal(1, Int("Wins"));
+    }
+
+    [Fact]
+    public void EachModeOpensWhenThePreviousOneIsWon()
+    {
+        StartMenu(("STANDARD", 1));
+        TooltipTrigger Lock(string mode) => Host.FindActive(mode + " Button/Animation Container/Locked Icon")?.GetComponent<TooltipTrigger>();
+        Assert.Null(Lock("Journey"));
+        Assert.True(Lock("Mayhem").enabled);  // the next one to win: says how
+        Assert.False(Lock("Timed").enabled);
+        Run("click Mayhem Button", "wait 1");
+        Assert.Equal("MainMenu", SceneName);
+        Run("click Journey Button", "wait 1.2");
+        Assert.Equal(GameMode.JOURNEY, PersistenceManager.currentGameMode);
+        Assert.Equal("Garden", GM.monumentManager.GetCurrentMonument().monumentName);
+    }
+
+    [Fact]
+    public void SettingsChangedInThePauseMenuAreSavedAndReadBack()
+    {
+        StartGame();
+        Run("key Escape", "set Music Volume Slider 0.4", "set Screen Shake Toggle false", "set Display Mode Dropdown 1", "key Escape");
+        Restart();
+        Run("wait 3.1", "key Space", "wait 0.8", "click Settings Tab", "wait 0.4");
+        Assert.Equal(0.4f, Host.FindActive("Music Volume").GetComponent<Slider>().value, 3);
+        Assert.False(Host.FindActive("Screen Shake").GetComponent<Toggle>().isOn);
+        Assert.Equal(1, Host.FindActive("Display Mode").GetComponent<TMPro.TMP_Dropdown>().value);
+        Assert.Equal(FullScreenMode.FullScreenWindow, UnityEngine.Screen.fullScreenMode);
+    }
+}
