@@ -22,15 +22,23 @@ public class RulesTests : Play
         Assert.Equal(0.55f, dark.GetChance(), 4);
         Assert.Equal(0.5f, light.GetChance(), 4);
 
-        Faces(99);
+        Upgrade allDark = Pool("Dark Tint"); // Dark tiles only: the entries show 100% and 0%
+        allDark.value = 0.9f;
+        Unlock(allDark);
+        Assert.Equal((1f, 0.5f), (dark.GetChance(), light.GetChance()));
+        Faces(40);
+        Roll();
+        Assert.All(GM.sequence.tiles, t => Assert.Equal((TileType.DARK, 2L), (((NormalTile)t).tileType, t.value)));
+
+        Upgrade allLight = Pool("Light Tint"); // Light tiles only
+        allLight.value = 2f;
+        Unlock(allLight);
+        Assert.Equal((0f, 1f), (dark.GetChance(), light.GetChance()));
         Roll();
         var tiles = GM.sequence.tiles.Cast<NormalTile>().ToList();
-        Assert.Equal(99, tiles.Count);
-        Assert.All(tiles.Where(t => t.tileType == TileType.DARK), t => Assert.Equal(2, t.value));
-        Assert.All(tiles.Where(t => t.tileType == TileType.LIGHT), t => Assert.Contains(t.value, new long[] { 2, 6 }));
-        Assert.InRange(tiles.Count(t => t.tileType == TileType.DARK) / 99f, 0.55f - 0.16f, 0.55f + 0.16f);
-        Assert.InRange(tiles.Where(t => t.tileType == TileType.LIGHT).Average(t => t.value), 3.75f - 1.1f, 3.75f + 1.1f);
-        Assert.Equal(tiles.Sum(t => t.value), GM.GetPoints());
+        Assert.All(tiles, t => Assert.Equal(TileType.LIGHT, t.tileType));
+        Assert.Equal(new long[] { 2, 6 }, tiles.Select(t => t.value).Distinct().OrderBy(v => v)); // min, and max when the +3 triggers
+        Assert.Equal(40 * 2 + tiles.Sum(t => t.value), GM.GetPoints());
     }
 
     [Fact]

@@ -27,15 +27,15 @@ public static partial class GameData
         // The last level never ends (RollManager reads costIntervals[rollLevel] without a bound).
         CostIntervals = new List<CostInterval>
         {
-            Interval(4, 3), Interval(5, 4), Interval(6, 6), Interval(8, 8), Interval(10, 11), Interval(12, 15),
-            Interval(15, 20), Interval(20, 27), Interval(25, 36), Interval(30, 50), Interval(40, 80),
-            Interval(50, 130), Interval(60, 200), Interval(1000000, 300)
+            Interval(4, 4), Interval(5, 8), Interval(6, 15), Interval(8, 25), Interval(10, 40), Interval(12, 60),
+            Interval(15, 90), Interval(20, 140), Interval(25, 220), Interval(30, 400), Interval(40, 800),
+            Interval(50, 1600), Interval(60, 3000), Interval(1000000, 5000)
         };
         CostIntervalsEasy = new List<CostInterval>
         {
-            Interval(4, 2), Interval(5, 3), Interval(6, 4), Interval(8, 6), Interval(10, 8), Interval(12, 11),
-            Interval(15, 15), Interval(20, 20), Interval(25, 27), Interval(30, 36), Interval(40, 55),
-            Interval(50, 90), Interval(60, 140), Interval(1000000, 200)
+            Interval(4, 3), Interval(5, 5), Interval(6, 10), Interval(8, 16), Interval(10, 26), Interval(12, 40),
+            Interval(15, 60), Interval(20, 90), Interval(25, 140), Interval(30, 260), Interval(40, 520),
+            Interval(50, 1000), Interval(60, 2000), Interval(1000000, 3200)
         };
         PointsIntervals = new List<PointsInterval>
         {

@@ -89,20 +89,13 @@ public static partial class GameScene
     static void BuildLeaderboards()
     {
         Transform parent = RootObj("Leaderboards").transform;
-        gm.highestTileLeaderboardCasual = Leaderboard("HighestTile_Casual", parent);
-        gm.highestTileLeaderboardNormal = Leaderboard("HighestTile_Normal", parent);
-        gm.highestRollLeaderboardCasual = Leaderboard("HighestRoll_Casual", parent);
-        gm.highestRollLeaderboardNormal = Leaderboard("HighestRoll_Normal", parent);
-        gm.mayhemTimedCasual = Leaderboard("MayhemTimed_Casual", parent);
-        gm.mayhemTimedNormal = Leaderboard("MayhemTimed_Normal", parent);
-        gm.challengeLeaderboard = Leaderboard("Challenge_Normal", parent);
-    }
-
-    static LeastSquares.SteamLeaderboard Leaderboard(string name, Transform parent)
-    {
-        LeastSquares.SteamLeaderboard board = UI.Add<LeastSquares.SteamLeaderboard>(name, parent);
-        board.leaderboardName = name;
-        return board;
+        gm.highestTileLeaderboardCasual = UI.Leaderboard("HighestTile_Casual", parent);
+        gm.highestTileLeaderboardNormal = UI.Leaderboard("HighestTile_Normal", parent);
+        gm.highestRollLeaderboardCasual = UI.Leaderboard("HighestRoll_Casual", parent);
+        gm.highestRollLeaderboardNormal = UI.Leaderboard("HighestRoll_Normal", parent);
+        gm.mayhemTimedCasual = UI.Leaderboard("MayhemTimed_Casual", parent);
+        gm.mayhemTimedNormal = UI.Leaderboard("MayhemTimed_Normal", parent);
+        gm.challengeLeaderboard = UI.Leaderboard("Challenge_Normal", parent);
     }
 
     // ---- sound ----

@@ -93,19 +93,12 @@ public static partial class MenuScene
     static void Leaderboards(MenuManager menu)
     {
         Transform parent = UI.Obj("Leaderboards").transform;
-        menu.highestTileLeaderboardCasual = Leaderboard("HighestTile_Casual", parent);
-        menu.highestTileLeaderboardNormal = Leaderboard("HighestTile_Normal", parent);
-        menu.highestRollLeaderboardCasual = Leaderboard("HighestRoll_Casual", parent);
-        menu.highestRollLeaderboardNormal = Leaderboard("HighestRoll_Normal", parent);
-        menu.mayhemTimedLeaderboardCasual = Leaderboard("MayhemTimed_Casual", parent);
-        menu.mayhemTimedLeaderboardNormal = Leaderboard("MayhemTimed_Normal", parent);
-    }
-
-    static LeastSquares.SteamLeaderboard Leaderboard(string name, Transform parent)
-    {
-        LeastSquares.SteamLeaderboard board = UI.Add<LeastSquares.SteamLeaderboard>(name, parent);
-        board.leaderboardName = name;
-        return board;
+        menu.highestTileLeaderboardCasual = UI.Leaderboard("HighestTile_Casual", parent);
+        menu.highestTileLeaderboardNormal = UI.Leaderboard("HighestTile_Normal", parent);
+        menu.highestRollLeaderboardCasual = UI.Leaderboard("HighestRoll_Casual", parent);
+        menu.highestRollLeaderboardNormal = UI.Leaderboard("HighestRoll_Normal", parent);
+        menu.mayhemTimedLeaderboardCasual = UI.Leaderboard("MayhemTimed_Casual", parent);
+        menu.mayhemTimedLeaderboardNormal = UI.Leaderboard("MayhemTimed_Normal", parent);
     }
 
     // ---- Main menu: category tabs and their panels, user panel, bottom buttons ----

@@ -112,7 +112,7 @@ public static partial class MenuScene
     static LeastSquares.LeaderboardUI Board(string name, Transform parent, string leaderboardName)
     {
         LeastSquares.LeaderboardUI board = Panel(name, parent).AddComponent<LeastSquares.LeaderboardUI>();
-        board.leaderboard = Leaderboard(leaderboardName, board.transform);
+        board.leaderboard = UI.Leaderboard(leaderboardName, board.transform);
         return board;
     }
 

@@ -83,4 +83,12 @@ public static class UI
     {
         return AudioClip.Create(name, 1, 1, 44100, false);
     }
+
+    // A Steam leaderboard named after its board.
+    public static LeastSquares.SteamLeaderboard Leaderboard(string name, Transform parent)
+    {
+        LeastSquares.SteamLeaderboard board = Add<LeastSquares.SteamLeaderboard>(name, parent);
+        board.leaderboardName = name;
+        return board;
+    }
 }
