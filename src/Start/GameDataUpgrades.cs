@@ -205,8 +205,11 @@ public static partial class GameData
             "Rolling the same number {cond} times in a row gives {val} energy."));
         Relics.Add(NewRelic("Market Stall", RelicType.SHOP_TEMP_SLOT, 0f, 0f, 0f, 1f, TileType.ALL,
             "A temporary shop slot whose upgrade is yours until the next refresh."));
-        Relics.Add(NewRelic("Titanium Dice", RelicType.TITANIUM_DICE, 1f, 0f, 0f, 1f, TileType.ALL,
-            "Refresh tiles also give {val} energy."));
+        RelicUpgrade titaniumDice = NewRelic("Titanium Dice", RelicType.TITANIUM_DICE, 1f, 0f, 0f, 1f, TileType.REFRESH,
+            "Refresh tiles give {val} more free refresh.");
+        titaniumDice.linkedUpgrades.Add(NewUpgrade("Titanium Dice Refresh", UpgradeType.REFRESH_TILE_ADD, Rarity.LEGENDARY, 0, 1f, TileType.REFRESH, 1f, 1000,
+            "Refresh tiles give {val} more free refresh.", "+{val}"));
+        Relics.Add(titaniumDice);
         Relics.Add(NewRelic("Shop Key", RelicType.UPGRADE_SHOP, 0f, 0f, 0f, 1f, TileType.ALL,
             "The shop goes up one tier for free."));
     }

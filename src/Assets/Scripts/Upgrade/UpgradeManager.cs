@@ -248,15 +248,7 @@ public class UpgradeManager : MonoBehaviour
         if (upgradeBlock is PurpleBlock)
         {
             // A purple tile gives its reward; its upgrade stays the chance it came from.
-            Upgrade reward = upgradeBlock.GetUpgrade();
-            GiveReward(reward);
-
-            RelicEntry titaniumDiceRelic = GameManager.GetRelicEntry(RelicType.TITANIUM_DICE);
-            if (reward.upgradeType == UpgradeType.REFRESH_ADD && titaniumDiceRelic != null)
-            {
-                titaniumDiceRelic.Trigger();
-                GameManager.instance.AddEnergy((int)titaniumDiceRelic.GetValue());
-            }
+            GiveReward(upgradeBlock.GetUpgrade());
             return;
         }
 
