@@ -23,10 +23,6 @@ public static partial class GameScene
 
     public static void Build()
     {
-        // Time.timeScale outlives scene loads (as in Unity); the pause menu sets it to 0 and restarting from there
-        // (hold X) would start the new run frozen. The game scene starts running.
-        Time.timeScale = 1f;
-
         Root<GameEvents>("GameEvents");
 
         AccountManager accountManager = Root<AccountManager>("AccountManager");

@@ -179,6 +179,7 @@ public class GameManager : MonoBehaviour
     public void Restart()
     {
         string prevScene = SceneManager.GetActiveScene().name;
+        Time.timeScale = 1f;
         GameEvents.instance.ChangeScene(SceneManager.GetActiveScene(), SceneManager.GetActiveScene());
         SceneManager.LoadScene(prevScene);
     }
