@@ -23,9 +23,8 @@ using UnityEngine.Audio;
 //   CurseEffects      List<Upgrade>       UpgradeManager.curseEffects: what a curse tile holds (CurseTile.upgrade; bad: negative TILE_ADD ...)
 //   BlessingEffects   List<Upgrade>       UpgradeManager.blessingEffects: what a blessing tile holds (good: TILE_ADD, TILE_MULTIPLY ...)
 // ---- Numbers ----
-//   CostIntervals     List<CostInterval>  RollManager.costIntervals (NORMAL), Shop.costIntervals, Simulator.upgradeCostIntervals
+//   CostIntervals     List<CostInterval>  RollManager.costIntervals (NORMAL), Shop.costIntervals
 //   CostIntervalsEasy List<CostInterval>  RollManager.costIntervalsEasy (EASY)
-//   PointsIntervals   List<PointsInterval> Simulator.pointsIntervals
 //   Ranks             List<Rank>          AccountManager.ranks (both scenes); Rank n+1's skin is "Tier<n+1>"
 // ---- Music and sound ----
 //   StartMusic, MainMenuMusic, ChooseRelicMusic, ChoosePathMusic, LoseGameMusic, WinGameMusic,
@@ -71,7 +70,6 @@ public static partial class GameData
 
     public static List<CostInterval> CostIntervals = new List<CostInterval>();
     public static List<CostInterval> CostIntervalsEasy = new List<CostInterval>();
-    public static List<PointsInterval> PointsIntervals = new List<PointsInterval>();
     public static List<Rank> Ranks = new List<Rank>();
 
     public static MusicEvent StartMusic, MainMenuMusic, ChooseRelicMusic, ChoosePathMusic, LoseGameMusic,

@@ -27,21 +27,15 @@ public static partial class GameData
         // The last level never ends (RollManager reads costIntervals[rollLevel] without a bound).
         CostIntervals = new List<CostInterval>
         {
-            Interval(4, 4), Interval(5, 8), Interval(6, 15), Interval(8, 25), Interval(10, 40), Interval(12, 60),
-            Interval(15, 90), Interval(20, 140), Interval(25, 220), Interval(30, 400), Interval(40, 800),
-            Interval(50, 1600), Interval(60, 3000), Interval(1000000, 5000)
+            Interval(4, 3), Interval(5, 4), Interval(6, 6), Interval(8, 12), Interval(10, 22), Interval(12, 40),
+            Interval(15, 70), Interval(20, 130), Interval(25, 250), Interval(30, 450), Interval(40, 800),
+            Interval(50, 1400), Interval(60, 2800), Interval(1000000, 5000)
         };
         CostIntervalsEasy = new List<CostInterval>
         {
-            Interval(4, 3), Interval(5, 5), Interval(6, 10), Interval(8, 16), Interval(10, 26), Interval(12, 40),
-            Interval(15, 60), Interval(20, 90), Interval(25, 140), Interval(30, 260), Interval(40, 520),
-            Interval(50, 1000), Interval(60, 2000), Interval(1000000, 3200)
-        };
-        PointsIntervals = new List<PointsInterval>
-        {
-            new PointsInterval { amount = 100, cost = 1 }, new PointsInterval { amount = 200, cost = 3 },
-            new PointsInterval { amount = 400, cost = 10 }, new PointsInterval { amount = 800, cost = 40 },
-            new PointsInterval { amount = 1000000, cost = 100 }
+            Interval(4, 2), Interval(5, 3), Interval(6, 4), Interval(8, 8), Interval(10, 15), Interval(12, 27),
+            Interval(15, 47), Interval(20, 87), Interval(25, 170), Interval(30, 300), Interval(40, 540),
+            Interval(50, 950), Interval(60, 1900), Interval(1000000, 3400)
         };
 
         // Ranks: ranks[0] at level 1; reaching ranks[n-1] unlocks the skin "Tier<n>".

@@ -227,14 +227,13 @@ public static partial class GameData
                 curse ? TileType.CURSE : TileType.BLESSING, 1f, 1000, "{val%} more chance to roll a {tileType} tile.", "+{val%}"));
         }
 
-        // What a curse / blessing tile holds: the curse slot of the shop forces it, free.
+        // What a curse / blessing tile holds: the curse slot of the shop forces it, free. Curses shrink the tile values
+        // by a share, blessings add.
         CurseEffects = new List<Upgrade>();
-        AddTwins(CurseEffects, "Erosion", UpgradeType.TILE_ADD, Rarity.COMMON, 0, -1f, 1f, 1000,
-            "Remove 1 from all next {tileType} tiles.", "{val}");
-        AddTwins(CurseEffects, "Dullness", UpgradeType.TILE_MULTIPLY, Rarity.COMMON, 0, -0.25f, 1f, 1000,
-            "Lower the {tileType} tile multiplier by 0.25.", "{val}");
-        CurseEffects.Add(NewUpgrade("Blunt Dice", UpgradeType.DICE_ADD_ALL, Rarity.COMMON, 0, -1f, TileType.ALL, 1f, 1000,
-            "Remove 1 from all dice faces.", "{val}"));
+        AddTwins(CurseEffects, "Dullness", UpgradeType.TILE_MULTIPLY, Rarity.COMMON, 0, -0.1f, 1f, 1000,
+            "Lower the {tileType} tile multiplier by 0.1.", "{val}");
+        CurseEffects.Add(NewUpgrade("Tarnish", UpgradeType.TILE_MULTIPLY_MULTIPLY, Rarity.COMMON, 0, 0.9f, TileType.ALL, 1f, 1000,
+            "Multiply all next {tileType} tiles by {val}.", "x{val}"));
 
         BlessingEffects = new List<Upgrade>();
         AddTwins(BlessingEffects, "Grace", UpgradeType.TILE_ADD, Rarity.COMMON, 0, 3f, 1f, 1000,
