@@ -23,32 +23,31 @@ public static partial class GameScene
 
     public static void Build()
     {
-        Root<GameEvents>("GameEvents");
+        UI.Add<GameEvents>("GameEvents");
 
-        AccountManager accountManager = Root<AccountManager>("AccountManager");
-        accountManager.ranks = GameData.Ranks;
+        AccountManager accountManager = UI.AccountManager();
 
-        SoundManager soundManager = BuildSoundManager();
+        SoundManager soundManager = UI.SoundManager();
 
         // ---- managers ----
-        gm = Root<GameManager>("GameManager");
-        gm.sequence = Root<Sequence>("Sequence");
-        gm.upgradeManager = Root<UpgradeManager>("UpgradeManager");
-        gm.diceManager = Root<DiceManager>("DiceManager");
-        gm.challengeManager = Root<ChallengeManager>("ChallengeManager");
-        gm.blockManager = Root<BlockManager>("BlockManager");
-        gm.monumentManager = Root<MonumentManager>("MonumentManager");
-        gm.monumentColorManager = Root<MonumentColorManager>("MonumentColorManager");
-        gm.specialTileManager = Root<SpecialTileManager>("SpecialTileManager");
+        gm = UI.Add<GameManager>("GameManager");
+        gm.sequence = UI.Add<Sequence>("Sequence");
+        gm.upgradeManager = UI.Add<UpgradeManager>("UpgradeManager");
+        gm.diceManager = UI.Add<DiceManager>("DiceManager");
+        gm.challengeManager = UI.Add<ChallengeManager>("ChallengeManager");
+        gm.blockManager = UI.Add<BlockManager>("BlockManager");
+        gm.monumentManager = UI.Add<MonumentManager>("MonumentManager");
+        gm.monumentColorManager = UI.Add<MonumentColorManager>("MonumentColorManager");
+        gm.specialTileManager = UI.Add<SpecialTileManager>("SpecialTileManager");
         gm.soundManager = soundManager;
-        gm.rollManager = Root<RollManager>("RollManager");
-        gm.relicManager = Root<RelicManager>("RelicManager");
+        gm.rollManager = UI.Add<RollManager>("RollManager");
+        gm.relicManager = UI.Add<RelicManager>("RelicManager");
         gm.accountManager = accountManager;
-        gm.skinManager = Root<SkinManager>("SkinManager");
-        gm.achievementManager = Root<AchievementManager>("AchievementManager");
-        gameModeManager = Root<GameModeManager>("GameModeManager");
+        gm.skinManager = UI.Add<SkinManager>("SkinManager");
+        gm.achievementManager = UI.Add<AchievementManager>("AchievementManager");
+        gameModeManager = UI.Add<GameModeManager>("GameModeManager");
         gameModeManager.journeyMonumentEntries = GameData.JourneyMonumentEntries;
-        Root<SimulationLogger>("SimulationLogger");
+        UI.Add<SimulationLogger>("SimulationLogger");
         BuildLeaderboards();
 
         // Scene values of the GameManager (the inspector's); writeLogs and enableDevHotkeys are off in the shipped
@@ -84,7 +83,7 @@ public static partial class GameScene
     // ---- the seven boards the lose/win menus send the records to (same board names as the main menu's) ----
     static void BuildLeaderboards()
     {
-        Transform parent = RootObj("Leaderboards").transform;
+        Transform parent = UI.Obj("Leaderboards").transform;
         gm.highestTileLeaderboardCasual = UI.Leaderboard("HighestTile_Casual", parent);
         gm.highestTileLeaderboardNormal = UI.Leaderboard("HighestTile_Normal", parent);
         gm.highestRollLeaderboardCasual = UI.Leaderboard("HighestRoll_Casual", parent);
@@ -92,22 +91,6 @@ public static partial class GameScene
         gm.mayhemTimedCasual = UI.Leaderboard("MayhemTimed_Casual", parent);
         gm.mayhemTimedNormal = UI.Leaderboard("MayhemTimed_Normal", parent);
         gm.challengeLeaderboard = UI.Leaderboard("Challenge_Normal", parent);
-    }
-
-    // ---- sound ----
-    static SoundManager BuildSoundManager()
-    {
-        SoundManager soundManager = Root<SoundManager>("SoundManager");
-        soundManager.audioMixer = GameData.Mixer;
-        foreach (Sound sound in Enum.GetValues(typeof(Sound)))
-        {
-            AudioSource source = UI.Add<AudioSource>(sound.ToString(), soundManager.transform);
-            source.playOnAwake = false;
-            source.clip = GameData.SoundClip(sound);
-        }
-        soundManager.audioClips = new List<AudioClip>(GameData.SpawnClips);
-        soundManager.smashAudioClips = new List<AudioClip>(GameData.SmashClips);
-        return soundManager;
     }
 
     // ---- upgrades ----
@@ -151,7 +134,7 @@ public static partial class GameScene
     static void BuildCameras()
     {
         // The rig moves along the blocks (CameraControllerv2 drives its Rigidbody); the camera looks down at it.
-        GameObject rig = RootObj("Camera Rig");
+        GameObject rig = UI.Obj("Camera Rig");
         Rigidbody rb = rig.AddComponent<Rigidbody>();
         rb.useGravity = false;
         CameraControllerv2 controller = rig.AddComponent<CameraControllerv2>();
@@ -168,7 +151,7 @@ public static partial class GameScene
         controller.mainCamera = mainCamera;
         AddPointer(cameraObject);
 
-        GameObject canvasCameraObject = RootObj("Canvas Camera");
+        GameObject canvasCameraObject = UI.Obj("Canvas Camera");
         canvasCamera = canvasCameraObject.AddComponent<Camera>();
         canvasCamera.orthographic = true;
     }
@@ -176,7 +159,7 @@ public static partial class GameScene
     // ---- Feel: camera shakes and the post-process volume ----
     static void BuildFeel()
     {
-        FeelManager feel = Root<FeelManager>("FeelManager");
+        FeelManager feel = UI.Add<FeelManager>("FeelManager");
         feel.rollPlayer = FeedbackPlayer("Roll Feedback", feel.transform, false);
         feel.roll20Player = FeedbackPlayer("Roll 20 Feedback", feel.transform, false);
         feel.chooseRelicPlayer = FeedbackPlayer("Choose Relic Feedback", feel.transform, true);
@@ -202,14 +185,14 @@ public static partial class GameScene
     static void BuildWorld()
     {
         // A raised bit of ground under tile 10 (z 12.5): it lifts that block's ground by its top (0.25).
-        GameObject groundBox = RootObj("Ground Box");
+        GameObject groundBox = UI.Obj("Ground Box");
         groundBox.transform.position = new Vector3(0f, 0f, 12.5f);
         BoxCollider groundCollider = groundBox.AddComponent<BoxCollider>();
         groundCollider.size = new Vector3(3f, 0.5f, 1.25f);
         groundCollider.isTrigger = true;
         groundBox.AddComponent<GroundBox>().isSingleBlock = true;
 
-        GameObject rocks = RootObj("Falling Rocks");
+        GameObject rocks = UI.Obj("Falling Rocks");
         rocks.transform.position = new Vector3(2f, 3f, 25f);
         for (int i = 1; i <= 3; i++)
         {
@@ -222,7 +205,7 @@ public static partial class GameScene
         TextMeshPro rockSign = UI.Add<TextMeshPro>("Rockfall Sign", rocks.transform);
         rockSign.text = "Rockfall!";
 
-        GameObject eventBoxObject = RootObj("Event Box");
+        GameObject eventBoxObject = UI.Obj("Event Box");
         eventBoxObject.transform.position = new Vector3(0f, 0.5f, 25f);
         BoxCollider eventCollider = eventBoxObject.AddComponent<BoxCollider>();
         eventCollider.size = new Vector3(2f, 2f, 1f);
@@ -261,16 +244,6 @@ public static partial class GameScene
     }
 
     // ---- helpers ----
-    static T Root<T>(string name) where T : Component
-    {
-        return RootObj(name).AddComponent<T>();
-    }
-
-    static GameObject RootObj(string name)
-    {
-        return UI.Obj(name);
-    }
-
     static AnimationCurve Curve(params float[] timeValue)
     {
         AnimationCurve curve = new AnimationCurve();

@@ -13,7 +13,7 @@ public static partial class GameScene
 
     static void BuildCanvas()
     {
-        canvas = RootObj("Canvas");
+        canvas = UI.Obj("Canvas");
         canvas.AddComponent<RectTransform>();
         canvas.AddComponent<Canvas>();
         Transform c = canvas.transform;

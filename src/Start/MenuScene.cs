@@ -21,8 +21,8 @@ public static partial class MenuScene
         UI.Add<PersistenceManager>("PersistenceManager");
         UI.Add<SettingsData>("SettingsData");
         MusicManager();
-        SoundManager soundManager = SoundManager();
-        AccountManager accountManager = AccountManager();
+        SoundManager soundManager = UI.SoundManager();
+        AccountManager accountManager = UI.AccountManager();
 
         // MenuManager before the UI: its Awake marks the first tab before the tabs' own Awake.
         MenuManager menu = UI.Add<MenuManager>("MenuManager");
@@ -64,29 +64,6 @@ public static partial class MenuScene
         music.winGameMusicEvent = GameData.WinGameMusic;
         music.winGameChooseRelicMusicEvent = GameData.WinGameChooseRelicMusic;
         music.choosePortalMusicEvent = GameData.ChoosePortalMusic;
-    }
-
-    // SoundManager with one AudioSource child per Sound, named after it.
-    static SoundManager SoundManager()
-    {
-        SoundManager sound = UI.Add<SoundManager>("SoundManager");
-        sound.audioMixer = GameData.Mixer;
-        sound.audioClips = new List<AudioClip>(GameData.SpawnClips);
-        sound.smashAudioClips = new List<AudioClip>(GameData.SmashClips);
-        foreach (Sound s in System.Enum.GetValues(typeof(Sound)))
-        {
-            AudioSource source = UI.Add<AudioSource>(s.ToString(), sound.transform);
-            source.clip = GameData.SoundClip(s);
-            source.playOnAwake = false;
-        }
-        return sound;
-    }
-
-    static AccountManager AccountManager()
-    {
-        AccountManager account = UI.Add<AccountManager>("AccountManager");
-        account.ranks = GameData.Ranks;
-        return account;
     }
 
     // The six boards that MenuManager.UpdateLeaderBoards sends the stored records to.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -90,5 +91,29 @@ public static class UI
         LeastSquares.SteamLeaderboard board = Add<LeastSquares.SteamLeaderboard>(name, parent);
         board.leaderboardName = name;
         return board;
+    }
+
+    // The SoundManager both scenes hold: one AudioSource child per Sound, named after it.
+    public static SoundManager SoundManager()
+    {
+        SoundManager soundManager = Add<SoundManager>("SoundManager");
+        soundManager.audioMixer = GameData.Mixer;
+        soundManager.audioClips = new List<AudioClip>(GameData.SpawnClips);
+        soundManager.smashAudioClips = new List<AudioClip>(GameData.SmashClips);
+        foreach (Sound sound in System.Enum.GetValues(typeof(Sound)))
+        {
+            AudioSource source = Add<AudioSource>(sound.ToString(), soundManager.transform);
+            source.clip = GameData.SoundClip(sound);
+            source.playOnAwake = false;
+        }
+        return soundManager;
+    }
+
+    // The object "AccountManager" both scenes hold.
+    public static AccountManager AccountManager()
+    {
+        AccountManager accountManager = Add<AccountManager>("AccountManager");
+        accountManager.ranks = GameData.Ranks;
+        return accountManager;
     }
 }
