@@ -186,7 +186,7 @@ public class RulesTests : Play
         Run("wait 3");
         Assert.False(GM.lostGame);
         Assert.Equal(100, GM.blockManager.blocks.Count);
-        Block chosen = PathBlock(2), other = PathBlock(0);
+        Block chosen = PathBlock(0), other = PathBlock(2); // Milestone: no colour luck (Streak counts random colours)
         Choose(chosen);
         Assert.Equal(120, GM.blockManager.blocks.Count);
         Assert.Same(chosen, GM.blockManager.blocks[99]);
