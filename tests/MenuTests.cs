@@ -18,15 +18,19 @@ public class MenuTests : Play
 
         Run("wait 3", "click Continue Button", "wait 0.7");
         Assert.True(Shown("Difficulty Panel"));
-        Run("click Normal Button");
+        Run("click Casual Button");
         Assert.True(Shown("Main Menu"));
         Assert.False(Shown("Intro Panel"));
         Assert.Equal(1, Int("FirstTime"));
-        Assert.Equal((int)Difficulty.NORMAL, Int("Difficulty"));
+        Assert.Equal((int)Difficulty.CASUAL, Int("Difficulty"));
 
         Assert.True(Shown("Update Panel"));
         Run("click Update Panel/Close Button", "wait 0.5");
         Assert.False(Shown("Update Panel"));
+
+        Run("click Standard Button", "wait 1.2");
+        Assert.Equal(60, GM.GetRollsLeft());
+        Assert.Equal((int)Difficulty.CASUAL, Int("Difficulty"));
 
         Restart();
         Run("wait 3.1", "key Space", "wait 1");
@@ -88,7 +92,7 @@ public class MenuTests : Play
     [Fact] // job 5
     public void LoadoutListsSkinsWithHintsAndTheChosenSoundSkinIsPlayedInTheGame()
     {
-        StartMenu(("Tier5", 1)); // the "Chimes" sound skin of rank 5
+        StartMenu(("City", 1)); // the City monument's skin: the "City Sounds"
         int counted = GameData.AllSkins.Count(s => !s.source.ToLower().Contains("standard") && !s.source.ToLower().Contains("none"));
         Run("click Collection Tab", "wait 0.4");
         Assert.Equal("1/" + counted, Text("Loadout Button/Animation Container/Content/Progress"));
@@ -98,18 +102,24 @@ public class MenuTests : Play
         Assert.Equal("Unlocked by reaching Rank 2.", entries.Single(e => e.skin.source == "Tier2").tooltipTrigger.content);
         Assert.True(entries.Single(e => e.skin.source == "SoundStandard").isSelected);
 
-        Run("click " + PathOf(entries.Single(e => e.skin.source == "Tier5").gameObject), "wait 0.3");
-        Assert.Equal("Tier5", FBPP.GetString("SOUND"));
-        Assert.True(entries.Single(e => e.skin.source == "Tier5").isSelected);
+        Run("click " + PathOf(entries.Single(e => e.skin.source == "City").gameObject), "wait 0.3");
+        Assert.Equal("City", FBPP.GetString("SOUND"));
+        Assert.True(entries.Single(e => e.skin.source == "City").isSelected);
         Assert.False(entries.Single(e => e.skin.source == "SoundStandard").isSelected);
         Run("click " + PathOf(entries.Single(e => e.skin.source == "Tier2").gameObject));
         Assert.Equal("SpawnNone", FBPP.GetString("SPAWN"));
 
         Run("click Loadout Menu/Back Button", "click Play Tab", "wait 0.4", "click Standard Button", "wait 1.5");
-        SoundSkin chimes = GameData.SoundSkins.Single(s => s.source == "Tier5");
-        Assert.Equal(chimes.audioClips, GM.soundManager.audioClips);
+        SoundSkin city = GameData.SoundSkins.Single(s => s.source == "City");
+        Assert.Equal(city.audioClips, GM.soundManager.audioClips);
         string played = Run("key Space", "wait 1.5");
-        Assert.Contains(chimes.audioClips, c => played.Contains("[sound] " + c.name));
+        Assert.Contains(city.audioClips, c => played.Contains("[sound] " + c.name));
+
+        Restart();
+        Run("wait 3.1", "key Space", "wait 0.8", "click Collection Tab", "wait 0.4", "click Loadout Button", "wait 0.6");
+        Assert.True(MenuManager.instance.skinMenu.skinEntries.Single(e => e.skin.source == "City").isSelected);
+        Run("click Loadout Menu/Back Button", "wait 0.6");
+        Assert.False(Shown("Loadout Menu"));
     }
 
     [Fact] // job 6
@@ -143,7 +153,7 @@ public class MenuTests : Play
         StartMenu();
         Run("click Settings Tab", "wait 0.4",
             "set Music Volume 0.25", "set Effects Volume 0.5", "set Screen Shake false", "set Display Mode 2",
-            "set Difficulty 0", "set VSync false", "set Quality 1", "set Brightness 0.8");
+            "set Difficulty 0", "set VSync false", "set Quality 1", "set Brightness 0.8", "set Resolution 0");
         GameData.Mixer.GetFloat("MusicMasterVolume", out float music);
         Assert.Equal(Mathf.Log10(0.25f) * 20, music, 3);
         GameData.Mixer.GetFloat("EffectsMasterVolume", out float effects);
@@ -152,8 +162,9 @@ public class MenuTests : Play
         Assert.Equal(0, QualitySettings.vSyncCount);
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.Equal(Difficulty.EASY, PersistenceManager.GetDifficulty());
+        Assert.Equal(1280, UnityEngine.Screen.width);
 
-        Run("click Play Tab", "wait 0.5");
+        Run("click Quit Button", "quit");
         Restart();
         Run("wait 3.1", "key Space", "wait 0.8", "click Settings Tab", "wait 0.4");
         Assert.Equal(0.25f, Host.FindActive("Music Volume").GetComponent<Slider>().value, 3);
@@ -161,6 +172,8 @@ public class MenuTests : Play
         Assert.False(Host.FindActive("Screen Shake").GetComponent<Toggle>().isOn);
         Assert.Equal(2, Host.FindActive("Display Mode").GetComponent<TMPro.TMP_Dropdown>().value);
         Assert.Equal(0, Host.FindActive("Difficulty").GetComponent<TMPro.TMP_Dropdown>().value);
+        Assert.Equal(0, Host.FindActive("Resolution").GetComponent<TMPro.TMP_Dropdown>().value);
+        Assert.Equal(720, UnityEngine.Screen.height);
         Assert.False(SettingsData.vsync);
         Assert.Equal(1, SettingsData.qualityIndex);
         Assert.Equal(0.8f, SettingsData.brightness, 3);

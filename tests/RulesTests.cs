@@ -263,7 +263,7 @@ public class RulesTests : Play
     public void SettingsChangedInThePauseMenuAreSavedAndReadBack()
     {
         StartGame();
-        Run("key Escape", "set Music Volume Slider 0.4", "set Screen Shake Toggle false", "set Display Mode Dropdown 1", "key Escape");
+        Run("key Escape", "set Music Volume 0.4", "set Screen Shake false", "set Display Mode 1", "key Escape");
         Restart();
         Run("wait 3.1", "key Space", "wait 0.8", "click Settings Tab", "wait 0.4");
         Assert.Equal(0.4f, Host.FindActive("Music Volume").GetComponent<Slider>().value, 3);

@@ -46,7 +46,7 @@ using UnityEngine.Audio;
 //   JourneyMonumentEntries  List<MonumentEntry> GameModeManager.journeyMonumentEntries (Ending at 2500)
 //   GetMonument(name) Monument            one of Monuments by monumentName
 //   Achievements      List<Achievement>   "Achievements" (prefabs): high tile values, WIN_GAMEMODE per mode, WIN_CITY_SFX
-//   MaterialSkins     List<MaterialSkin>  "Skins/MaterialSkins" (MaterialStandard, one per UpgradeMonument, Tier3, Tier7)
+//   MaterialSkins     List<MaterialSkin>  "Skins/MaterialSkins" (MaterialStandard, one per UpgradeMonument but City, Tier3, Tier7)
 //   ParticleSkins     List<ParticleSkin>  "Skins/ParticleSkins" (SmashStandard, SpawnNone, Tier2, Tier4, Tier6, Tier8)
 //   SoundSkins        List<SoundSkin>     "Skins/SoundSkins" (SoundStandard, City, Tier5)
 //                                         (source = the unlock key: "Tier<n>" = reaching Rank n, a monument's name = reaching

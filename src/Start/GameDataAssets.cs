@@ -155,7 +155,7 @@ public static partial class GameData
     }
 
     // Skins: the standard ones (MenuManager seeds their sources), one per UpgradeMonument (source = its name; the
-    // City monument also unlocks the City sounds), one per rank from the second ("Tier<n>"). Needs Monuments made.
+    // City monument's is the City sounds: no two skins share a source), one per rank from the second ("Tier<n>"). Needs Monuments made.
     static void MakeSkins()
     {
         AllSkins = new List<Skin>();
@@ -173,7 +173,7 @@ public static partial class GameData
         bool dark = false;
         foreach (Monument monument in Monuments)
         {
-            if (monument is UpgradeMonument)
+            if (monument is UpgradeMonument && monument.monumentName != "City")
             {
                 NewMaterialSkin(monument.monumentName, monument.monumentName, dark);
                 dark = !dark;

@@ -24,6 +24,7 @@ public static partial class GameScene
     public static void Build()
     {
         UI.Add<GameEvents>("GameEvents");
+        UI.Add<SettingsData>("SettingsData");
 
         AccountManager accountManager = UI.AccountManager();
 

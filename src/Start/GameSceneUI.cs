@@ -426,16 +426,7 @@ public static partial class GameScene
         menu.settingsPanel = panel.gameObject;
         Transform p = panel.transform;
 
-        menu.musicVolumeSlider = UI.Slider("Music Volume Slider", p, v => menu.SetMusicVolume(v));
-        menu.effectsVolumeSlider = UI.Slider("Effects Volume Slider", p, v => menu.SetEffectsVolume(v));
-        menu.brightnessSlider = UI.Slider("Brightness Slider", p, v => menu.SetBrightness(v));
-        menu.screenShakeToggle = UI.Toggle("Screen Shake Toggle", p, v => menu.SetScreenShake(v));
-        menu.vsyncToggle = UI.Toggle("Vsync Toggle", p, v => menu.SetVSync(v));
-        menu.qualityDropdown = UI.Dropdown("Quality Dropdown", p, v => menu.SetQuality(v));
-        menu.qualityDropdown.AddOptions(new List<string> { "Low", "Medium", "High" });
-        menu.displayModeDropdown = UI.Dropdown("Display Mode Dropdown", p, v => menu.SetDisplayMode(v));
-        menu.displayModeDropdown.AddOptions(new List<string> { "Fullscreen", "Borderless", "Windowed" });
-        menu.resolutionDropdown = UI.Dropdown("Resolution Dropdown", p, v => menu.SetResolution(v));
+        UI.SettingsControls(menu, p);
 
         GameObject buttons = Rect("Pause Buttons", p);
         UI.Button("Resume Button", buttons.transform, () => GameManager.instance.CloseIngameMenu());

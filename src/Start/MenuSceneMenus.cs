@@ -45,7 +45,7 @@ public static partial class MenuScene
         return menu;
     }
 
-    // Named after the skin (skinName: unique, while a monument's material and sound skins share a source).
+    // Named after the skin.
     static void SkinEntry(Skin skin, Transform parent)
     {
         Button button = UI.Button(skin.skinName, parent);
@@ -116,37 +116,11 @@ public static partial class MenuScene
         return board;
     }
 
-    // The settings category panel: every control wired to its SettingsMenu setter.
+    // The settings category panel: every control wired to its SettingsMenu setter; the difficulty holds Normal, SettingsData's default.
     static void SettingsMenu(GameObject panel)
     {
         SettingsMenu settings = panel.AddComponent<SettingsMenu>();
-        Transform t = panel.transform;
-        settings.musicVolumeSlider = UI.Slider("Music Volume", t, settings.SetMusicVolume);
-        settings.effectsVolumeSlider = UI.Slider("Effects Volume", t, settings.SetEffectsVolume);
-        settings.screenShakeToggle = UI.Toggle("Screen Shake", t, settings.SetScreenShake);
-        settings.displayModeDropdown = Dropdown("Display Mode", t, settings.SetDisplayMode, "Fullscreen", "Borderless", "Windowed");
-        settings.resolutionDropdown = Dropdown("Resolution", t, settings.SetResolution);
-
-        // SettingsMenu does not set these three from the saved settings: the scene holds the defaults
-        // (SettingsData's), set before the setters are wired.
-        settings.brightnessSlider = UI.Slider("Brightness", t);
-        settings.brightnessSlider.value = 0.5f;
-        settings.brightnessSlider.onValueChanged.AddListener(settings.SetBrightness);
-        settings.vsyncToggle = UI.Toggle("VSync", t);
-        settings.vsyncToggle.isOn = true;
-        settings.vsyncToggle.onValueChanged.AddListener(settings.SetVSync);
-        settings.qualityDropdown = Dropdown("Quality", t, null, "Low", "Medium", "High");
-        settings.qualityDropdown.value = 2;
-        settings.qualityDropdown.onValueChanged.AddListener(settings.SetQuality);
-        settings.difficultyDropdown = Dropdown("Difficulty", t, settings.SetDifficulty, "Casual", "Normal");
-    }
-
-    // The settings' dropdowns are the game's BetterDropdown.
-    static TMP_Dropdown Dropdown(string name, Transform parent, UnityEngine.Events.UnityAction<int> onValueChanged, params string[] options)
-    {
-        BetterDropdown dropdown = UI.Add<BetterDropdown>(name, parent);
-        dropdown.AddOptions(new List<string>(options));
-        if (onValueChanged != null) dropdown.onValueChanged.AddListener(onValueChanged);
-        return dropdown;
+        UI.SettingsControls(settings, panel.transform);
+        settings.difficultyDropdown = UI.Dropdown("Difficulty", panel.transform, (int)Difficulty.NORMAL, settings.SetDifficulty, "Casual", "Normal");
     }
 }

@@ -59,10 +59,31 @@ public static class UI
         return toggle;
     }
 
-    public static TMP_Dropdown Dropdown(string name, Transform parent, UnityAction<int> onValueChanged = null)
+    // The settings controls both scenes hold. SettingsMenu does not set brightness, vsync and quality
+    // from the saved settings: they hold SettingsData's defaults, set before the setters are wired.
+    public static void SettingsControls(SettingsMenu settings, Transform t)
     {
-        TMP_Dropdown dropdown = Add<TMP_Dropdown>(name, parent);
-        if (onValueChanged != null) dropdown.onValueChanged.AddListener(onValueChanged);
+        settings.musicVolumeSlider = Slider("Music Volume", t, settings.SetMusicVolume);
+        settings.effectsVolumeSlider = Slider("Effects Volume", t, settings.SetEffectsVolume);
+        settings.screenShakeToggle = Toggle("Screen Shake", t, settings.SetScreenShake);
+        settings.displayModeDropdown = Dropdown("Display Mode", t, 0, settings.SetDisplayMode, "Fullscreen", "Borderless", "Windowed");
+        settings.resolutionDropdown = Dropdown("Resolution", t, 0, settings.SetResolution);
+        settings.brightnessSlider = Slider("Brightness", t);
+        settings.brightnessSlider.value = 0.5f;
+        settings.brightnessSlider.onValueChanged.AddListener(settings.SetBrightness);
+        settings.vsyncToggle = Toggle("VSync", t);
+        settings.vsyncToggle.isOn = true;
+        settings.vsyncToggle.onValueChanged.AddListener(settings.SetVSync);
+        settings.qualityDropdown = Dropdown("Quality", t, 2, settings.SetQuality, "Low", "Medium", "High");
+    }
+
+    // The settings' dropdowns are the game's BetterDropdown, holding their value before the setter is wired.
+    public static TMP_Dropdown Dropdown(string name, Transform parent, int value, UnityAction<int> onValueChanged, params string[] options)
+    {
+        BetterDropdown dropdown = Add<BetterDropdown>(name, parent);
+        dropdown.AddOptions(new List<string>(options));
+        dropdown.value = value;
+        dropdown.onValueChanged.AddListener(onValueChanged);
         return dropdown;
     }
 

@@ -101,14 +101,24 @@ namespace UnityEngine
     public static class Screen
     {
         static Resolution R(int w, int h) => new Resolution { width = w, height = h, refreshRate = 60 };
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
+        public static int width { get; private set; }
+        public static int height { get; private set; }
         public static Resolution[] resolutions => new[] { R(1280, 720), R(1600, 900), R(1920, 1080), R(2560, 1440) };
         public static Resolution currentResolution => R(1920, 1080);
-        public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
-        public static void SetResolution(int w, int h, FullScreenMode mode) { width = w; height = h; fullScreenMode = mode; }
+        public static FullScreenMode fullScreenMode { get; set; }
+        // As Unity, the last resolution and mode set are kept in PlayerPrefs for the next start.
+        public static void SetResolution(int w, int h, FullScreenMode mode)
+        {
+            width = w; height = h; fullScreenMode = mode;
+            PlayerPrefs.SetInt("Screen width", w); PlayerPrefs.SetInt("Screen height", h); PlayerPrefs.SetInt("Screen mode", (int)mode);
+        }
         public static void SetResolution(int w, int h, bool fullscreen) => SetResolution(w, h, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
-        internal static void ResetState() { width = 1920; height = 1080; fullScreenMode = FullScreenMode.FullScreenWindow; }
+        static Screen() => ResetState();
+        internal static void ResetState()
+        {
+            width = PlayerPrefs.GetInt("Screen width", 1920); height = PlayerPrefs.GetInt("Screen height", 1080);
+            fullScreenMode = (FullScreenMode)PlayerPrefs.GetInt("Screen mode", (int)FullScreenMode.FullScreenWindow);
+        }
     }
 
     public static class QualitySettings

@@ -334,7 +334,7 @@ namespace UnityEngine
             destroyQueue.Clear(); destroyTimers.Clear(); coroutines.Clear();
             scenes.Clear(); resources.Clear();
             pointerObject = null; quitRequested = false; quitDone = false;
-            Screen.ResetState(); Time.ResetClock(); Input.ResetState(); PlayerPrefs.ResetCache(); Physics.ResetState();
+            PlayerPrefs.ResetCache(); Screen.ResetState(); Time.ResetClock(); Input.ResetState(); Physics.ResetState();
             SceneManager.ResetState(); Application.ResetState(); QualitySettings.ResetState();
             OnReset?.Invoke();
         }
@@ -349,10 +349,12 @@ namespace UnityEngine
             quitDone = true;
             foreach (var c in components.ToArray())
                 if (c is MonoBehaviour && !c.destroyed && !c.go.IsAsset) Send(c, "OnApplicationQuit");
+            foreach (var c in components.ToArray())
+                if (c.enabledCalled && !c.destroyed) { c.enabledCalled = false; Send(c, "OnDisable"); }
         }
 
         // ---------------- the command loop ----------------
-        /// Reads commands until `quit`, the end of input or Application.Quit(); then OnApplicationQuit.
+        /// Reads commands until `quit`, the end of input or Application.Quit(); then OnApplicationQuit and OnDisable.
         public static void Run(TextReader input)
         {
             quitRequested = false;
