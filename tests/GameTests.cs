@@ -68,20 +68,25 @@ public class GameTests : Play
     {
         Dev();
         StartGame();
-        ShopEntry entry = GM.shop.allShopEntries[0];
+        ShopEntry entry = GM.shop.allShopEntries[1];
         entry.SetUpgrade(Pool("Light Polish"));
-        int cost = entry.GetUpgrade().cost + 20; // + 20 * (1 * 50% + 1 * 50%): the tiles' share
-        Assert.Equal(cost.ToString(), entry.costText.text);
+        Assert.Equal((entry.GetUpgrade().cost + 20).ToString(), entry.costText.text); // + 20 * (1 * 50% + 1 * 50%): the tiles' share
+
+        ShopEntry first = GM.shop.allShopEntries[0]; // the offer as the game start shows it
+        int shown = int.Parse(first.costText.text);
         Run("click Shop Entry 1");
-        Assert.False(entry.upgradeIsBought);
+        Assert.False(first.upgradeIsBought);
         Run("key KeypadDivide", "click Shop Entry 1");
+        Assert.True(first.upgradeIsBought);
+        Assert.Equal(100 - shown, GM.GetPoints());
+        Run("click Shop Entry 2");
         Assert.True(entry.upgradeIsBought);
-        Assert.Equal(100 - cost, GM.GetPoints());
         Assert.Equal(2, Tiles(TileType.LIGHT).GetMaxValue());
         Faces(6);
         Roll(2);
-        foreach (NormalTile tile in GM.blockManager.blocks.Select(b => b.GetTile()).OfType<NormalTile>())
-            Assert.Equal(tile.tileType == TileType.LIGHT ? 2 : 1, tile.value);
+        var light = GM.blockManager.blocks.Select(b => b.GetTile()).OfType<NormalTile>().Where(t => t.tileType == TileType.LIGHT).ToList();
+        Assert.NotEmpty(light);
+        Assert.All(light, t => Assert.Equal(2L, t.value));
     }
 
     [Fact] // job 17
@@ -149,7 +154,7 @@ public class GameTests : Play
     {
         StartGame();
         Unlock(Pool("Fresh Stock")); // refresh tiles give 1 more
-        foreach (string name in new[] { "Roll Tiles", "Energy Tiles", "Refresh Tiles", "Multiply Tiles" })
+        foreach (string name in new[] { "Roll Spring Tiles", "Energy Well Tiles", "Refresh Spring Tiles", "Multiplier Stone Tiles" })
         {
             Upgrade chance = Pool(name);
             chance.probability = 0.2f;
@@ -182,7 +187,9 @@ public class GameTests : Play
         Assert.True(GM.sequence.IsGenerating());
         Block highRoller = PathBlock(1);
         Assert.Equal(RelicType.HIGH_ROLL_GET_ROLL, ((RelicUpgrade)((YellowBlock)highRoller).GetUpgrade()).relicType);
-        Choose(highRoller);
+        Run("click " + PathOf(highRoller.gameObject));
+        Assert.StartsWith("Costs 2 energy.", GM.rollManager.buyRollsButton.GetComponent<TooltipTrigger>().content);
+        Run("wait 1");
         Assert.Equal(RelicType.HIGH_ROLL_GET_ROLL, GM.relicManager.relicEntries.Single().relic.relicType);
         Assert.Same(GM.relicManager.relicPanel.transform, GM.relicManager.relicEntries[0].transform.parent);
         Assert.Equal(1, GM.monumentManager.GetCurrentTier());
@@ -210,7 +217,8 @@ public class GameTests : Play
         Run("hover Split Sign", "wait 0.2");
         Assert.Equal("Choose your path", Text("Tooltip Header"));
         Assert.NotEqual(still, plank.position); // the sign rocks
-        Run("leave Split Sign");
+        Run("leave Split Sign", "hover " + PathOf(PathBlock(1).gameObject), "wait 0.1");
+        Assert.Equal("Path", Text("Tooltip Header"));
         Choose(PathBlock(1));
         Assert.Equal("Harbor", GM.monumentManager.GetCurrentMonument().monumentName);
         Assert.Equal(550, PathBlock(0).GetTile().sequenceNumber);
@@ -265,6 +273,8 @@ public class GameTests : Play
             text += GM.WaitingForActivation() && GM.blockManager.GetLastBlock().canBeChosen ? Choose(PathBlock(0)) : Roll();
         Assert.True(GM.wonGame);
         Assert.Equal("Ending", ((YellowBlock)GM.blockManager.GetLastBlock()).monument.monumentName);
+        Transform decoration = Host.FindActive("Follow Camera").transform;
+        Assert.True(decoration.position.z < decoration.parent.position.z, "job 37: the Ending's decoration has moved along with the camera");
         text += Run("wait 1");
         Assert.True(Shown("Win Menu"));
         Assert.Contains("JOURNEY MODE", Text("Win Subtitle"));
@@ -425,8 +435,19 @@ public class GameTests : Play
         Assert.Equal("Min: 1\nExpected: 1 + (3*0.5) = 2.5\nMax: 1 + 3 = 4\n", withAlt);
         Run("leave Dark Tile Entry");
 
+        ShopEntry entry = GM.shop.allShopEntries[0];
+        string described = null;
+        foreach (Upgrade offer in GameData.ShopUpgrades) // each offer of the pool describes itself, none keeps the last one's text
+        {
+            entry.SetUpgrade(offer);
+            Assert.NotEqual(described, entry.GetComponent<TooltipTrigger>().content);
+            described = entry.GetComponent<TooltipTrigger>().content;
+        }
+
         Faces(30);
         RollToMonument();
+        Run("hover " + PathOf(GM.blockManager.blocks[0].gameObject), "wait 0.2");
+        Assert.False(Shown("Tooltip System/Tooltip")); // a normal block has no tooltip
         Run("hover " + PathOf(PathBlock(2).gameObject), "wait 0.1");
         Assert.Equal(GameData.GetRelic(RelicType.SAME_COLOR_STREAK).upgradeName, Text("Tooltip Header"));
     }

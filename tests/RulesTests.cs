@@ -13,7 +13,10 @@ public class RulesTests : Play
         StartGame();
         Unlock(Pool("Light Lucky Polish")); // Light +3 for half the tiles
         Unlock(Pool("Light Amplifier"));    // Light x(1 + 0.5)
-        Unlock(Pool("Dark Resonance"));     // Dark x1.5
+        Upgrade darkTimes = UnityEngine.Object.Instantiate(GameData.CurseEffects.First(u => u.upgradeType == UpgradeType.TILE_MULTIPLY_MULTIPLY));
+        darkTimes.tileType = TileType.DARK;
+        darkTimes.value = 1.5f;
+        Unlock(darkTimes);                  // Dark x1.5
         Unlock(Pool("Dark Tint"));
         Unlock(Pool("Dark Tint"));          // Dark +10% chance
         TileEntry light = Tiles(TileType.LIGHT), dark = Tiles(TileType.DARK);

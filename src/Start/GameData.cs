@@ -12,7 +12,7 @@ using UnityEngine.Audio;
 // ---- Upgrades (ScriptableObjects; see GameDataUpgrades.cs) ----
 //   StartingUpgrades  List<Upgrade>       UpgradeManager.startingUpgrades: unlocked when a run starts (LIGHT/DARK TILE_ADD 1,
 //                                         LIGHT/DARK TILE_CHANCE_ADD 0.5 = the normal tiles worth 1, half light half dark)
-//   ShopUpgrades      List<Upgrade>       UpgradeManager.shopUpgradePool: the pool the shop offers (every UpgradeType; shopLevel 0..3 =
+//   ShopUpgrades      List<Upgrade>       UpgradeManager.shopUpgradePool: the pool the shop offers (the kinds ShopEntry describes; shopLevel 0..3 =
 //                                         the shop tier from which it is offered; LIGHT/DARK twins for GetMirrorUpgrade)
 //   ShopTiers         List<ShopUpgrade>   UpgradeManager.allShopUpgrades: shop tiers 1..3 (shopLevel, cost, linkedUpgrades
 //                                         unlocked when the tier is bought)
@@ -55,7 +55,7 @@ using UnityEngine.Audio;
 // ---- Shared builder for a block's parts (monument blocks here, BlockManager's block prefabs in GameScene) ----
 //   AddBlockParts(Block block)            gives a Block object its parts and sets its fields: "Model" (MeshRenderer, the
 //                                         `model`), "Ground" (`groundModel`), "Icon" (MeshRenderer, `iconPlane`), "Tooltip"
-//                                         (TooltipTrigger + BoxCollider), a TextMeshPro "Value" for NormalBlock/PurpleBlock
+//                                         (TooltipTrigger + BoxCollider; none on a NormalBlock), a TextMeshPro "Value" for NormalBlock/PurpleBlock
 //                                         (`valueText`), "Outline" for YellowBlock (`outline`), a BoxCollider on the block.
 //   BlockPrefab<T>(name)                  a prefab (Host.NewPrefab) with a T : Block and its parts.
 public static partial class GameData

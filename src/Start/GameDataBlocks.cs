@@ -9,7 +9,7 @@ public static partial class GameData
     //   "Model" (MeshFilter + MeshRenderer) = model, raised as the spawn animation leaves it
     //   "Ground" (MeshFilter + MeshRenderer) = groundModel
     //   "Icon" (MeshFilter + MeshRenderer, own material) under Model = iconPlane
-    //   "Tooltip" (TooltipTrigger + BoxCollider): Block.Start finds it
+    //   "Tooltip" (TooltipTrigger + BoxCollider), not on a NormalBlock: Block.Start finds it; a SplitBlock's holds its text
     //   "Value" (TextMeshPro) under Model = valueText of a NormalBlock or PurpleBlock
     //   "Outline" (MeshRenderer) = outline of a YellowBlock
     public static void AddBlockParts(Block block)
@@ -38,11 +38,14 @@ public static partial class GameData
         icon.AddComponent<MeshRenderer>().material = UI.Material("Icon");
         block.iconPlane = icon;
 
-        GameObject tooltip = UI.Obj("Tooltip", go.transform);
-        TooltipTrigger trigger = tooltip.AddComponent<TooltipTrigger>();
-        trigger.header = "";
-        trigger.content = "";
-        tooltip.AddComponent<BoxCollider>();
+        if (!(block is NormalBlock))
+        {
+            GameObject tooltip = UI.Obj("Tooltip", go.transform);
+            TooltipTrigger trigger = tooltip.AddComponent<TooltipTrigger>();
+            trigger.header = block is SplitBlock ? "Path" : "";
+            trigger.content = block is SplitBlock ? "Leads to the monument shown on this block." : "";
+            tooltip.AddComponent<BoxCollider>();
+        }
 
         if (block is NormalBlock normalBlock)
         {

@@ -123,6 +123,8 @@ public static partial class GameData
         Upgrade victory = NewUpgrade("Victory", UpgradeType.TILE_ADD, Rarity.LEGENDARY, 0, 0f, TileType.ALL, 1f, 1000,
             "The end of the road.", "");
         UpgradeMonument ending = NewUpgradeMonument("Ending", Rarity.UNACCESSIBLE, "#FFFFFF", "#202020", victory);
+        // Its decoration moves along as the camera nears the Ending.
+        UI.Add<FollowCamera>("Follow Camera", ending.transform);
 
         SplitMonument crossroads = NewSplitMonument("Crossroads");
         SplitMonument fork = NewSplitMonument("Fork");

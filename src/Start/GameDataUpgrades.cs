@@ -47,7 +47,8 @@ public static partial class GameData
         AddTwins(StartingUpgrades, "Base Chance", UpgradeType.TILE_CHANCE_ADD, Rarity.COMMON, 0, 0.5f, 1f, 1000,
             "{val%} chance to roll a {tileType} tile.", "{val%}");
 
-        // ---- The shop pool (shopLevel = the shop tier from which it is offered) ----
+        // ---- The shop pool (shopLevel = the shop tier from which it is offered): the kinds of offer that ShopEntry
+        // describes; the purple tiles, discount, extra slot and dice multiplier come with the tiers, relics and curses ----
         ShopUpgrades = new List<Upgrade>();
         List<Upgrade> pool = ShopUpgrades;
 
@@ -62,12 +63,6 @@ public static partial class GameData
             "Add {val} to the {tileType} tile multiplier.", "+{val}");
         pool.Add(NewUpgrade("Chisel", UpgradeType.DICE_ADD, Rarity.COMMON, 15, 1f, TileType.ALL, 1f, 0,
             "Add {val} to a single dice face.", "+{val}"));
-        pool.Add(NewUpgrade("Roll Tiles", UpgradeType.ROLLS_ADD, Rarity.RARE, 20, 1f, TileType.ROLL, 0.03f, 0,
-            "Each tile has a {prob%} chance to be a Roll tile that gives {val} roll.", "+{val}"));
-        pool.Add(NewUpgrade("Energy Tiles", UpgradeType.ENERGY_ADD, Rarity.RARE, 15, 1f, TileType.ENERGY, 0.04f, 0,
-            "Each tile has a {prob%} chance to be an Energy tile that gives {val} energy.", "+{val}"));
-        pool.Add(NewUpgrade("Refresh Tiles", UpgradeType.REFRESH_ADD, Rarity.RARE, 10, 2f, TileType.REFRESH, 0.04f, 0,
-            "Each tile has a {prob%} chance to be a Refresh tile that gives {val} free refreshes.", "+{val}"));
 
         // Tier 1
         AddTwins(pool, "Carving", UpgradeType.TILE_ADD, Rarity.COMMON, 40, 3f, 1f, 1,
@@ -76,41 +71,29 @@ public static partial class GameData
             "Add {val} to all next {tileType} tiles.", "+{val}"));
         pool.Add(NewUpgrade("Whetstone", UpgradeType.DICE_ADD_ALL, Rarity.EPIC, 80, 1f, TileType.ALL, 1f, 1,
             "Add {val} to all dice faces.", "+{val}"));
-        pool.Add(NewUpgrade("Multiply Tiles", UpgradeType.DICE_FACE, Rarity.RARE, 60, 2f, TileType.MULTIPLY, 0.03f, 1,
-            "Each tile has a {prob%} chance to be a Multiply tile: the tiles of its roll are worth x{val}.", "x{val}"));
         pool.Add(NewUpgrade("Fresh Stock", UpgradeType.REFRESH_TILE_ADD, Rarity.RARE, 40, 1f, TileType.REFRESH, 1f, 1,
             "Add {val} to all next {tileType} tiles.", "+{val}"));
-        pool.Add(NewUpgrade("Bargain", UpgradeType.SHOP_DISCOUNT_PERCENTAGE, Rarity.EPIC, 80, 0.1f, TileType.ALL, 1f, 1,
-            "Everything in the shop costs {val%} less.", "-{val%}"));
-        pool.Add(NewUpgrade("Extra Stall", UpgradeType.SHOP_ADD_SLOT, Rarity.LEGENDARY, 120, 1f, TileType.ALL, 1f, 1,
-            "The shop offers {val} more upgrade.", "+{val}"));
 
         // Tier 2
         AddTwins(pool, "Engraving", UpgradeType.TILE_ADD, Rarity.COMMON, 150, 8f, 1f, 2,
             "Add {val} to all next {tileType} tiles.", "+{val}");
-        AddTwins(pool, "Resonance", UpgradeType.TILE_MULTIPLY_MULTIPLY, Rarity.EPIC, 300, 1.5f, 1f, 2,
-            "Multiply all next {tileType} tiles by {val}.", "x{val}");
-        pool.Add(NewUpgrade("Energy Surge", UpgradeType.ENERGY_ADD, Rarity.RARE, 120, 2f, TileType.ENERGY, 0.04f, 2,
-            "Each tile has a {prob%} chance to be an Energy tile that gives {val} energy.", "+{val}"));
-        pool.Add(NewUpgrade("Twin Dice", UpgradeType.DICE_MULTIPLY, Rarity.LEGENDARY, 500, 2f, TileType.ALL, 1f, 2,
-            "Multiply all dice faces by {val}.", "x{val}"));
 
         // Tier 3
         AddTwins(pool, "Gilding", UpgradeType.TILE_ADD, Rarity.COMMON, 600, 25f, 1f, 3,
             "Add {val} to all next {tileType} tiles.", "+{val}");
         pool.Add(NewUpgrade("Grandeur", UpgradeType.TILE_MULTIPLY, Rarity.EPIC, 900, 1f, TileType.ALL, 1f, 3,
             "Add {val} to the {tileType} tile multiplier.", "+{val}"));
-        pool.Add(NewUpgrade("Harmony", UpgradeType.TILE_MULTIPLY_MULTIPLY, Rarity.LEGENDARY, 1500, 2f, TileType.ALL, 1f, 3,
-            "Multiply all next {tileType} tiles by {val}.", "x{val}"));
 
         // ---- Shop tiers (the (U) button): bought for `cost` points, unlock their linked upgrades ----
         ShopTiers = new List<ShopUpgrade>();
         ShopTiers.Add(NewTier(1, 100, NewUpgrade("Tier 1 Bonus", UpgradeType.TILE_ADD, Rarity.COMMON, 0, 1f, TileType.ALL, 1f, 1000,
-            "Add {val} to all next {tileType} tiles.", "+{val}")));
+            "Add {val} to all next {tileType} tiles.", "+{val}"), NewUpgrade("Bargain", UpgradeType.SHOP_DISCOUNT_PERCENTAGE, Rarity.COMMON, 0, 0.1f,
+            TileType.ALL, 1f, 1000, "Everything in the shop costs {val%} less.", "-{val%}")));
         ShopTiers.Add(NewTier(2, 600, NewUpgrade("Tier 2 Bonus", UpgradeType.SHOP_ADD_SLOT, Rarity.COMMON, 0, 1f, TileType.ALL, 1f, 1000,
             "The shop offers {val} more upgrade.", "+{val}")));
         ShopTiers.Add(NewTier(3, 2500, NewUpgrade("Tier 3 Bonus", UpgradeType.TILE_MULTIPLY, Rarity.COMMON, 0, 0.5f, TileType.ALL, 1f, 1000,
-            "Add {val} to the {tileType} tile multiplier.", "+{val}")));
+            "Add {val} to the {tileType} tile multiplier.", "+{val}"), NewUpgrade("Twin Dice", UpgradeType.DICE_MULTIPLY, Rarity.COMMON, 0, 2f,
+            TileType.ALL, 1f, 1000, "Multiply all dice faces by {val}.", "x{val}")));
 
         MakeRelics();
         MakeCurses();

@@ -52,8 +52,9 @@ public static partial class GameScene
 
         BuildEnergyBar(m);
         BuildDice(m);
-        BuildShop(m);
+        // The tiles bar before the shop: the shop's costs read the tile chances that TileEntry.Start sets.
         BuildTilesBar(m);
+        BuildShop(m);
 
         GameObject relicBar = Rect("Relic Bar", m);
         gm.relicManager.relicPanel = relicBar;

@@ -92,6 +92,7 @@ public class MonumentManager : MonoBehaviour
         }
 
         currentTier++;
+        GameManager.instance.rollManager.UpdateBuyRollsText();
 
         PlaceNextMonument(null);
 
