@@ -156,8 +156,8 @@ public abstract class Play : IDisposable
     // Clicks a monument's path block (the pointer on it, mouse button 0).
     protected string Choose(Block block) => Run("click " + PathOf(block.gameObject), "wait 1");
 
-    // A copy of an upgrade of the shop pool, or linked to a shop tier or a relic, by name.
-    protected static Upgrade Pool(string upgradeName) => UnityEngine.Object.Instantiate(GameData.ShopUpgrades
+    // A copy of an upgrade of the shop pool or the curse effects, or linked to a shop tier or a relic, by name.
+    protected static Upgrade Pool(string upgradeName) => UnityEngine.Object.Instantiate(GameData.ShopUpgrades.Concat(GameData.CurseEffects)
         .Concat(GameData.ShopTiers.Concat<Upgrade>(GameData.Relics).SelectMany(u => u.linkedUpgrades)).First(u => u.upgradeName == upgradeName));
 
     protected static void Unlock(Upgrade upgrade) => GM.upgradeManager.UnlockUpgrade(upgrade, UpgradeSource.SHOP_BOUGHT);

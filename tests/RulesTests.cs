@@ -13,7 +13,7 @@ public class RulesTests : Play
         StartGame();
         Unlock(Pool("Light Lucky Polish")); // Light +3 for half the tiles
         Unlock(Pool("Light Amplifier"));    // Light x(1 + 0.5)
-        Upgrade darkTimes = UnityEngine.Object.Instantiate(GameData.CurseEffects.First(u => u.upgradeType == UpgradeType.TILE_MULTIPLY_MULTIPLY));
+        Upgrade darkTimes = Pool("Tarnish"); // a TILE_MULTIPLY_MULTIPLY
         darkTimes.tileType = TileType.DARK;
         darkTimes.value = 1.5f;
         Unlock(darkTimes);                  // Dark x1.5
