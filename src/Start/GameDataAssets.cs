@@ -79,6 +79,8 @@ public static partial class GameData
 
         Mixer = new AudioMixer();
         Mixer.name = "Mixer";
+        for (int i = 1; i <= 4; i++)
+            Mixer.groups.Add(new AudioMixerGroup { name = "MusicReverbVolume" + i });
 
         MusicEntryPrefab = Host.NewPrefab("MusicEntry");
         MusicEntryPrefab.AddComponent<AudioSource>();

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 
 // Scene 1 ("Game"), built in code the way its scene file would hold it: GameEvents, the GameManager and every manager
@@ -169,7 +170,10 @@ public static partial class GameScene
         feel.leanSmash = UI.Obj("Lean Smash", feel.transform);
 
         Volume volume = UI.Add<Volume>("Global Volume", feel.transform);
-        volume.profile = ScriptableObject.CreateInstance<VolumeProfile>(); // the profile holds vignette, bloom, lens distortion
+        volume.profile = ScriptableObject.CreateInstance<VolumeProfile>();
+        volume.profile.components.Add(ScriptableObject.CreateInstance<Vignette>());
+        volume.profile.components.Add(ScriptableObject.CreateInstance<Bloom>());
+        volume.profile.components.Add(ScriptableObject.CreateInstance<LensDistortion>());
         feel.volume = volume;
     }
 
@@ -221,7 +225,7 @@ public static partial class GameScene
         eventBox.onHitEventBox.AddListener(() => SoundManager.instance.PlaySound("SMASH"));
     }
 
-    // ---- the new gameplay classes' scene fields (see /work/notes/FIELDS-gameplay.md) ----
+    // the new gameplay classes' scene fields
     static void WireGameplay()
     {
         MonumentManager monumentManager = gm.monumentManager;

@@ -30,31 +30,18 @@ namespace UnityEngine.Rendering
     {
         public List<VolumeComponent> components = new List<VolumeComponent>();
 
-        /// The profile's effect of type T. The stand-in's profiles hold every effect: one with default settings is added on first ask.
         public bool TryGet<T>(out T component) where T : VolumeComponent
         {
             foreach (VolumeComponent c in components)
                 if (c is T t) { component = t; return true; }
-            component = CreateInstance<T>();
-            components.Add(component);
-            return true;
+            component = null;
+            return false;
         }
     }
 
     public class Volume : MonoBehaviour
     {
-        public VolumeProfile sharedProfile;
-
-        /// Like Unity: the volume's own profile (made on first use).
-        public VolumeProfile profile
-        {
-            get
-            {
-                if (sharedProfile == null) sharedProfile = ScriptableObject.CreateInstance<VolumeProfile>();
-                return sharedProfile;
-            }
-            set => sharedProfile = value;
-        }
+        public VolumeProfile profile;
     }
 }
 
