@@ -1,5 +1,4 @@
 // Stand-in for LeanTween's extension methods (LeanTweenExt, global namespace): shortcuts onto LeanTween for GameObjects, transforms and canvas groups.
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -40,31 +39,7 @@ public static class LeanTweenExt
     public static LTDescr LeanAlpha(this CanvasGroup canvasGroup, float to, float time) =>
         LeanTween.Float(canvasGroup.gameObject, to, time, () => canvasGroup.alpha, a => canvasGroup.alpha = a);
 
-    /// A CanvasGroup's alpha if the object has one, else the alpha of the UI graphics in it and below.
-    public static LTDescr LeanAlpha(this GameObject gameObject, float to, float time)
-    {
-        CanvasGroup group = gameObject.GetComponent<CanvasGroup>();
-        if (group != null) return group.LeanAlpha(to, time);
-        Graphic[] graphics = null;
-        float[] from = null;
-        LTDescr d = LeanTween.Float(gameObject, 1f, time, () =>
-        {
-            graphics = gameObject.GetComponentsInChildren<Graphic>(true);
-            from = new float[graphics.Length];
-            for (int i = 0; i < graphics.Length; i++) from[i] = graphics[i].color.a;
-            return 0f;
-        }, r =>
-        {
-            for (int i = 0; i < graphics.Length; i++)
-            {
-                if (graphics[i] == null) continue;
-                Color c = graphics[i].color;
-                c.a = from[i] + (to - from[i]) * r;
-                graphics[i].color = c;
-            }
-        });
-        return d;
-    }
+    public static LTDescr LeanAlpha(this GameObject gameObject, float to, float time) => gameObject.GetComponent<CanvasGroup>().LeanAlpha(to, time);
 
     /// The colour of the UI graphics in the object and below.
     public static LTDescr LeanColor(this GameObject gameObject, Color to, float time)

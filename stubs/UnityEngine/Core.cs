@@ -6,14 +6,10 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double timeD, unscaledTimeD;
         static float scale = 1f;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float time => (float)timeD;
-        public static float unscaledTime => (float)unscaledTimeD;
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
         public static int frameCount { get; private set; }
 
         internal static void Advance()
@@ -21,13 +17,11 @@ namespace UnityEngine
             frameCount++;
             unscaledDeltaTime = Host.FrameTime;
             deltaTime = Host.FrameTime * scale;
-            unscaledTimeD += Host.FrameTime;
-            timeD += deltaTime;
         }
-        internal static void ResetClock() { timeD = unscaledTimeD = 0; scale = 1f; deltaTime = unscaledDeltaTime = 0f; frameCount = 0; }
+        internal static void ResetClock() { scale = 1f; deltaTime = unscaledDeltaTime = 0f; frameCount = 0; }
     }
 
-    public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+    public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
@@ -70,9 +64,6 @@ namespace UnityEngine
             }
         }
         public static string streamingAssetsPath => Path.Combine(persistentDataPath, "StreamingAssets");
-        public static string version => "1.0";
-        public static bool isEditor => false;
-        public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform => OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
 
         /// Ends the host loop after the current command.
@@ -87,7 +78,7 @@ namespace UnityEngine
             catch (Exception e) { Console.Error.WriteLine(e); }
             finally { firing = false; }
         }
-        internal static void ResetState() { logMessageReceived = null; targetFrameRate = -1; }
+        internal static void ResetState() { logMessageReceived = null; }
     }
 
     public enum FullScreenMode { ExclusiveFullScreen = 0, FullScreenWindow = 1, MaximizedWindow = 2, Windowed = 3 }
@@ -95,7 +86,6 @@ namespace UnityEngine
     public struct Resolution
     {
         public int width, height, refreshRate;
-        public override string ToString() => $"{width} x {height} @ {refreshRate}Hz";
     }
 
     public static class Screen
@@ -112,7 +102,6 @@ namespace UnityEngine
             width = w; height = h; fullScreenMode = mode;
             PlayerPrefs.SetInt("Screen width", w); PlayerPrefs.SetInt("Screen height", h); PlayerPrefs.SetInt("Screen mode", (int)mode);
         }
-        public static void SetResolution(int w, int h, bool fullscreen) => SetResolution(w, h, fullscreen ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed);
         static Screen() => ResetState();
         internal static void ResetState()
         {
@@ -127,7 +116,6 @@ namespace UnityEngine
         public static string[] names => new[] { "Low", "Medium", "High", "Ultra" };
         public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index) => level = Mathf.Clamp(index, 0, names.Length - 1);
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) => SetQualityLevel(index);
         public static int vSyncCount { get; set; } = 1;
         internal static void ResetState() { level = 2; vSyncCount = 1; }
     }

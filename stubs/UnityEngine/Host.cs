@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         public const float FrameTime = 1f / 60f;
 
-        /// Called every frame after Update and the coroutines, before LateUpdate (LeanTween ticks here).
+        /// Called every frame after Update and the coroutines (LeanTween ticks here).
         public static event Action OnFrame;
         /// Called by Reset(): other stand-ins clear their static state here.
         public static event Action OnReset;
@@ -139,10 +139,8 @@ namespace UnityEngine
 
         // ---------------- destroy ----------------
         static readonly List<Object> destroyQueue = new List<Object>();
-        static readonly List<(Object obj, double at)> destroyTimers = new List<(Object, double)>();
 
         internal static void QueueDestroy(Object o) { if (!destroyQueue.Contains(o)) destroyQueue.Add(o); }
-        internal static void DestroyLater(Object o, float t) => destroyTimers.Add((o, Time.timeD + t));
 
         internal static void DestroyNow(Object o)
         {
@@ -196,12 +194,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(MonoBehaviour owner, Coroutine co, IEnumerator routine)
-        {
-            foreach (var c in coroutines.ToArray())
-                if (c.owner == (object)owner && (c == co || routine != null && c.routine == routine)) { c.done = true; coroutines.Remove(c); }
-        }
-
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (var c in coroutines.ToArray()) if (c.owner == (object)owner) { c.done = true; coroutines.Remove(c); }
@@ -217,37 +209,20 @@ namespace UnityEngine
             {
                 co.done = true;
                 coroutines.Remove(co);
-                // a routine that waits on this one goes on at once
-                var w = co.waiter;
-                if (w != null && !w.done && w.owner.go.activeInHierarchy) { w.wait = null; Step(w); }
                 return;
             }
             co.frame = Time.frameCount;
-            co.wait = null;
-            switch (co.routine.Current)
-            {
-                case WaitForSeconds w: co.wait = w; co.until = Time.timeD + w.seconds; break;
-                case Coroutine c: if (!c.done) { co.wait = c; c.waiter = co; } break;
-                case IEnumerator e:
-                    var child = StartCoroutine(co.owner, e);
-                    if (child != null && !child.done) { co.wait = child; child.waiter = co; }
-                    break;
-            }
         }
 
         static void RunCoroutines()
         {
             foreach (var co in coroutines.ToArray())
-            {
-                if (co.done || !Object.Alive(co.owner) || !co.owner.go.activeInHierarchy) continue;
-                bool ready = co.wait is WaitForSeconds ? Time.timeD >= co.until - 1e-6 : co.wait is Coroutine c ? c.done : co.frame < Time.frameCount;
-                if (ready) Step(co);
-            }
+                if (!co.done && Object.Alive(co.owner) && co.owner.go.activeInHierarchy && co.frame < Time.frameCount) Step(co);
         }
 
         // ---------------- the frame ----------------
         /// One frame: input edges, Start (before a behaviour's first Update), physics, Update, coroutines,
-        /// OnFrame hooks, LateUpdate, then the destroy queue and a pending scene load.
+        /// OnFrame hooks, then the destroy queue and a pending scene load.
         public static void Frame()
         {
             inFrame = true;
@@ -255,15 +230,13 @@ namespace UnityEngine
             {
                 Time.Advance();
                 Input.NextFrame();
-                foreach (var (obj, at) in destroyTimers.ToArray())
-                    if (Time.timeD >= at - 1e-6) { destroyTimers.Remove((obj, at)); QueueDestroy(obj); }
 
                 var list = components.ToArray();
                 foreach (var c in list)
                     if (c is MonoBehaviour mb && !mb.started && Live(mb))
                     {
                         mb.started = true;
-                        if (Send(mb, "Start") is IEnumerator e && Live(mb)) StartCoroutine(mb, e);
+                        Send(mb, "Start");
                     }
                 Physics.Step();
                 foreach (var c in list)
@@ -271,8 +244,6 @@ namespace UnityEngine
                 RunCoroutines();
                 if (OnFrame != null)
                     foreach (Action a in OnFrame.GetInvocationList()) Call(a);
-                foreach (var c in list)
-                    if (c is MonoBehaviour mb && mb.started && Live(mb)) Send(mb, "LateUpdate");
 
                 while (destroyQueue.Count > 0)
                 {
@@ -331,7 +302,7 @@ namespace UnityEngine
         {
             foreach (var go in objects) { foreach (var c in go.components) c.destroyed = true; go.destroyed = true; }
             objects.Clear(); components.Clear(); pendingAwake.Clear(); deferDepth = 0; inFrame = false;
-            destroyQueue.Clear(); destroyTimers.Clear(); coroutines.Clear();
+            destroyQueue.Clear(); coroutines.Clear();
             scenes.Clear(); resources.Clear();
             pointerObject = null; quitRequested = false; quitDone = false;
             PlayerPrefs.ResetCache(); Screen.ResetState(); Time.ResetClock(); Input.ResetState(); Physics.ResetState();
@@ -468,24 +439,11 @@ namespace UnityEngine
         }
     }
 
-    // ---------------- coroutine types ----------------
-    public class YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal object wait;          // null (next frame), WaitForSeconds or a Coroutine
-        internal double until;
         internal int frame;
         internal bool done;
-        internal Coroutine waiter;
-    }
-
-    /// Waits in scaled time.
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 }

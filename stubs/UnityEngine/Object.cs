@@ -15,13 +15,10 @@ namespace UnityEngine
         internal bool destroyed;
 
         public virtual string name { get => m_name; set => m_name = value ?? ""; }
-        public int GetInstanceID() => instanceId;
-        public override string ToString() => $"{name} ({GetType().FullName})";
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive(this);
         public override int GetHashCode() => instanceId;
 
         internal static bool Alive(Object o) => o is not null && !o.destroyed;
-        public static implicit operator bool(Object o) => Alive(o);
         public static bool operator ==(Object a, Object b)
         {
             bool an = !Alive(a), bn = !Alive(b);
@@ -31,24 +28,12 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) => Clone.Make(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone.Make(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone.Make(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone.Make(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone.Make(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Make(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Make(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object => (T)Clone.Make(original, parent, instantiateInWorldSpace, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone.Make(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone.Make(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Make(original, null, null, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Make(original, parent, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone.Make(original, null, position, rotation);
 
         // ---- Destroy ----
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
-        {
-            if (!Alive(obj)) return;
-            if (t > 0f) Host.DestroyLater(obj, t); else Host.QueueDestroy(obj);
-        }
+        public static void Destroy(Object obj) { if (Alive(obj)) Host.QueueDestroy(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target is GameObject g ? g : (target as Component)?.gameObject;
@@ -68,15 +53,6 @@ namespace UnityEngine
             Host.AwakeAsset(so);
             return so;
         }
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                var t = asm.GetType(className);
-                if (t != null && typeof(ScriptableObject).IsAssignableFrom(t)) return CreateInstance(t);
-            }
-            return null;
-        }
     }
 
     /// Marks stand-in fields that Instantiate must not copy (hierarchy links, life-cycle state).
@@ -88,7 +64,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
         static readonly Assembly stubAssembly = typeof(Object).Assembly;
 
-        internal static Object Make(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Make(Object original, Transform parent, Vector3? position, Quaternion? rotation)
         {
             if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -113,7 +89,7 @@ namespace UnityEngine
                 CopyTransforms(map);
                 root.name = srcGo.name + "(Clone)";
                 var t = root.transform;
-                if (parent != null) t.SetParent(parent, worldSpace);
+                if (parent != null) t.SetParent(parent, false);
                 if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
             }
             finally { Host.deferDepth--; }
@@ -226,9 +202,8 @@ namespace UnityEngine
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             var type = v.GetType();
-            if (type.IsPrimitive || type.IsEnum || v is string) return v;
-            if (v is Events.UnityEventBase ev) return ev.CloneWith(d => RemapDelegate(d, map));
-            if (v is Delegate d) return RemapDelegate(d, map);
+            if (type.IsPrimitive || type.IsEnum || v is string || v is Delegate) return v;
+            if (v is Events.UnityEventBase ev) return ev.Copy();
             if (depth > 8) return v;
             if (v is Array arr)
             {
@@ -268,38 +243,6 @@ namespace UnityEngine
                     if (val == null || val.GetType().IsPrimitive || val is string) continue;
                     fi.SetValue(dst, CopyValue(val, map, depth + 1));
                 }
-        }
-
-        // Listeners on a method of a cloned object, or lambdas that captured one, call the copy.
-        internal static Delegate RemapDelegate(Delegate d, Dictionary<Object, Object> map)
-        {
-            if (d == null) return null;
-            Delegate result = null;
-            foreach (var part in d.GetInvocationList())
-            {
-                var p = part;
-                var target = RemapTarget(part.Target, map);
-                if (!ReferenceEquals(target, part.Target)) p = Delegate.CreateDelegate(part.GetType(), target, part.Method);
-                result = Delegate.Combine(result, p);
-            }
-            return result;
-        }
-
-        static object RemapTarget(object target, Dictionary<Object, Object> map)
-        {
-            if (target == null) return null;
-            if (target is Object o) return map.TryGetValue(o, out var m) ? m : o;
-            if (!target.GetType().Name.Contains("DisplayClass")) return target;
-            object copy = null;
-            foreach (var fi in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                var v = fi.GetValue(target);
-                object nv = v is Object vo && map.TryGetValue(vo, out var vm) ? vm : v;
-                if (ReferenceEquals(nv, v)) continue;
-                copy ??= MemberwiseCopy(target);
-                fi.SetValue(copy, nv);
-            }
-            return copy ?? target;
         }
     }
 }

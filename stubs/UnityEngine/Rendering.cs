@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering types (UnityEngine): Camera, Renderer, Material, Shader, Texture2D, Sprite, Mesh, Canvas, CanvasGroup, AnimationCurve. Plain: they hold their values.
+// Stand-in for Unity's rendering types (UnityEngine): Camera, Renderer, Material, Shader, Texture2D, Sprite, MeshFilter, Canvas, CanvasGroup, AnimationCurve. Plain: they hold their values.
 using System;
 using System.Collections.Generic;
 
@@ -12,53 +12,34 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
-        public Shader shader;
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
-        public Material(Material source) { shader = source.shader; name = source.name; foreach (var p in source.props) props[p.Key] = p.Value; }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Material(Shader shader) { name = shader.name; }
+        public Material(Material source) { name = source.name; foreach (var p in source.props) props[p.Key] = p.Value; }
         public Texture mainTexture { get => props.TryGetValue("_MainTex", out var t) ? t as Texture : null; set => props["_MainTex"] = value; }
         public void SetColor(string n, Color c) => props[n] = c;
         /// An unset color reads white.
         public Color GetColor(string n) => props.TryGetValue(n, out var v) && v is Color c ? c : Color.white;
-        public void SetFloat(string n, float f) => props[n] = f;
-        public float GetFloat(string n) => props.TryGetValue(n, out var v) && v is float f ? f : 0f;
         public void SetInt(string n, int i) => props[n] = i;
-        public int GetInt(string n) => props.TryGetValue(n, out var v) && v is int i ? i : 0;
     }
 
-    public class Texture : Object
-    {
-        public int width { get; protected set; } = 1;
-        public int height { get; protected set; } = 1;
-    }
+    public class Texture : Object { }
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, pivot = pivot };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
     }
 
-    public class Mesh : Object { }
-
-    public class MeshFilter : Component
-    {
-        public Mesh sharedMesh;
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
-    }
+    public class MeshFilter : Component { }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         Material shared;
         [NoClone] bool own;
-        public Material sharedMaterial { get => shared; set { shared = value; own = false; } }
         /// Like Unity: the first read gives this renderer its own copy of the shared material.
         public Material material
         {
@@ -69,7 +50,6 @@ namespace UnityEngine
             }
             set { shared = value; own = true; }
         }
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
     public class MeshRenderer : Renderer { }
@@ -82,19 +62,14 @@ namespace UnityEngine
         public float nearClipPlane = 0.3f;
         float aspect => (float)Screen.width / Screen.height;
 
-        /// The enabled camera tagged "MainCamera" (or named "Main Camera"), else the first enabled camera.
+        /// The first enabled camera tagged "MainCamera".
         public static Camera main
         {
             get
             {
-                Camera first = null;
                 foreach (var c in Host.components)
-                    if (c is Camera cam && !cam.destroyed && cam.enabledField && cam.go.activeInHierarchy && !cam.go.IsAsset)
-                    {
-                        if (cam.go.tag == "MainCamera" || cam.go.name == "Main Camera") return cam;
-                        if (first == null) first = cam;
-                    }
-                return first;
+                    if (c is Camera cam && !cam.destroyed && cam.enabledField && cam.go.activeInHierarchy && !cam.go.IsAsset && cam.go.tag == "MainCamera") return cam;
+                return null;
             }
         }
 

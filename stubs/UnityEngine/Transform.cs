@@ -1,13 +1,11 @@
 // Stand-in for Unity's Transform and RectTransform (UnityEngine). Plain: parent/children lists, TRS math, RectTransform fields as values.
-using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum Space { World, Self }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [NoClone] internal Transform parentField;
         [NoClone] internal readonly List<Transform> children = new List<Transform>();
@@ -30,12 +28,11 @@ namespace UnityEngine
             get => parentField == null ? localRotationField : parentField.rotation * localRotationField;
             set => localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField);
 
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+        public Vector3 forward => rotation * Vector3.forward;
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -49,38 +46,19 @@ namespace UnityEngine
             return new Vector3(Div(q.x, localScaleField.x), Div(q.y, localScaleField.y), Div(q.z, localScaleField.z));
         }
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
         public Vector3 TransformVector(float x, float y, float z) => TransformVector(new Vector3(x, y, z));
 
-        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             var q = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self) localRotation = localRotationField * q;
             else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRotation = localRotationField * Quaternion.AngleAxis(angle, axis);
-            else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-        }
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp) { var d = worldPosition - position; if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d, worldUp); }
 
         // ---- hierarchy ----
         public Transform parent { get => parentField; set => SetParent(value, true); }
         public Transform root { get { var t = this; while (t.parentField != null) t = t.parentField; return t; } }
-        public int childCount => children.Count;
-        public Transform GetChild(int index)
-        {
-            if (index < 0 || index >= children.Count) throw new IndexOutOfRangeException("Transform child out of bounds");
-            return children[index];
-        }
-        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -99,29 +77,6 @@ namespace UnityEngine
         }
         internal void Detach() { if (parentField != null) { parentField.children.Remove(this); parentField = null; } }
         internal void AttachTo(Transform p) { parentField = p; p.children.Add(this); }
-        public int GetSiblingIndex() => parentField != null ? parentField.children.IndexOf(this) : 0;
-        public void SetSiblingIndex(int index)
-        {
-            if (parentField == null) return;
-            var l = parentField.children;
-            l.Remove(this);
-            l.Insert(Mathf.Clamp(index, 0, l.Count), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public Transform Find(string n)
-        {
-            var t = this;
-            foreach (var part in n.Split('/'))
-            {
-                if (part.Length == 0) continue;
-                Transform found = null;
-                foreach (var c in t.children) if (c.go.name == part) { found = c; break; }
-                if (found == null) return null;
-                t = found;
-            }
-            return t;
-        }
     }
 
     /// The layout values are plain; anchoredPosition is localPosition's x and y.
@@ -136,11 +91,6 @@ namespace UnityEngine
         {
             get => new Vector2(localPositionField.x, localPositionField.y);
             set => localPosition = new Vector3(value.x, value.y, localPositionField.z);
-        }
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
-            set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
         }
         public Vector2 offsetMax
         {
