@@ -1,4 +1,4 @@
-// Stand-in for the File Based Player Prefs package (FBPP, FileBasedPrefs). Plain: typed values in a JSON file under Application.persistentDataPath, written on every change.
+// Stand-in for the File Based Player Prefs package (FBPP, FileBasedPrefs), and the typed key/value file that it and PlayerPrefs keep: JSON under Application.persistentDataPath, written on every change.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,84 +14,78 @@ public class FBPPConfig
 
 namespace FileBasedPrefs
 {
-    // The save file: typed values by key, as JSON.
-    internal static class FBPPFile
+    // Typed values by key (key -> [type, value]) in the file of that name.
+    internal class PrefsFile
     {
-        internal static Dictionary<string, string[]> Load(string path)
+        readonly string name;
+        Dictionary<string, string[]> values;
+
+        internal PrefsFile(string name) { this.name = name; }
+
+        string FilePath => Path.Combine(Application.persistentDataPath, name);
+
+        Dictionary<string, string[]> Values
         {
-            try
+            get
             {
-                if (File.Exists(path)) return JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(path)) ?? new Dictionary<string, string[]>();
+                if (values != null) return values;
+                values = new Dictionary<string, string[]>();
+                try { if (File.Exists(FilePath)) values = JsonSerializer.Deserialize<Dictionary<string, string[]>>(File.ReadAllText(FilePath)) ?? values; }
+                catch (Exception e) { Console.Error.WriteLine(name + ": " + e.Message); }
+                return values;
             }
-            catch (Exception e) { Console.Error.WriteLine("FBPP: " + e.Message); }
-            return new Dictionary<string, string[]>();
         }
 
-        internal static void Save(string path, Dictionary<string, string[]> values)
+        void Put(string key, string type, string value) { Values[key] = new[] { type, value }; Save(); }
+        string Read(string key, string type) => Values.TryGetValue(key, out string[] v) && v.Length == 2 && v[0] == type ? v[1] : null;
+
+        internal void SetInt(string key, int value) => Put(key, "int", value.ToString(CultureInfo.InvariantCulture));
+        internal void SetFloat(string key, float value) => Put(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
+        internal void SetString(string key, string value) => Put(key, "string", value ?? "");
+
+        internal int GetInt(string key, int defaultValue)
         {
-            try
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                File.WriteAllText(path, JsonSerializer.Serialize(values));
-            }
-            catch (Exception e) { Console.Error.WriteLine("FBPP: " + e.Message); }
+            string v = Read(key, "int");
+            return v != null && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
         }
+
+        internal float GetFloat(string key, float defaultValue)
+        {
+            string v = Read(key, "float");
+            return v != null && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
+        }
+
+        internal string GetString(string key, string defaultValue) => Read(key, "string") ?? defaultValue;
+
+        internal void DeleteAll() { Values.Clear(); Save(); }
+
+        internal void Save()
+        {
+            try { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
+            catch (Exception e) { Console.Error.WriteLine(name + ": " + e.Message); }
+        }
+
+        /// Forgets the values read, so that the next use reads the file again.
+        internal void Forget() => values = null;
     }
 }
 
 public static class FBPP
 {
-    static FBPPConfig config;
-    static Dictionary<string, string[]> values;   // key -> [type, value]
+    static PrefsFile file;
+    static PrefsFile Prefs => file ??= new PrefsFile(new FBPPConfig().SaveFileName);
 
-    static FBPP() { Host.OnReset += () => { config = null; values = null; }; }
+    static FBPP() { Host.OnReset += () => file = null; }
 
     /// Starts FBPP with its config; does nothing when already started.
-    public static void Start(FBPPConfig fbppConfig)
-    {
-        if (config != null) return;
-        config = fbppConfig ?? new FBPPConfig();
-        values = null;
-    }
+    public static void Start(FBPPConfig config) => file ??= new PrefsFile(config.SaveFileName);
 
-    static string FilePath => Path.Combine(Application.persistentDataPath, (config ?? new FBPPConfig()).SaveFileName);
-
-    static Dictionary<string, string[]> Values
-    {
-        get
-        {
-            if (values != null) return values;
-            if (config == null) config = new FBPPConfig();
-            return values = FBPPFile.Load(FilePath);
-        }
-    }
-
-    static void Put(string key, string type, string value) { Values[key] = new[] { type, value }; Save(); }
-    static string Read(string key, string type) => Values.TryGetValue(key, out string[] v) && v.Length == 2 && v[0] == type ? v[1] : null;
-
-    public static void SetInt(string key, int value) => Put(key, "int", value.ToString(CultureInfo.InvariantCulture));
-    public static void SetFloat(string key, float value) => Put(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
-    public static void SetString(string key, string value) => Put(key, "string", value ?? "");
-
-    public static int GetInt(string key, int defaultValue = 0)
-    {
-        string v = Read(key, "int");
-        return v != null && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
-    }
-
-    public static float GetFloat(string key, float defaultValue = 0f)
-    {
-        string v = Read(key, "float");
-        return v != null && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
-    }
-
-    public static string GetString(string key, string defaultValue = "") => Read(key, "string") ?? defaultValue;
-
-    public static bool HasKey(string key) => Values.ContainsKey(key);
-
-    public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-
-    public static void DeleteAll() { Values.Clear(); Save(); }
-
-    public static void Save() => FBPPFile.Save(FilePath, Values);
+    public static void SetInt(string key, int value) => Prefs.SetInt(key, value);
+    public static void SetFloat(string key, float value) => Prefs.SetFloat(key, value);
+    public static void SetString(string key, string value) => Prefs.SetString(key, value);
+    public static int GetInt(string key, int defaultValue = 0) => Prefs.GetInt(key, defaultValue);
+    public static float GetFloat(string key, float defaultValue = 0f) => Prefs.GetFloat(key, defaultValue);
+    public static string GetString(string key, string defaultValue = "") => Prefs.GetString(key, defaultValue);
+    public static void DeleteAll() => Prefs.DeleteAll();
+    public static void Save() => Prefs.Save();
 }
