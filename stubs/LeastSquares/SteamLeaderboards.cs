@@ -1,7 +1,5 @@
-// Stand-in for the LeastSquares Steam leaderboards package (LeastSquares). Plain: scores are kept in memory and printed as `[leaderboard] <name> <score>`.
+// Stand-in for the LeastSquares Steam leaderboards package (LeastSquares). Plain: scores are printed as `[leaderboard] <name> <score>`.
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 
 namespace LeastSquares
@@ -10,27 +8,14 @@ namespace LeastSquares
     {
         public string leaderboardName;
 
-        /// The last score sent to each leaderboard (by name).
-        public static readonly Dictionary<string, long> scores = new Dictionary<string, long>();
-
-        static SteamLeaderboard() { Host.OnReset += () => scores.Clear(); }
-
         public void ReplaceScore(int score) => Replace(score);
 
         public void ReplaceScore(int score, int details) => Replace(score);
 
         /// A score object of the game's own (its HugeInteger): its `value` field is the score.
-        public void ReplaceScore(object score)
-        {
-            FieldInfo field = score?.GetType().GetField("value", BindingFlags.Public | BindingFlags.Instance);
-            Replace(field != null ? Convert.ToInt64(field.GetValue(score)) : 0L);
-        }
+        public void ReplaceScore(object score) => Replace(Convert.ToInt64(score.GetType().GetField("value").GetValue(score)));
 
-        void Replace(long score)
-        {
-            scores[leaderboardName ?? name] = score;
-            Console.WriteLine("[leaderboard] " + (leaderboardName ?? name) + " " + score);
-        }
+        void Replace(long score) => Console.WriteLine("[leaderboard] " + leaderboardName + " " + score);
     }
 
     /// A table that shows a leaderboard's scores.
@@ -38,10 +23,6 @@ namespace LeastSquares
     {
         public SteamLeaderboard leaderboard;
 
-        public void RefreshScores()
-        {
-            string board = leaderboard != null ? leaderboard.leaderboardName ?? leaderboard.name : name;
-            Console.WriteLine("[leaderboard] refresh " + board);
-        }
+        public void RefreshScores() => Console.WriteLine("[leaderboard] refresh " + leaderboard.leaderboardName);
     }
 }

@@ -7,8 +7,6 @@ namespace Steamworks
 {
     public static class SteamClient
     {
-        public static bool IsValid => false;
-
         public static void Init(uint appid, bool asyncCallbacks = true)
         {
             throw new Exception("Steam is not running");

@@ -35,8 +35,6 @@ namespace TMPro
         public class OptionData
         {
             public string text;
-            public Sprite image;
-            public OptionData() { }
             public OptionData(string text) { this.text = text; }
         }
 
@@ -44,7 +42,7 @@ namespace TMPro
         [SerializeField] int m_Value;
         public DropdownEvent onValueChanged = new DropdownEvent();
 
-        public List<OptionData> options { get => m_Options; set => m_Options = value; }
+        public List<OptionData> options => m_Options;
 
         /// As Unity: clamped to the options; no change (or no options) does nothing, else onValueChanged fires.
         public int value

@@ -14,20 +14,16 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public float pitch = 1f;
         public bool loop;
         public bool playOnAwake = true;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
-        [NoClone] bool playing, paused;
-        public bool isPlaying => playing && !paused;
+        [NoClone] bool playing;
 
         void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
 
-        public void Play() { playing = true; paused = false; Print(clip); }
+        public void Play() { playing = true; Print(clip); }
         public void PlayOneShot(AudioClip c) => Print(c);
-        public void PlayOneShot(AudioClip c, float volumeScale) => Print(c);
-        public void Stop() { playing = false; paused = false; }
-        public void Pause() => paused = true;
+        public void Stop() => playing = false;
         static void Print(AudioClip c) => Console.WriteLine("[sound] " + (c != null ? c.name : ""));
     }
 }

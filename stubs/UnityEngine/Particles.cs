@@ -1,14 +1,9 @@
-// Stand-in for Unity's ParticleSystem (UnityEngine). Plain: Play/Stop/Clear only set whether it plays (nothing is drawn).
+// Stand-in for Unity's ParticleSystem (UnityEngine). Plain: nothing is drawn, so Play and Clear have nothing to do.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
     {
-        bool playing;
-        public bool isPlaying => playing;
-        public void Play() => Play(true);
-        public void Play(bool withChildren) { playing = true; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = true; }
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren) { playing = false; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false; }
+        public void Play(bool withChildren = true) { }
         public void Clear() { }
     }
 }

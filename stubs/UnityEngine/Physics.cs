@@ -3,14 +3,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     public class Collider : Component
     {
         internal bool enabledField = true;
         public bool enabled { get => enabledField; set => enabledField = value; }
         public bool isTrigger;
-        internal virtual Vector3 LocalCenter => Vector3.zero;
         internal virtual Vector3 LocalSize => Vector3.one;
 
         /// World axis-aligned box around the (rotated, scaled) collider box.
@@ -27,16 +26,14 @@ namespace UnityEngine
                     Mathf.Abs(ax.x) * sx + Mathf.Abs(ay.x) * sy + Mathf.Abs(az.x) * sz,
                     Mathf.Abs(ax.y) * sx + Mathf.Abs(ay.y) * sy + Mathf.Abs(az.y) * sz,
                     Mathf.Abs(ax.z) * sx + Mathf.Abs(ay.z) * sy + Mathf.Abs(az.z) * sz);
-                return new Bounds(t.TransformPoint(LocalCenter), size);
+                return new Bounds(t.position, size);
             }
         }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
-        internal override Vector3 LocalCenter => center;
         internal override Vector3 LocalSize => size;
     }
 
@@ -45,28 +42,17 @@ namespace UnityEngine
         public Vector3 velocity;
         public bool isKinematic;
         public bool useGravity = true;   // plain: no gravity is applied
-        public float mass = 1f;
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode)
+        /// A mass of 1: a force acts over one frame, an impulse at once.
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
             if (isKinematic) return;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Host.FrameTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Host.FrameTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-            }
+            velocity += mode == ForceMode.Force ? force * Host.FrameTime : force;
         }
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public GameObject gameObject => collider != null ? collider.gameObject : null;
     }
 
     public static class Physics
@@ -74,8 +60,7 @@ namespace UnityEngine
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         /// Any ray hits the enabled collider of Host.pointerObject (if that is active).
-        public static bool Raycast(Ray ray, out RaycastHit hit) => Raycast(ray, out hit, Mathf.Infinity);
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+        public static bool Raycast(Ray ray, out RaycastHit hit)
         {
             hit = default;
             var go = Host.pointerObject;
@@ -83,8 +68,7 @@ namespace UnityEngine
             foreach (var c in go.GetComponents<Collider>())
                 if (c.enabledField)
                 {
-                    var center = c.bounds.center;
-                    hit = new RaycastHit { collider = c, point = center, distance = Mathf.Min(Mathf.Max(0f, Vector3.Dot(center - ray.origin, ray.direction)), maxDistance) };
+                    hit = new RaycastHit { collider = c };
                     return true;
                 }
             return false;

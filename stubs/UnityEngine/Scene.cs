@@ -4,19 +4,13 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
-    public struct Scene : IEquatable<Scene>
+    public struct Scene
     {
         internal int handle;       // build index + 1; 0 = no scene
         public int buildIndex => handle - 1;
         public string name => handle > 0 && handle <= Host.scenes.Count ? Host.scenes[handle - 1].name : "";
-        public bool IsValid() => handle > 0;
-        public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
-        public static bool operator !=(Scene a, Scene b) => a.handle != b.handle;
-        public bool Equals(Scene o) => handle == o.handle;
-        public override bool Equals(object o) => o is Scene s && Equals(s);
-        public override int GetHashCode() => handle;
     }
 
     public static class SceneManager

@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         Color m_Color = Color.white;
         public Color GetColor() => m_Color;
-        public void SetColor(Color color) { m_Color = color; }
     }
 }
