@@ -23,10 +23,6 @@ public class Sequence : MonoBehaviour
 
     public void ContinueGenerating()
     {
-        if (!isGenerating)
-        {
-            return;
-        }
         Generate();
     }
 
@@ -38,7 +34,6 @@ public class Sequence : MonoBehaviour
         }
     }
 
-    // Makes the roll's tiles after currentTile, up to a tile that pauses the roll (a monument's choice).
     private void Generate()
     {
         isGenerating = false;
@@ -46,18 +41,13 @@ public class Sequence : MonoBehaviour
 
         if (GameManager.instance.wonGame || GameManager.instance.lostGame)
         {
-            // The run is over: the rest of the roll is not made.
             tilesLeft = 0;
         }
 
         while (tilesLeft > 0)
         {
             int sequenceNumber = currentTile + 1;
-            Tile specialTile = null;
-            if (GameManager.instance.monumentManager.GetCurrentMonument() != null)
-            {
-                specialTile = GameManager.instance.specialTileManager.GetNextSpecialTile(currentTile);
-            }
+            Tile specialTile = GameManager.instance.specialTileManager.GetNextSpecialTile(currentTile);
 
             Tile tile;
             if (specialTile != null && specialTile.sequenceNumber == sequenceNumber)
@@ -90,9 +80,8 @@ public class Sequence : MonoBehaviour
         UpgradeManager upgradeManager = GameManager.instance.upgradeManager;
         float roll = Random.Range(0f, 1f);
 
-        // Curse and blessing tiles (the MAYHEM tiers' chances).
         float curseChance = upgradeManager.GetTileChance(TileType.CURSE);
-        if (roll < curseChance && upgradeManager.curseEffects.Count > 0)
+        if (roll < curseChance)
         {
             Upgrade curse = upgradeManager.curseEffects[Random.Range(0, upgradeManager.curseEffects.Count)];
             return new CurseTile(sequenceNumber, curse, true);
@@ -102,23 +91,11 @@ public class Sequence : MonoBehaviour
         float blessingChance = upgradeManager.GetTileChance(TileType.BLESSING);
         if (roll < blessingChance && roll >= 0f)
         {
-            Upgrade blessing;
-            if (upgradeManager.blessingEffects.Count > 0)
-            {
-                blessing = upgradeManager.blessingEffects[Random.Range(0, upgradeManager.blessingEffects.Count)];
-            }
-            else
-            {
-                blessing = upgradeManager.GetRandomUpgrade();
-            }
-            if (blessing != null)
-            {
-                return new CurseTile(sequenceNumber, blessing, false);
-            }
+            Upgrade blessing = upgradeManager.blessingEffects[Random.Range(0, upgradeManager.blessingEffects.Count)];
+            return new CurseTile(sequenceNumber, blessing, false);
         }
         roll -= blessingChance;
 
-        // Purple tiles: rolls, energy, refreshes, multiply.
         foreach (Upgrade upgrade in upgradeManager.unlockedUpgrades)
         {
             if (!UpgradeManager.IsTileReward(upgrade))
@@ -165,7 +142,6 @@ public class Sequence : MonoBehaviour
     {
         UpgradeManager upgradeManager = GameManager.instance.upgradeManager;
 
-        // The dark chance as the DARK tile entry shows it: (dark + 1 - light) / 2.
         float lightChance = Mathf.Clamp01((upgradeManager.GetTileChance(TileType.LIGHT) + 1f - upgradeManager.GetTileChance(TileType.DARK)) / 2f);
         BiasedRandomGenerator colorGenerator = new BiasedRandomGenerator(lightChance);
         TileType tileType = colorGenerator.Generate().Item1 == "A" ? TileType.LIGHT : TileType.DARK;
@@ -181,7 +157,7 @@ public class Sequence : MonoBehaviour
         return new NormalTile(sequenceNumber, value, tileType);
     }
 
-    // TileEntry's rule: adds x (1 + multiplies) x multiply-multiplies; an upgrade with probability p counts with chance p.
+    // As TileEntry: adds x (1 + multiplies) x multiply-multiplies.
     private long GetTileValue(TileType tileType)
     {
         float add = 0f;

@@ -85,11 +85,8 @@ public static partial class GameScene
         gm.tutorialManager = BuildTutorial(c);
         gm.ingameSettingsMenu = BuildSettingsMenu(c);
 
-        UnlockEntry unlockEntry = BuildUnlockEntry(c);
-        gm.skinManager.unlockEntryPrefab = unlockEntry;
-        gm.skinManager.unlockEntryParent = c;
-        gm.achievementManager.unlockEntryPrefab = unlockEntry;
-        gm.achievementManager.unlockEntryParent = c;
+        gm.skinManager.unlockEntry = BuildUnlockEntry(c);
+        gm.achievementManager.unlockEntry = gm.skinManager.unlockEntry;
 
         BuildTooltip(c);
 

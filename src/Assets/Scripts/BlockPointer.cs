@@ -1,18 +1,11 @@
 using UnityEngine;
 
-// The pointer on the 3D world: each frame a ray from the main camera under the mouse shows the tooltip of what it
-// hits (TooltipTrigger.OnMouseHovers) and a left click clicks the block hit (Block.OnClick).
+// Unity's OnMouseOver / OnMouseDown: the tooltip and the click of what the mouse is on.
 public class BlockPointer : MonoBehaviour
 {
     public void Update()
     {
-        Camera camera = Camera.main;
-        if (camera == null)
-        {
-            return;
-        }
-
-        Ray ray = camera.ScreenPointToRay(Input.mousePosition);
+        Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         RaycastHit hit;
         if (!Physics.Raycast(ray, out hit))
         {
@@ -27,24 +20,14 @@ public class BlockPointer : MonoBehaviour
         {
             tooltipTrigger = block.tooltipTrigger;
         }
-        if (tooltipTrigger != null && tooltipTrigger.isActiveAndEnabled && ColliderEnabled(tooltipTrigger))
+        if (tooltipTrigger != null && tooltipTrigger.isActiveAndEnabled && tooltipTrigger.GetComponent<Collider>().enabled)
         {
             tooltipTrigger.OnMouseHovers();
         }
 
-        if (Input.GetMouseButtonDown(0) && block != null)
+        if (Input.GetMouseButtonDown(0) && block != null && !GameManager.instance.isPaused)
         {
-            if (GameManager.instance != null && GameManager.instance.isPaused)
-            {
-                return;
-            }
             block.OnClick();
         }
-    }
-
-    private static bool ColliderEnabled(TooltipTrigger tooltipTrigger)
-    {
-        Collider collider = tooltipTrigger.GetComponent<Collider>();
-        return collider == null || collider.enabled;
     }
 }

@@ -1,17 +1,13 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Game scene: unlocks skins and puts the loadout's selected skins to work.
 public class SkinManager : MonoBehaviour
 {
     public BlockManager blockManager;
 
     public SoundManager soundManager;
 
-    // Copied for each unlock notice.
-    public UnlockEntry unlockEntryPrefab;
-
-    public Transform unlockEntryParent;
+    public UnlockEntry unlockEntry;
 
     private List<Skin> allSkins = new List<Skin>();
 
@@ -31,7 +27,6 @@ public class SkinManager : MonoBehaviour
         {
             allSkins.Add(skinObject.GetComponent<SoundSkin>());
         }
-        allSkins.RemoveAll(skin => skin == null);
 
         SetupSkins();
     }
@@ -43,16 +38,10 @@ public class SkinManager : MonoBehaviour
 
         foreach (Skin skin in allSkins)
         {
-            if (skin.source != source)
+            if (skin.source == source)
             {
-                continue;
-            }
-
-            GameEvents.instance.NewSkin(skin);
-
-            if (unlockEntryPrefab != null)
-            {
-                UnlockNotices.Show(unlockEntryPrefab, unlockEntryParent).Initialize(skin);
+                GameEvents.instance.NewSkin(skin);
+                unlockEntry.Initialize(skin);
             }
         }
     }
@@ -72,39 +61,31 @@ public class SkinManager : MonoBehaviour
         return null;
     }
 
+    // A type whose key is not saved yet keeps the scene's default.
     private void SetupSkins()
     {
         SoundSkin soundSkin = GetSelectedSkin(SkinType.SOUND) as SoundSkin;
-        if (soundSkin != null && soundManager != null)
+        if (soundSkin != null)
         {
             soundManager.audioClips = soundSkin.audioClips;
             soundManager.smashAudioClips = soundSkin.smashAudioClips;
         }
 
-        if (blockManager == null)
-        {
-            return;
-        }
-
         MaterialSkin materialSkin = GetSelectedSkin(SkinType.MATERIAL) as MaterialSkin;
-        if (materialSkin != null && materialSkin.material != null && blockManager.darkMaterial != null)
+        if (materialSkin != null)
         {
             ToonColor darkColor = new ToonColor(blockManager.darkMaterial);
-            ToonColor lightColor = blockManager.lightMaterial != null ? new ToonColor(blockManager.lightMaterial) : null;
+            ToonColor lightColor = new ToonColor(blockManager.lightMaterial);
 
             Material material = new Material(materialSkin.material);
             ToonColor.Set(darkColor, material);
             blockManager.darkMaterial = material;
             blockManager.SetupSkins();
-
-            if (lightColor != null)
-            {
-                ToonColor.Set(lightColor, blockManager.lightMaterial);
-            }
+            ToonColor.Set(lightColor, blockManager.lightMaterial);
         }
 
         Skin smashSkin = GetSelectedSkin(SkinType.SMASH);
-        if (smashSkin != null && smashSkin.GetComponent<ParticleController>() != null)
+        if (smashSkin != null)
         {
             blockManager.smashParticleController = smashSkin.GetComponent<ParticleController>();
         }
@@ -114,35 +95,5 @@ public class SkinManager : MonoBehaviour
         {
             blockManager.spawnParticleController = spawnSkin.source.Contains("None") ? null : spawnSkin.GetComponent<ParticleController>();
         }
-    }
-}
-
-// The unlock notices (skins and achievements) on screen: each is a copy of the entry, stacked while several show.
-static class UnlockNotices
-{
-    private static List<UnlockEntry> shown = new List<UnlockEntry>();
-
-    public static UnlockEntry Show(UnlockEntry prefab, Transform parent)
-    {
-        shown.RemoveAll(entry => entry == null);
-
-        if (parent == null)
-        {
-            parent = prefab.transform.parent;
-        }
-
-        UnlockEntry unlockEntry = Object.Instantiate(prefab, parent);
-        unlockEntry.transform.localPosition = prefab.transform.localPosition + Vector3.down * 150f * shown.Count;
-        shown.Add(unlockEntry);
-
-        LeanTween.delayedCall(unlockEntry.gameObject, 4f, () =>
-        {
-            if (unlockEntry != null)
-            {
-                Object.Destroy(unlockEntry.gameObject);
-            }
-        });
-
-        return unlockEntry;
     }
 }

@@ -15,10 +15,7 @@ public class Monument : MonoBehaviour
         {
             foreach (Block block in path)
             {
-                if (block != null && block.GetTile() != null)
-                {
-                    tiles.Add(block.GetTile());
-                }
+                tiles.Add(block.GetTile());
             }
         }
         return tiles;
@@ -27,19 +24,10 @@ public class Monument : MonoBehaviour
     public Vector3 GetAveragePathsPosition()
     {
         Vector3 sum = Vector3.zero;
-        int count = 0;
         foreach (List<Block> path in paths)
         {
-            if (path.Count > 0 && path[0] != null)
-            {
-                sum += path[0].transform.position;
-                count++;
-            }
+            sum += path[0].transform.position;
         }
-        if (count == 0)
-        {
-            return transform.position;
-        }
-        return sum / count;
+        return sum / paths.Count;
     }
 }

@@ -6,8 +6,6 @@ public class MonumentColorManager : MonoBehaviour
     public List<TileTypeTextColorBehavior> tileTypeTextColorBehaviors = new List<TileTypeTextColorBehavior>();
     public float cameraOffset;
 
-    private UpgradeMonument coloredMonument;
-
     public TileTypeTextColorBehavior GetTileTypeTextColorBehavior(TileType tileType)
     {
         foreach (TileTypeTextColorBehavior behavior in tileTypeTextColorBehaviors)
@@ -20,26 +18,24 @@ public class MonumentColorManager : MonoBehaviour
         return new TileTypeTextColorBehavior(tileType);
     }
 
-    // When the road reaches another UpgradeMonument's stretch, the next tiles take its colours.
-    public void Update()
+    // Awake: MonumentManager places the first monument in its Start.
+    public void Awake()
     {
-        UpgradeMonument monument = GameManager.instance.monumentManager.GetCurrentMonument() as UpgradeMonument;
-        if (monument == null || monument == coloredMonument)
+        GameEvents.instance.OnMonumentSpawned += OnMonumentSpawned;
+    }
+
+    public void OnMonumentSpawned(Monument monument)
+    {
+        UpgradeMonument upgradeMonument = monument as UpgradeMonument;
+        if (upgradeMonument == null)
         {
             return;
         }
-        coloredMonument = monument;
 
         BlockManager blockManager = GameManager.instance.blockManager;
-        if (blockManager.lightMaterial != null && monument.lightColor != null)
-        {
-            blockManager.lightMaterial = new Material(blockManager.lightMaterial);
-            ToonColor.Set(monument.lightColor, blockManager.lightMaterial);
-        }
-        if (blockManager.darkMaterial != null && monument.darkColor != null)
-        {
-            blockManager.darkMaterial = new Material(blockManager.darkMaterial);
-            ToonColor.Set(monument.darkColor, blockManager.darkMaterial);
-        }
+        blockManager.lightMaterial = new Material(blockManager.lightMaterial);
+        ToonColor.Set(upgradeMonument.lightColor, blockManager.lightMaterial);
+        blockManager.darkMaterial = new Material(blockManager.darkMaterial);
+        ToonColor.Set(upgradeMonument.darkColor, blockManager.darkMaterial);
     }
 }

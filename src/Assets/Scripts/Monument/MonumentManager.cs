@@ -3,13 +3,11 @@ using UnityEngine;
 
 public class MonumentManager : MonoBehaviour
 {
-    // The monuments of a mode in order, each with the sequence number of its blocks. A SplitMonument is followed by
-    // its two options (same position): the chosen one is placed there.
+    // In order; a SplitMonument is followed by its two options at one position.
     public List<MonumentEntry> standardMonumentEntries = new List<MonumentEntry>();
     public List<MonumentEntry> mayhemMonumentEntries = new List<MonumentEntry>();
     public GameModeManager gameModeManager;
 
-    // What comes after the current monument (the two options while the current one is a split).
     public List<Monument> nextMonuments = new List<Monument>();
 
     private const float blockSpacing = 1.25f;
@@ -28,15 +26,6 @@ public class MonumentManager : MonoBehaviour
         PlaceNextMonument(null);
     }
 
-    public void OnDisable()
-    {
-        if (GameEvents.instance != null)
-        {
-            GameEvents.instance.OnUpgradeBlockActivated -= OnUpgradeBlockActivated;
-            GameEvents.instance.OnSplitBlockActivated -= OnSplitBlockActivated;
-        }
-    }
-
     public Monument GetCurrentMonument()
     {
         return currentMonument;
@@ -49,20 +38,14 @@ public class MonumentManager : MonoBehaviour
 
     private List<MonumentEntry> GetMonumentEntries()
     {
-        List<MonumentEntry> entries;
         switch (PersistenceManager.currentGameMode)
         {
             case GameMode.STANDARD:
-                entries = standardMonumentEntries;
-                break;
+                return standardMonumentEntries;
             case GameMode.JOURNEY:
-                entries = gameModeManager != null ? gameModeManager.journeyMonumentEntries : null;
-                break;
-            default:
-                entries = mayhemMonumentEntries;
-                break;
+                return gameModeManager.journeyMonumentEntries;
         }
-        return entries ?? new List<MonumentEntry>();
+        return mayhemMonumentEntries;
     }
 
     private void OnUpgradeBlockActivated(UpgradeBlock upgradeBlock)
@@ -75,20 +58,15 @@ public class MonumentManager : MonoBehaviour
 
         DeactivateOtherPaths(yellowBlock);
 
-        if (yellowBlock.monument != null && yellowBlock.monument.rarity == Rarity.UNACCESSIBLE)
+        if (yellowBlock.monument.rarity == Rarity.UNACCESSIBLE)
         {
             currentTier++;
             return;
         }
 
-        // Each new tier of the MAYHEM modes brings its curse or blessing chance.
         if (PersistenceManager.IsMayhem())
         {
-            List<Upgrade> curseUpgrades = GameManager.instance.upgradeManager.curseUpgrades;
-            if (currentTier < curseUpgrades.Count && curseUpgrades[currentTier] != null)
-            {
-                GameManager.instance.upgradeManager.UnlockUpgrade(Instantiate(curseUpgrades[currentTier]), UpgradeSource.MONUMENT);
-            }
+            GameManager.instance.upgradeManager.UnlockUpgrade(Instantiate(GameManager.instance.upgradeManager.curseUpgrades[currentTier]), UpgradeSource.MONUMENT);
         }
 
         currentTier++;
@@ -96,7 +74,7 @@ public class MonumentManager : MonoBehaviour
 
         PlaceNextMonument(null);
 
-        if (yellowBlock.monument != null && yellowBlock.monument.rarity == Rarity.RELIC)
+        if (yellowBlock.monument.rarity == Rarity.RELIC)
         {
             GameEvents.instance.OpenPortal();
         }
@@ -110,14 +88,9 @@ public class MonumentManager : MonoBehaviour
 
     private void DeactivateOtherPaths(Block chosenBlock)
     {
-        if (currentMonument == null)
-        {
-            return;
-        }
-
         foreach (List<Block> path in currentMonument.paths)
         {
-            if (path.Count == 0 || path[0] == null || path[0] == chosenBlock)
+            if (path[0] == chosenBlock)
             {
                 continue;
             }
@@ -126,19 +99,13 @@ public class MonumentManager : MonoBehaviour
         }
     }
 
-    // Places the next monument of the mode (or the chosen option of a split) at its position.
+    // chosenOption: the split's chosen monument, placed instead of the next entry.
     private void PlaceNextMonument(Monument chosenOption)
     {
-        if (nextEntryIndex >= monumentEntries.Count)
-        {
-            return;
-        }
-
         MonumentEntry entry = monumentEntries[nextEntryIndex];
         Monument prefab = entry.monument;
         if (chosenOption != null)
         {
-            // The two options of the split share their place; the other one is skipped.
             prefab = chosenOption;
             nextEntryIndex += 2;
         }
@@ -149,11 +116,7 @@ public class MonumentManager : MonoBehaviour
 
         if (prefab is SplitMonument)
         {
-            nextMonuments = new List<Monument>();
-            for (int i = nextEntryIndex; i < nextEntryIndex + 2 && i < monumentEntries.Count; i++)
-            {
-                nextMonuments.Add(monumentEntries[i].monument);
-            }
+            nextMonuments = new List<Monument> { monumentEntries[nextEntryIndex].monument, monumentEntries[nextEntryIndex + 1].monument };
         }
         else if (nextEntryIndex < monumentEntries.Count)
         {
@@ -172,26 +135,16 @@ public class MonumentManager : MonoBehaviour
 
         for (int i = 0; i < monument.paths.Count; i++)
         {
-            List<Block> path = monument.paths[i];
-            if (path.Count == 0 || path[0] == null)
-            {
-                continue;
-            }
-
-            Block block = path[0];
+            Block block = monument.paths[i].blocks[0];
             if (block is YellowBlock yellowBlock)
             {
-                Upgrade upgrade = yellowBlock.yellowTile != null ? yellowBlock.yellowTile.upgrade : null;
-                yellowBlock.yellowTile = new YellowTile(entry.position, upgrade);
+                yellowBlock.yellowTile = new YellowTile(entry.position, yellowBlock.yellowTile.upgrade);
                 yellowBlock.monument = monument;
             }
             else if (block is SplitBlock splitBlock)
             {
                 splitBlock.normalTile = new YellowTile(entry.position, null);
-                if (i < nextMonuments.Count)
-                {
-                    splitBlock.SetMonument(nextMonuments[i]);
-                }
+                splitBlock.SetMonument(nextMonuments[i]);
             }
 
             GameManager.instance.blockManager.futureBlocks.Add(block);

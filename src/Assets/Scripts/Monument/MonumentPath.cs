@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-// One choosable path of a monument: blocks[0] is the block the player clicks.
-// Unity cannot serialize a list of lists, so Monument.paths holds these; it reads as a List<Block>.
+// Unity cannot serialize a list of lists: Monument.paths holds these, each read as a List<Block>.
 [Serializable]
 public class MonumentPath
 {

@@ -12,7 +12,6 @@ public class UpgradeManager : MonoBehaviour
 
     public List<Upgrade> unlockedUpgrades = new List<Upgrade>();
 
-    // This run's copies of the pool: the shop may change them (Shop.UpgradeShop retires old ones).
     private List<Upgrade> pool = new List<Upgrade>();
 
     public void Awake()
@@ -22,7 +21,6 @@ public class UpgradeManager : MonoBehaviour
             pool.Add(Instantiate(upgrade));
         }
 
-        // The starting upgrades are there from the first tile, without a NewUpgrade event (not "bought").
         foreach (Upgrade upgrade in startingUpgrades)
         {
             unlockedUpgrades.Add(Instantiate(upgrade));
@@ -32,14 +30,6 @@ public class UpgradeManager : MonoBehaviour
     public void Start()
     {
         GameEvents.instance.OnUpgradeBlockActivated += OnUpgradeBlockActivated;
-    }
-
-    public void OnDisable()
-    {
-        if (GameEvents.instance != null)
-        {
-            GameEvents.instance.OnUpgradeBlockActivated -= OnUpgradeBlockActivated;
-        }
     }
 
     public List<Upgrade> GetUpgradesOfType(UpgradeType upgradeType)
@@ -72,9 +62,8 @@ public class UpgradeManager : MonoBehaviour
         return chance;
     }
 
-    // A ROLLS_ADD / ENERGY_ADD / REFRESH_ADD with a probability below 1, or a DICE_FACE of tileType MULTIPLY:
-    // a chance per tile of a purple tile that gives its value.
-    internal static bool IsTileReward(Upgrade upgrade)
+    // A chance per tile of a purple tile that gives its value.
+    public static bool IsTileReward(Upgrade upgrade)
     {
         if (upgrade.upgradeType == UpgradeType.DICE_FACE && upgrade.tileType == TileType.MULTIPLY)
         {
@@ -87,7 +76,7 @@ public class UpgradeManager : MonoBehaviour
         return false;
     }
 
-    internal static TileType GetRewardTileType(Upgrade upgrade)
+    public static TileType GetRewardTileType(Upgrade upgrade)
     {
         switch (upgrade.upgradeType)
         {
@@ -112,12 +101,6 @@ public class UpgradeManager : MonoBehaviour
                 offers.Add(upgrade);
                 totalWeight += GetRarityWeight(upgrade.rarity);
             }
-        }
-
-        if (offers.Count == 0)
-        {
-            Debug.LogWarning("No shop upgrade for shop level " + shopLevel);
-            return null;
         }
 
         float pick = Random.Range(0f, totalWeight);
@@ -203,10 +186,7 @@ public class UpgradeManager : MonoBehaviour
 
         foreach (Upgrade linkedUpgrade in upgrade.linkedUpgrades)
         {
-            if (linkedUpgrade != null)
-            {
-                UnlockUpgrade(Instantiate(linkedUpgrade), UpgradeSource.LINKED);
-            }
+            UnlockUpgrade(Instantiate(linkedUpgrade), UpgradeSource.LINKED);
         }
 
         GameEvents.instance.NewUpgrade(upgrade);
@@ -220,7 +200,6 @@ public class UpgradeManager : MonoBehaviour
         }
     }
 
-    // ROLLS_ADD, ENERGY_ADD and REFRESH_ADD act at once on the game.
     private void GiveReward(Upgrade upgrade)
     {
         if (upgrade.upgradeType == UpgradeType.ROLLS_ADD)
@@ -241,23 +220,16 @@ public class UpgradeManager : MonoBehaviour
     {
         if (upgradeBlock is CurseBlock)
         {
-            // The curse shop slot forces it (CurseShopEntry.UnlockCurseEntry).
             return;
         }
 
         if (upgradeBlock is PurpleBlock)
         {
-            // A purple tile gives its reward; its upgrade stays the chance it came from.
             GiveReward(upgradeBlock.GetUpgrade());
             return;
         }
 
-        if (upgradeBlock is YellowBlock yellowBlock && yellowBlock.monument != null && yellowBlock.monument.rarity == Rarity.UNACCESSIBLE)
-        {
-            return;
-        }
-
-        if (upgradeBlock.GetUpgrade() != null)
+        if (((YellowBlock)upgradeBlock).monument.rarity != Rarity.UNACCESSIBLE)
         {
             UnlockUpgrade(Instantiate(upgradeBlock.GetUpgrade()), UpgradeSource.MONUMENT);
         }

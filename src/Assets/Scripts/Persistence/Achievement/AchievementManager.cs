@@ -1,17 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// Game scene: unlocks the achievements and keeps the highest tile and roll.
 public class AchievementManager : MonoBehaviour
 {
-    // Copied for each unlock notice.
-    public UnlockEntry unlockEntryPrefab;
-
-    public Transform unlockEntryParent;
+    public UnlockEntry unlockEntry;
 
     private List<Achievement> achievements = new List<Achievement>();
 
-    // The tiles of the last roll (their values may still change after they spawn).
     private List<Tile> rollTiles = new List<Tile>();
 
     void Awake()
@@ -20,11 +15,7 @@ public class AchievementManager : MonoBehaviour
 
         foreach (GameObject achievementObject in Resources.LoadAll<GameObject>("Achievements"))
         {
-            Achievement achievement = achievementObject.GetComponent<Achievement>();
-            if (achievement != null)
-            {
-                achievements.Add(achievement);
-            }
+            achievements.Add(achievementObject.GetComponent<Achievement>());
         }
     }
 
@@ -55,7 +46,7 @@ public class AchievementManager : MonoBehaviour
 
     private void OnRoll(List<Tile> tiles, Dice dice, Roll roll)
     {
-        // The new roll's tiles were made (GenerateTile) just before this: they are not the last roll's.
+        // The new roll's tiles were made just before this: they are not the last roll's.
         rollTiles.RemoveAll(tile => tiles.Contains(tile));
         CheckHighestRoll();
         rollTiles = new List<Tile>(tiles);
@@ -63,7 +54,6 @@ public class AchievementManager : MonoBehaviour
 
     private void OnGenerateTile(Tile tile)
     {
-        // Tiles made after a pause of the roll (ContinueGenerating) belong to it too.
         if (!rollTiles.Contains(tile))
         {
             rollTiles.Add(tile);
@@ -92,7 +82,6 @@ public class AchievementManager : MonoBehaviour
         CheckHighestRoll();
     }
 
-    // The points of one roll: the sum of its tiles' values.
     private void CheckHighestRoll()
     {
         long total = 0;
@@ -119,10 +108,6 @@ public class AchievementManager : MonoBehaviour
         FBPP.SetInt(achievement.achievementName, 1);
         FBPP.SetInt("XPFromLastTime", FBPP.GetInt("XPFromLastTime", 0) + achievement.reward);
         FBPP.Save();
-
-        if (unlockEntryPrefab != null)
-        {
-            UnlockNotices.Show(unlockEntryPrefab, unlockEntryParent).Initialize(achievement);
-        }
+        unlockEntry.Initialize(achievement);
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Audio;
 
-// One playing piece of music (MusicManager makes one per music that plays at the same time).
 public class MusicEntry : MonoBehaviour
 {
     private AudioSource audioSource;
@@ -12,21 +11,7 @@ public class MusicEntry : MonoBehaviour
 
     void Awake()
     {
-        FindAudioSource();
-    }
-
-    private void FindAudioSource()
-    {
-        if (audioSource != null)
-        {
-            return;
-        }
-
         audioSource = GetComponent<AudioSource>();
-        if (audioSource == null)
-        {
-            audioSource = gameObject.AddComponent<AudioSource>();
-        }
     }
 
     public bool IsInUse()
@@ -36,7 +21,6 @@ public class MusicEntry : MonoBehaviour
 
     public void Play(MusicEvent musicEvent)
     {
-        FindAudioSource();
         LeanTween.cancel(gameObject);
         ReleaseReverbGroup();
 
@@ -67,10 +51,9 @@ public class MusicEntry : MonoBehaviour
         }
     }
 
-    // Fades the music out over time seconds, then stops it; reverb: the reverb of its mixer group swells meanwhile.
+    // reverb: the reverb of its mixer group swells while it fades.
     public void StopFade(float time, bool reverb)
     {
-        FindAudioSource();
         LeanTween.cancel(gameObject);
 
         AudioMixerGroup group = reverbGroup;
@@ -100,11 +83,7 @@ public class MusicEntry : MonoBehaviour
         }
 
         MusicManager musicManager = MusicManager.instance;
-        int index = musicManager.musicVolumeReverbGroups.IndexOf(reverbGroup);
-        if (index >= 0)
-        {
-            musicManager.musicGroupIsUsed[index] = false;
-        }
+        musicManager.musicGroupIsUsed[musicManager.musicVolumeReverbGroups.IndexOf(reverbGroup)] = false;
         reverbGroup = null;
     }
 }
