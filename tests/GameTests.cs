@@ -34,7 +34,7 @@ public class GameTests : Play
     public void PointsFillTheEnergyBarAndAFillGivesEnergy()
     {
         StartGame();
-        CostInterval level1 = GameData.CostIntervals[0];
+        CostInterval level1 = GameData.CostIntervals[0], level2 = GameData.CostIntervals[1];
         long fills = level1.upperLimit - 1;
         Faces((int)(fills * level1.costIncrement + 1)); // tiles worth 1: all but one fill of the first level, and 1
         Roll();
@@ -43,6 +43,14 @@ public class GameTests : Play
         Assert.Equal(fills.ToString(), Text("Energy Text"));
         Assert.Equal("1 | " + level1.costIncrement, Text("Energy Bar Text"));
         Assert.Equal("Level 1 (" + fills + "/" + level1.upperLimit + ")", GM.rollManager.progressBar.GetComponent<TooltipTrigger>().header);
+
+        Faces((int)(level1.costIncrement - 1 + 2 * level2.costIncrement + 1)); // the last fill of the first level, two of the second, and 1
+        Roll();
+        Run("wait 2");
+        Assert.Equal((1, 2), (GM.rollManager.rollLevel, GM.rollManager.currentIteration));
+        Assert.Equal(fills + 2 + 2 + 2, GM.GetEnergy()); // the fill that levels up gives the new level's energy
+        Assert.Equal("1 | " + level2.costIncrement, Text("Energy Bar Text"));
+        Assert.Equal("Level 2 (2/" + level2.upperLimit + ")", GM.rollManager.progressBar.GetComponent<TooltipTrigger>().header);
     }
 
     [Fact] // job 15
@@ -71,17 +79,23 @@ public class GameTests : Play
         ShopEntry entry = GM.shop.allShopEntries[1];
         entry.SetUpgrade(Pool("Light Polish"));
         Assert.Equal((entry.GetUpgrade().cost + 20).ToString(), entry.costText.text); // + 20 * (1 * 50% + 1 * 50%): the tiles' share
-
-        ShopEntry first = GM.shop.allShopEntries[0]; // the offer as the game start shows it
-        int shown = int.Parse(first.costText.text);
-        Run("click Shop Entry 1");
-        Assert.False(first.upgradeIsBought);
-        Run("key KeypadDivide", "click Shop Entry 1");
-        Assert.True(first.upgradeIsBought);
-        Assert.Equal(100 - shown, GM.GetPoints());
         Run("click Shop Entry 2");
+        Assert.False(entry.upgradeIsBought);
+        Run("key KeypadDivide", "click Shop Entry 2");
         Assert.True(entry.upgradeIsBought);
         Assert.Equal(2, Tiles(TileType.LIGHT).GetMaxValue());
+        entry.SetUpgrade(Pool("Light Polish"));
+        Assert.Equal("40", entry.costText.text); // 10 + 20 * (2 * 50% + 1 * 50%)
+        Unlock(Pool("Bargain"));
+        Assert.Equal("36", entry.costText.text); // -10%
+        Unlock(Pool("Bargain"));
+        Assert.Equal("32", entry.costText.text); // -10% of that
+
+        ShopEntry first = GM.shop.allShopEntries[0]; // the offer as the game start shows it, its cost now with the share and discounts
+        int shown = int.Parse(first.costText.text);
+        Run("key KeypadDivide", "click Shop Entry 1");
+        Assert.True(first.upgradeIsBought);
+        Assert.Equal(100 - 30 + 100 - shown, GM.GetPoints());
         Faces(6);
         Roll(2);
         var light = GM.blockManager.blocks.Select(b => b.GetTile()).OfType<NormalTile>().Where(t => t.tileType == TileType.LIGHT).ToList();
@@ -181,11 +195,16 @@ public class GameTests : Play
     public void TheRollStopsAtTheMonumentAndGoesOnWithTheChosenRelic()
     {
         StartGame();
-        Faces(30);
-        RollToMonument();
-        Assert.Equal(100, GM.blockManager.blocks.Count);
+        Upgrade zero = Pool("Sculpt"); // tiles worth 0: no energy
+        zero.value = -1;
+        Unlock(zero);
+        Faces(11);
+        RollToMonument(); // the last roll
+        Run("wait 2");
+        Assert.False(GM.lostGame);
+        Assert.Equal((100, 0), (GM.blockManager.blocks.Count, GM.GetRollsLeft()));
         Assert.True(GM.sequence.IsGenerating());
-        Block highRoller = PathBlock(1);
+        Block highRoller = PathBlock(1), other = PathBlock(0);
         Assert.Equal(RelicType.HIGH_ROLL_GET_ROLL, ((RelicUpgrade)((YellowBlock)highRoller).GetUpgrade()).relicType);
         Run("click " + PathOf(highRoller.gameObject));
         Assert.StartsWith("Costs 2 energy.", GM.rollManager.buyRollsButton.GetComponent<TooltipTrigger>().content);
@@ -194,9 +213,14 @@ public class GameTests : Play
         Assert.Same(GM.relicManager.relicPanel.transform, GM.relicManager.relicEntries[0].transform.parent);
         Assert.Equal(1, GM.monumentManager.GetCurrentTier());
         Assert.StartsWith("Rolls now cost 2 energy.", Text("Tier Notification Text"));
-        Assert.Equal(120, GM.blockManager.blocks.Count);
+        Assert.Equal(110, GM.blockManager.blocks.Count);
+        Assert.Same(highRoller, GM.blockManager.blocks[99]);
         Assert.False(GM.sequence.IsGenerating());
         Assert.Equal("Garden", GM.monumentManager.GetCurrentMonument().monumentName);
+        Choose(other);
+        Assert.Single(GM.relicManager.relicEntries);
+        Run("wait 1.5");
+        Assert.True(GM.lostGame);
     }
 
     [Fact] // job 22
@@ -307,6 +331,7 @@ public class GameTests : Play
         Assert.Equal(1, Int("Tier2"));
         Assert.Equal(GameData.Ranks[1].rankName, Text("Lose Rank Text")); // the second rank, at level 3
         Assert.Equal("Lvl. 3", Text("Lose Level Text"));
+        Assert.Equal("90/300", Text("Lose XP Text"));
     }
 
     [Fact] // job 27

@@ -60,15 +60,18 @@ public class MenuTests : Play
     [Fact] // job 3
     public void AModeButtonStartsTheGameInItsModeAndALockedOneDoesNothing()
     {
-        StartMenu();
-        Run("click Journey Button", "wait 1");
+        StartMenu(("STANDARD", 1));
+        TooltipTrigger Lock(string mode) => Host.FindActive(mode + " Button/Animation Container/Locked Icon")?.GetComponent<TooltipTrigger>();
+        Assert.Null(Lock("Journey"));
+        Assert.True(Lock("Mayhem").enabled); // the next one to win: says how
+        Assert.False(Lock("Timed").enabled);
+        Run("click Mayhem Button", "wait 1");
         Assert.Equal("MainMenu", SceneName);
-        Assert.True(Shown("Journey Button/Animation Container/Locked Icon"));
 
-        Run("click Standard Button", "wait 1");
+        Run("click Journey Button", "wait 1.2");
         Assert.Equal("Game", SceneName);
-        Assert.Equal(GameMode.STANDARD, PersistenceManager.currentGameMode);
-        Assert.NotNull(GM);
+        Assert.Equal(GameMode.JOURNEY, PersistenceManager.currentGameMode);
+        Assert.Equal("Garden", GM.monumentManager.GetCurrentMonument().monumentName);
     }
 
     [Fact] // job 4
@@ -179,6 +182,15 @@ public class MenuTests : Play
         Assert.Equal(0.8f, SettingsData.brightness, 3);
         GameData.Mixer.GetFloat("MusicMasterVolume", out music);
         Assert.Equal(Mathf.Log10(0.25f) * 20, music, 3);
+
+        Run("click Play Tab", "wait 0.4", "click Standard Button", "wait 1.2", // and those of the pause menu
+            "key Escape", "set Music Volume 0.4", "set Screen Shake true", "set Display Mode 1", "key Escape");
+        Restart();
+        Run("wait 3.1", "key Space", "wait 0.8", "click Settings Tab", "wait 0.4");
+        Assert.Equal(0.4f, Host.FindActive("Music Volume").GetComponent<Slider>().value, 3);
+        Assert.True(Host.FindActive("Screen Shake").GetComponent<Toggle>().isOn);
+        Assert.Equal(1, Host.FindActive("Display Mode").GetComponent<TMPro.TMP_Dropdown>().value);
+        Assert.Equal(FullScreenMode.FullScreenWindow, UnityEngine.Screen.fullScreenMode);
     }
 
     [Fact] // job 8
@@ -191,6 +203,12 @@ public class MenuTests : Play
         Assert.Equal("Lvl. 3", Text("Account Progress Bar/Level Text"));
         Assert.Equal(current.rankName, Text("User Panel/Rank Text"));
         Assert.Same(current.emblemIcon, Host.FindActive("User Panel/Rank Icon").GetComponent<Image>().sprite);
+
+        Saved(("TotalExperience", 200000));
+        Restart();
+        Run("wait 3.1", "key Space", "wait 0.8");
+        Assert.Equal(GameData.Ranks.Last().rankName, Text("User Panel/Rank Text"));
+        Assert.DoesNotContain("Next Rank", Text("Account Progress Bar/Progress Text")); // the top rank has no next
     }
 
     [Fact] // job 9

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The rules the jobs rest on, related cases grouped.
@@ -45,25 +44,6 @@ public class RulesTests : Play
     }
 
     [Fact]
-    public void ShopCostAddsTheTileValueShareAndTakesTheDiscounts()
-    {
-        Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
-        StartGame();
-        ShopEntry entry = GM.shop.allShopEntries[0];
-        Assert.Equal((10, 3f, 0.1f), (Pool("Light Polish").cost, Pool("Light Carving").value, Pool("Bargain").value)); // the data below
-        entry.SetUpgrade(Pool("Light Polish")); // costs 10
-        Assert.Equal("30", entry.costText.text); // + ceil(20 * (1 * 50% + 1 * 50%))
-        Unlock(Pool("Light Carving"));           // Light tiles worth 4
-        Assert.Equal("60", entry.costText.text); // + ceil(20 * (4 * 50% + 1 * 50%))
-        Unlock(Pool("Bargain"));
-        Assert.Equal("54", entry.costText.text); // -10%
-        Unlock(Pool("Bargain"));
-        Assert.Equal("48", entry.costText.text); // -10% of that
-        Run("key KeypadDivide", "click Shop Entry 1");
-        Assert.Equal(100 - 48, GM.GetPoints());
-    }
-
-    [Fact]
     public void RollAndRefreshCostsRiseWithTheTier()
     {
         Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
@@ -87,35 +67,6 @@ public class RulesTests : Play
         Assert.Equal(energy - 2, GM.GetEnergy());
         Run("key B");
         Assert.Equal(energy - 2 - 4, GM.GetEnergy());
-    }
-
-    [Fact]
-    public void TheEnergyBarGivesLevelPlusOneEnergyPerFillAndLevelsUpAfterItsFills()
-    {
-        StartGame();
-        CostInterval level1 = GameData.CostIntervals[0], level2 = GameData.CostIntervals[1];
-        int tile = (int)level1.costIncrement;
-        Upgrade worth = Pool("Sculpt"); // every tile fills the first level's bar once
-        worth.value = tile - 1;
-        Unlock(worth);
-        Faces(level1.upperLimit + 1);
-        Roll();
-        Run("wait " + (level1.upperLimit * 0.6f + 1));
-        Assert.Equal((1, 0), (GM.rollManager.rollLevel, GM.rollManager.currentIteration));
-        int energy = level1.upperLimit - 1 + 2; // the fill that levels up gives the new level's energy
-        Assert.Equal(energy, GM.GetEnergy());
-        Assert.Equal(tile + " | " + level2.costIncrement, Text("Energy Bar Text"));
-
-        int more = (int)((2 * level2.costIncrement - 1) / tile); // tiles for two fills of the second level
-        long left = tile * (more + 1) - 2 * level2.costIncrement;
-        Assert.InRange(left, 0, level2.costIncrement - 1);
-        Faces(more);
-        Roll();
-        Run("wait 2");
-        Assert.Equal((1, 2), (GM.rollManager.rollLevel, GM.rollManager.currentIteration));
-        Assert.Equal(energy + 2 + 2, GM.GetEnergy());
-        Assert.Equal(left + " | " + level2.costIncrement, Text("Energy Bar Text"));
-        Assert.Equal("Level 2 (2/" + level2.upperLimit + ")", GM.rollManager.progressBar.GetComponent<TooltipTrigger>().header);
     }
 
     [Fact]
@@ -173,53 +124,6 @@ public class RulesTests : Play
     }
 
     [Fact]
-    public void ARollWaitsAtTheMonumentEvenWithoutRollsAndGoesOnAfterTheChoice()
-    {
-        Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
-        StartGame();
-        Upgrade zero = Pool("Sculpt"); // no points, no energy
-        zero.value = -1;
-        Unlock(zero);
-        Faces(30);
-        Roll(3);
-        for (int i = 0; i < 6; i++) Run("key Ampersand");
-        Assert.Equal(1, GM.GetRollsLeft());
-        Roll();
-        Assert.True(GM.sequence.IsGenerating());
-        Run("wait 3");
-        Assert.False(GM.lostGame);
-        Assert.Equal(100, GM.blockManager.blocks.Count);
-        Block chosen = PathBlock(0), other = PathBlock(2); // Milestone: no colour luck (Streak counts random colours)
-        Choose(chosen);
-        Assert.Equal(120, GM.blockManager.blocks.Count);
-        Assert.Same(chosen, GM.blockManager.blocks[99]);
-        Choose(other);
-        Assert.Single(GM.relicManager.relicEntries);
-        Run("wait 1.5");
-        Assert.True(GM.lostGame);
-    }
-
-    [Fact]
-    public void XpOfARunCanRaiseSeveralLevelsAndARankAndTheTopRankHasNoNext()
-    {
-        StartGame(GameMode.STANDARD, ("XPFromLastTime", 500));
-        Assert.Equal((3, 5), (GameData.Ranks[1].levelRequired, GameData.Ranks[2].levelRequired)); // the data below
-        Run("key Escape", "click Surrender Button", "wait 12");
-        Assert.Equal(500, Int("TotalExperience")); // 200 to level 2, 250 to level 3, 50 more
-        Assert.Equal("Lvl. 3", Text("Lose Level Text"));
-        Assert.Equal("50/300", Text("Lose XP Text"));
-        Assert.Equal(GameData.Ranks[1].rankName, Text("Lose Rank Text")); // the second rank, at level 3
-        Assert.Equal(1, Int("Tier2"));
-        Assert.Equal(0, Int("Tier3"));
-
-        Saved(("TotalExperience", 200000));
-        Restart();
-        Run("wait 3.1", "key Space", "wait 0.8");
-        Assert.Equal(GameData.Ranks.Last().rankName, Text("User Panel/Rank Text"));
-        Assert.DoesNotContain("Next Rank", Text("Account Progress Bar/Progress Text"));
-    }
-
-    [Fact]
     public void WinsAndLossesKeepTheirRecords()
     {
         Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
@@ -245,33 +149,5 @@ public class RulesTests : Play
         Assert.Equal(50, Int("BestScore"));
         Assert.InRange(FBPP.GetFloat("MAYHEM_TIMED_NORMAL_BestTime", -1), 100.5f, 100.55f);
         Assert.Equal(1, Int("Wins"));
-    }
-
-    [Fact]
-    public void EachModeOpensWhenThePreviousOneIsWon()
-    {
-        StartMenu(("STANDARD", 1));
-        TooltipTrigger Lock(string mode) => Host.FindActive(mode + " Button/Animation Container/Locked Icon")?.GetComponent<TooltipTrigger>();
-        Assert.Null(Lock("Journey"));
-        Assert.True(Lock("Mayhem").enabled);  // the next one to win: says how
-        Assert.False(Lock("Timed").enabled);
-        Run("click Mayhem Button", "wait 1");
-        Assert.Equal("MainMenu", SceneName);
-        Run("click Journey Button", "wait 1.2");
-        Assert.Equal(GameMode.JOURNEY, PersistenceManager.currentGameMode);
-        Assert.Equal("Garden", GM.monumentManager.GetCurrentMonument().monumentName);
-    }
-
-    [Fact]
-    public void SettingsChangedInThePauseMenuAreSavedAndReadBack()
-    {
-        StartGame();
-        Run("key Escape", "set Music Volume 0.4", "set Screen Shake false", "set Display Mode 1", "key Escape");
-        Restart();
-        Run("wait 3.1", "key Space", "wait 0.8", "click Settings Tab", "wait 0.4");
-        Assert.Equal(0.4f, Host.FindActive("Music Volume").GetComponent<Slider>().value, 3);
-        Assert.False(Host.FindActive("Screen Shake").GetComponent<Toggle>().isOn);
-        Assert.Equal(1, Host.FindActive("Display Mode").GetComponent<TMPro.TMP_Dropdown>().value);
-        Assert.Equal(FullScreenMode.FullScreenWindow, UnityEngine.Screen.fullScreenMode);
     }
 }
