@@ -5,7 +5,7 @@ using UnityEngine.Audio;
 // Numbers, ranks, music, sounds, achievements and skins.
 public static partial class GameData
 {
-    // The sound-skin clips: what BLOCK_SPAWN and SMASH play (SoundManager.audioClips / smashAudioClips).
+    // The sound-skin clips: what BLOCK_SPAWN and SMASH play.
     static List<AudioClip> Clips(string prefix, int count)
     {
         List<AudioClip> list = new List<AudioClip>();
@@ -23,8 +23,7 @@ public static partial class GameData
 
     static void MakeNumbers()
     {
-        // Energy bar levels: `upperLimit` fills of `costIncrement` points each; every fill gives level+1 energy.
-        // The last level never ends (RollManager reads costIntervals[rollLevel] without a bound).
+        // The last level never ends: RollManager reads costIntervals[rollLevel] without a bound.
         CostIntervals = new List<CostInterval>
         {
             Interval(4, 3), Interval(5, 4), Interval(6, 6), Interval(8, 12), Interval(10, 22), Interval(12, 40),
@@ -38,7 +37,6 @@ public static partial class GameData
             Interval(50, 950), Interval(60, 1900), Interval(1000000, 3400)
         };
 
-        // Ranks: ranks[0] at level 1; reaching ranks[n-1] unlocks the skin "Tier<n>".
         Ranks = new List<Rank>();
         string[] rankNames = { "Pebble", "Stone", "Brick", "Pillar", "Arch", "Tower", "Spire", "Wonder" };
         int[] levels = { 1, 3, 5, 8, 12, 16, 20, 25 };
@@ -97,7 +95,6 @@ public static partial class GameData
         achievement.reward = reward;
         achievement.type = type;
         achievement.gameMode = gameMode;
-        achievement.conditionSkinType = SkinType.ERROR;
         achievement.condition = condition;
         Achievements.Add(achievement);
         return achievement;
@@ -156,8 +153,7 @@ public static partial class GameData
         return skin;
     }
 
-    // Skins: the standard ones (MenuManager seeds their sources), one per UpgradeMonument (source = its name; the
-    // City monument's is the City sounds: no two skins share a source), one per rank from the second ("Tier<n>"). Needs Monuments made.
+    // A skin per UpgradeMonument (City's are the City sounds) and per rank from the second ("Tier<n>").
     static void MakeSkins()
     {
         AllSkins = new List<Skin>();
@@ -195,7 +191,6 @@ public static partial class GameData
         NewMaterialSkin("Obsidian", "Tier7", true);
         NewParticleSkin("Supernova", "Tier8", SkinType.SMASH);
 
-        // In Resources order (SkinMenu loads material, particle, then sound skins).
         AllSkins.AddRange(MaterialSkins);
         AllSkins.AddRange(ParticleSkins);
         AllSkins.AddRange(SoundSkins);

@@ -4,37 +4,24 @@ using UnityEngine;
 // The parts of a block object, shared by the monuments' blocks (here) and BlockManager's block prefabs (GameScene).
 public static partial class GameData
 {
-    // Gives a Block object its parts and sets the Block's fields to them:
-    //   root: BoxCollider (the pointer's raycast and the ground/event boxes hit it)
-    //   "Model" (MeshFilter + MeshRenderer) = model, raised as the spawn animation leaves it
-    //   "Ground" (MeshFilter + MeshRenderer) = groundModel
-    //   "Icon" (MeshFilter + MeshRenderer, own material) under Model = iconPlane
-    //   "Tooltip" (TooltipTrigger + BoxCollider), not on a NormalBlock: Block.Start finds it; a SplitBlock's holds its text
-    //   "Value" (TextMeshPro) under Model = valueText of a NormalBlock or PurpleBlock
-    //   "Outline" (MeshRenderer) = outline of a YellowBlock
+    // Gives a Block object its parts and sets the Block's fields to them.
     public static void AddBlockParts(Block block)
     {
         GameObject go = block.gameObject;
-        if (go.GetComponent<BoxCollider>() == null)
-        {
-            go.AddComponent<BoxCollider>();
-        }
+        go.AddComponent<BoxCollider>();
 
         GameObject model = UI.Obj("Model", go.transform);
         model.transform.localPosition = new Vector3(0f, 0.234f, 0f);
-        model.AddComponent<MeshFilter>();
         model.AddComponent<MeshRenderer>().material = UI.Material("Block");
         block.model = model;
 
         GameObject ground = UI.Obj("Ground", go.transform);
-        ground.AddComponent<MeshFilter>();
         ground.AddComponent<MeshRenderer>().material = UI.Material("Ground");
         block.groundModel = ground;
 
         GameObject icon = UI.Obj("Icon", model.transform);
         icon.transform.localPosition = new Vector3(0f, 0.51f, 0f);
         icon.transform.localScale = Vector3.one * 0.2f;
-        icon.AddComponent<MeshFilter>();
         icon.AddComponent<MeshRenderer>().material = UI.Material("Icon");
         block.iconPlane = icon;
 
@@ -58,7 +45,6 @@ public static partial class GameData
         else if (block is YellowBlock yellowBlock)
         {
             GameObject outline = UI.Obj("Outline", go.transform);
-            outline.AddComponent<MeshFilter>();
             outline.AddComponent<MeshRenderer>().material = UI.Material("Outline");
             yellowBlock.outline = outline;
         }
@@ -68,11 +54,9 @@ public static partial class GameData
     {
         TextMeshPro text = UI.Add<TextMeshPro>("Value", parent);
         text.transform.localPosition = new Vector3(0f, 0.52f, 0f);
-        text.text = "";
         return text;
     }
 
-    // A block prefab (an asset: Host.NewPrefab) with a T and its parts.
     public static T BlockPrefab<T>(string name) where T : Block
     {
         GameObject prefab = Host.NewPrefab(name);
@@ -81,7 +65,6 @@ public static partial class GameData
         return block;
     }
 
-    // A block inside a monument prefab.
     static T MonumentBlock<T>(string name, Transform parent, Vector3 localPosition) where T : Block
     {
         T block = UI.Add<T>(name, parent);

@@ -4,9 +4,7 @@ using UnityEngine;
 // The monument prefabs (Resources "Monuments") and the order they come in per mode (MonumentManager, GameModeManager).
 public static partial class GameData
 {
-    public static List<MonumentEntry> StandardMonumentEntries = new List<MonumentEntry>();
-    public static List<MonumentEntry> MayhemMonumentEntries = new List<MonumentEntry>();
-    public static List<MonumentEntry> JourneyMonumentEntries = new List<MonumentEntry>();
+    public static List<MonumentEntry> StandardMonumentEntries, MayhemMonumentEntries, JourneyMonumentEntries;
 
     static readonly float[] PathX = { -2.5f, 0f, 2.5f };
 
@@ -20,7 +18,6 @@ public static partial class GameData
     {
         block.canBeChosen = true;
         block.isDecision = true;
-        block.autoActivate = false;
         MonumentPath path = new MonumentPath();
         path.blocks.Add(block);
         monument.paths.Add(path);
@@ -72,7 +69,6 @@ public static partial class GameData
         right.monument = monument;
         SetPathBlock(monument, right);
 
-        // The signpost between the paths: it rocks when hovered.
         GameObject sign = UI.Obj("Split Sign", prefab.transform);
         sign.transform.localPosition = new Vector3(0f, 0f, 1.5f);
         sign.AddComponent<BoxCollider>();
@@ -82,7 +78,6 @@ public static partial class GameData
         trigger.cooldown = 1f;
         GameObject plank = UI.Obj("Plank", sign.transform);
         plank.transform.localPosition = new Vector3(0f, 1.5f, 0f);
-        plank.AddComponent<MeshFilter>();
         plank.AddComponent<MeshRenderer>().material = UI.Material("Plank");
         Rigidbody body = plank.AddComponent<Rigidbody>();
         body.useGravity = false;
@@ -129,14 +124,12 @@ public static partial class GameData
         SplitMonument crossroads = NewSplitMonument("Crossroads");
         SplitMonument fork = NewSplitMonument("Fork");
 
-        // STANDARD: five relic monuments (the last stretch, tier 5, costs 10 energy a roll), the end at 1500.
         StandardMonumentEntries = new List<MonumentEntry>
         {
             Entry(temple, 100), Entry(garden, 250),
             Entry(crossroads, 400), Entry(city, 550), Entry(harbor, 550),
             Entry(portal, 800), Entry(citadel, 1250), Entry(ending, 1500)
         };
-        // MAYHEM and MAYHEM_TIMED: seven relic monuments, the end at 2500.
         MayhemMonumentEntries = new List<MonumentEntry>
         {
             Entry(temple, 100), Entry(garden, 250),
@@ -145,7 +138,6 @@ public static partial class GameData
             Entry(fork, 1400), Entry(library, 1600), Entry(forge, 1600),
             Entry(citadel, 2000), Entry(ending, 2500)
         };
-        // JOURNEY: a longer road, seven relic monuments, the end at 2500.
         JourneyMonumentEntries = new List<MonumentEntry>
         {
             Entry(garden, 150), Entry(harbor, 350),

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-// The upgrade assets: starting upgrades, the shop pool, the shop tiers, the relics and the mayhem curses.
-// Texts use StringUtils' placeholders ({val}, {val%}, {prob%}, {cond}, {tileType}, {rarity}).
+// The upgrade assets; texts use StringUtils' placeholders.
 public static partial class GameData
 {
     static T NewUpgrade<T>(string name, UpgradeType upgradeType, Rarity rarity, int cost, float value, TileType tileType,
@@ -40,19 +39,16 @@ public static partial class GameData
 
     static void MakeUpgrades()
     {
-        // ---- What every run starts with: normal tiles worth 1, half light, half dark ----
         StartingUpgrades = new List<Upgrade>();
         AddTwins(StartingUpgrades, "Base Value", UpgradeType.TILE_ADD, Rarity.COMMON, 0, 1f, 1f, 1000,
             "{tileType} tiles are worth {val}.", "+{val}");
         AddTwins(StartingUpgrades, "Base Chance", UpgradeType.TILE_CHANCE_ADD, Rarity.COMMON, 0, 0.5f, 1f, 1000,
             "{val%} chance to roll a {tileType} tile.", "{val%}");
 
-        // ---- The shop pool (shopLevel = the shop tier from which it is offered): the kinds of offer that ShopEntry
-        // describes; the purple tiles, discount, extra slot and dice multiplier come with the tiers, relics and curses ----
+        // The shop pool: shopLevel is the shop tier from which an upgrade is offered.
         ShopUpgrades = new List<Upgrade>();
         List<Upgrade> pool = ShopUpgrades;
 
-        // Tier 0 (from the start)
         AddTwins(pool, "Polish", UpgradeType.TILE_ADD, Rarity.COMMON, 10, 1f, 1f, 0,
             "Add {val} to all next {tileType} tiles.", "+{val}");
         AddTwins(pool, "Lucky Polish", UpgradeType.TILE_ADD, Rarity.RARE, 12, 3f, 0.5f, 0,
@@ -64,7 +60,6 @@ public static partial class GameData
         pool.Add(NewUpgrade("Chisel", UpgradeType.DICE_ADD, Rarity.COMMON, 15, 1f, TileType.ALL, 1f, 0,
             "Add {val} to a single dice face.", "+{val}"));
 
-        // Tier 1
         AddTwins(pool, "Carving", UpgradeType.TILE_ADD, Rarity.COMMON, 40, 3f, 1f, 1,
             "Add {val} to all next {tileType} tiles.", "+{val}");
         pool.Add(NewUpgrade("Sculpt", UpgradeType.TILE_ADD, Rarity.RARE, 60, 2f, TileType.ALL, 1f, 1,
@@ -74,17 +69,14 @@ public static partial class GameData
         pool.Add(NewUpgrade("Fresh Stock", UpgradeType.REFRESH_TILE_ADD, Rarity.RARE, 40, 1f, TileType.REFRESH, 1f, 1,
             "Add {val} to all next {tileType} tiles.", "+{val}"));
 
-        // Tier 2
         AddTwins(pool, "Engraving", UpgradeType.TILE_ADD, Rarity.COMMON, 150, 8f, 1f, 2,
             "Add {val} to all next {tileType} tiles.", "+{val}");
 
-        // Tier 3
         AddTwins(pool, "Gilding", UpgradeType.TILE_ADD, Rarity.COMMON, 600, 25f, 1f, 3,
             "Add {val} to all next {tileType} tiles.", "+{val}");
         pool.Add(NewUpgrade("Grandeur", UpgradeType.TILE_MULTIPLY, Rarity.EPIC, 900, 1f, TileType.ALL, 1f, 3,
             "Add {val} to the {tileType} tile multiplier.", "+{val}"));
 
-        // ---- Shop tiers (the (U) button): bought for `cost` points, unlock their linked upgrades ----
         ShopTiers = new List<ShopUpgrade>();
         ShopTiers.Add(NewTier(1, 100, NewUpgrade("Tier 1 Bonus", UpgradeType.TILE_ADD, Rarity.COMMON, 0, 1f, TileType.ALL, 1f, 1000,
             "Add {val} to all next {tileType} tiles.", "+{val}"), NewUpgrade("Bargain", UpgradeType.SHOP_DISCOUNT_PERCENTAGE, Rarity.COMMON, 0, 0.1f,
@@ -116,7 +108,7 @@ public static partial class GameData
         relic.relicType = relicType;
         relic.conditionValue = conditionValue;
         relic.conditionValuePulse = conditionValuePulse;
-        // A relic is not a tile value: keep it out of the TILE_ADD sums (TileEntry counts tileType LIGHT/DARK/ALL only).
+        // A relic is not a tile value: keep it out of the TILE_ADD sums.
         if (tileType == TileType.ALL)
         {
             relic.tileType = TileType.NONE;
@@ -199,7 +191,7 @@ public static partial class GameData
 
     static void MakeCurses()
     {
-        // curseUpgrades[tier]: in the MAYHEM modes each new tier raises the curse or the blessing tile chance.
+        // curseUpgrades[tier]: each new MAYHEM tier raises the curse or the blessing tile chance.
         CurseUpgrades = new List<Upgrade>();
         for (int tier = 0; tier < 16; tier++)
         {
@@ -210,8 +202,6 @@ public static partial class GameData
                 curse ? TileType.CURSE : TileType.BLESSING, 1f, 1000, "{val%} more chance to roll a {tileType} tile.", "+{val%}"));
         }
 
-        // What a curse / blessing tile holds: the curse slot of the shop forces it, free. Curses shrink the tile values
-        // by a share, blessings add.
         CurseEffects = new List<Upgrade>();
         AddTwins(CurseEffects, "Dullness", UpgradeType.TILE_MULTIPLY, Rarity.COMMON, 0, -0.1f, 1f, 1000,
             "Lower the {tileType} tile multiplier by 0.1.", "{val}");

@@ -5,15 +5,10 @@ using MoreMountains.Feedbacks;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
-using UnityEngine.UI;
 
-// Scene 1 ("Game"), built in code the way its scene file would hold it: GameEvents, the GameManager and every manager
-// it holds, the canvas with the HUD, shop, dice, menus and panels (GameSceneUI.cs), the block/entry/particle prefabs
-// (GameScenePrefabs.cs), the camera rig and a ground box and an event box on the way.
-// Awake order = creation order, Start order too: managers first, then the camera and the UI that read them.
+// Scene 1 ("Game"), built the way its scene file would hold it; Awake and Start order is creation order.
 public static partial class GameScene
 {
     static GameManager gm;
@@ -28,10 +23,8 @@ public static partial class GameScene
         UI.Add<SettingsData>("SettingsData");
 
         AccountManager accountManager = UI.AccountManager();
-
         SoundManager soundManager = UI.SoundManager();
 
-        // ---- managers ----
         gm = UI.Add<GameManager>("GameManager");
         gm.sequence = UI.Add<Sequence>("Sequence");
         gm.upgradeManager = UI.Add<UpgradeManager>("UpgradeManager");
@@ -50,10 +43,16 @@ public static partial class GameScene
         gameModeManager = UI.Add<GameModeManager>("GameModeManager");
         gameModeManager.journeyMonumentEntries = GameData.JourneyMonumentEntries;
         UI.Add<SimulationLogger>("SimulationLogger");
-        BuildLeaderboards();
+        LeastSquares.SteamLeaderboard[] boards = UI.Leaderboards();
+        gm.highestTileLeaderboardCasual = boards[0];
+        gm.highestTileLeaderboardNormal = boards[1];
+        gm.highestRollLeaderboardCasual = boards[2];
+        gm.highestRollLeaderboardNormal = boards[3];
+        gm.mayhemTimedCasual = boards[4];
+        gm.mayhemTimedNormal = boards[5];
+        gm.challengeLeaderboard = boards[6];
 
-        // Scene values of the GameManager (the inspector's); writeLogs and enableDevHotkeys are off in the shipped
-        // scene, the environment can turn them on (WRITE_LOGS=1, DEV_HOTKEYS=1).
+        // writeLogs and enableDevHotkeys are off in the shipped scene; WRITE_LOGS=1, DEV_HOTKEYS=1 turn them on.
         SetPrivate(gm, "rollsLeft", 10);
         SetPrivate(gm, "freeRefreshes", 3);
         gm.writeLogs = Environment.GetEnvironmentVariable("WRITE_LOGS") == "1";
@@ -68,11 +67,9 @@ public static partial class GameScene
         gm.skinManager.blockManager = gm.blockManager;
         gm.skinManager.soundManager = soundManager;
 
-        // ---- cameras ----
         BuildCameras();
         gm.canvasCamera = canvasCamera;
 
-        // ---- canvas: HUD, shop, dice, menus (GameSceneUI.cs) ----
         BuildCanvas();
         gm.canvas = canvas;
 
@@ -82,20 +79,6 @@ public static partial class GameScene
         WireGameplay();
     }
 
-    // ---- the seven boards the lose/win menus send the records to (same board names as the main menu's) ----
-    static void BuildLeaderboards()
-    {
-        Transform parent = UI.Obj("Leaderboards").transform;
-        gm.highestTileLeaderboardCasual = UI.Leaderboard("HighestTile_Casual", parent);
-        gm.highestTileLeaderboardNormal = UI.Leaderboard("HighestTile_Normal", parent);
-        gm.highestRollLeaderboardCasual = UI.Leaderboard("HighestRoll_Casual", parent);
-        gm.highestRollLeaderboardNormal = UI.Leaderboard("HighestRoll_Normal", parent);
-        gm.mayhemTimedCasual = UI.Leaderboard("MayhemTimed_Casual", parent);
-        gm.mayhemTimedNormal = UI.Leaderboard("MayhemTimed_Normal", parent);
-        gm.challengeLeaderboard = UI.Leaderboard("Challenge_Normal", parent);
-    }
-
-    // ---- upgrades ----
     static void BuildUpgradeManager(UpgradeManager upgradeManager)
     {
         upgradeManager.startingUpgrades = GameData.StartingUpgrades;
@@ -106,10 +89,9 @@ public static partial class GameScene
         upgradeManager.blessingEffects = GameData.BlessingEffects;
     }
 
-    // ---- blocks ----
     static void BuildBlockManager(BlockManager blockManager)
     {
-        blockManager.normalBlockPrefab = NormalBlockPrefab();
+        blockManager.normalBlockPrefab = GameData.BlockPrefab<NormalBlock>("Normal Block").gameObject;
         blockManager.purpleBlockPrefab = PurpleBlockPrefab<PurpleBlock>("Purple Block");
         blockManager.rollBlockPrefab = PurpleBlockPrefab<PurpleBlock>("Roll Block");
         blockManager.energyBlockPrefab = PurpleBlockPrefab<EnergyBlock>("Energy Block");
@@ -117,9 +99,8 @@ public static partial class GameScene
         blockManager.multiplyBlockPrefab = PurpleBlockPrefab<MultiplyBlock>("Multiply Block");
         blockManager.curseBlockPrefab = PurpleBlockPrefab<CurseBlock>("Curse Block");
         blockManager.blessingBlockPrefab = PurpleBlockPrefab<CurseBlock>("Blessing Block");
-        blockManager.smashParticleController = ParticlePrefab("Smash Particles");
-        blockManager.deductionCurseParticleController = ParticlePrefab("Deduction Curse Particles");
-        blockManager.spawnParticleController = null; // the SPAWN skin's (SkinManager); none by default
+        blockManager.smashParticleController = Host.NewPrefab("Smash Particles").AddComponent<ParticleController>();
+        blockManager.deductionCurseParticleController = Host.NewPrefab("Deduction Curse Particles").AddComponent<ParticleController>();
 
         blockManager.darkMaterial = UI.Material("Dark Block");
         blockManager.lightMaterial = UI.Material("Light Block");
@@ -132,10 +113,9 @@ public static partial class GameScene
         blockManager.multiplyBlockMaterial2 = UI.Material("Multiply Block 2");
     }
 
-    // ---- cameras ----
+    // The rig moves along the blocks (CameraControllerv2 drives its Rigidbody); the camera looks down at it.
     static void BuildCameras()
     {
-        // The rig moves along the blocks (CameraControllerv2 drives its Rigidbody); the camera looks down at it.
         GameObject rig = UI.Obj("Camera Rig");
         Rigidbody rb = rig.AddComponent<Rigidbody>();
         rb.useGravity = false;
@@ -145,20 +125,19 @@ public static partial class GameScene
 
         GameObject cameraObject = UI.Obj("Main Camera", rig.transform);
         cameraObject.tag = "MainCamera";
-        cameraObject.transform.localPosition = new Vector3(-10f, 10f, -10f); // isometric, looking at the rig
+        cameraObject.transform.localPosition = new Vector3(-10f, 10f, -10f);
         cameraObject.transform.localRotation = Quaternion.Euler(35.264f, 45f, 0f);
         mainCamera = cameraObject.AddComponent<Camera>();
         mainCamera.orthographic = true;
         mainCamera.orthographicSize = 4.3f;
         controller.mainCamera = mainCamera;
-        AddPointer(cameraObject);
+        cameraObject.AddComponent<BlockPointer>();
 
         GameObject canvasCameraObject = UI.Obj("Canvas Camera");
         canvasCamera = canvasCameraObject.AddComponent<Camera>();
         canvasCamera.orthographic = true;
     }
 
-    // ---- Feel: camera shakes and the post-process volume ----
     static void BuildFeel()
     {
         FeelManager feel = UI.Add<FeelManager>("FeelManager");
@@ -185,11 +164,9 @@ public static partial class GameScene
         return player;
     }
 
-    // ---- the world on the way: a ground box that lifts the ground of the block over it, an event box that wakes up
-    // falling rocks when a block enters it ----
+    // A raised bit of ground under tile 10 that lifts its block, and an event box that wakes falling rocks.
     static void BuildWorld()
     {
-        // A raised bit of ground under tile 10 (z 12.5): it lifts that block's ground by its top (0.25).
         GameObject groundBox = UI.Obj("Ground Box");
         groundBox.transform.position = new Vector3(0f, 0f, 12.5f);
         BoxCollider groundCollider = groundBox.AddComponent<BoxCollider>();
@@ -225,7 +202,6 @@ public static partial class GameScene
         eventBox.onHitEventBox.AddListener(() => SoundManager.instance.PlaySound("SMASH"));
     }
 
-    // the new gameplay classes' scene fields
     static void WireGameplay()
     {
         MonumentManager monumentManager = gm.monumentManager;
@@ -234,38 +210,19 @@ public static partial class GameScene
         monumentManager.gameModeManager = gameModeManager;
 
         MonumentColorManager colorManager = gm.monumentColorManager;
-        colorManager.cameraOffset = -10f; // the camera stands 10 behind (z) the point the rig follows
+        colorManager.cameraOffset = -10f;
         colorManager.tileTypeTextColorBehaviors = new List<TileTypeTextColorBehavior>
         {
             new TileTypeTextColorBehavior(TileType.LIGHT) { useBlackText = true },
-            new TileTypeTextColorBehavior(TileType.DARK) { useBlackText = false },
+            new TileTypeTextColorBehavior(TileType.DARK),
         };
     }
 
-    // The pointer: raycasts from the main camera under the mouse (tooltips of blocks, clicks on blocks).
-    static void AddPointer(GameObject cameraObject)
-    {
-        cameraObject.AddComponent<BlockPointer>();
-    }
-
-    // ---- helpers ----
     static AnimationCurve Curve(params float[] timeValue)
     {
         AnimationCurve curve = new AnimationCurve();
         for (int i = 0; i + 1 < timeValue.Length; i += 2) curve.AddKey(timeValue[i], timeValue[i + 1]);
         return curve;
-    }
-
-    // The hold-to-repeat buttons (buy rolls, refresh): an EventTrigger calls Hold... on pointer down, LetGo... on pointer up.
-    static void HoldTrigger(GameObject go, UnityAction onDown, UnityAction onUp)
-    {
-        EventTrigger trigger = go.AddComponent<EventTrigger>();
-        EventTrigger.Entry down = new EventTrigger.Entry { eventID = EventTriggerType.PointerDown };
-        down.callback.AddListener(data => onDown());
-        trigger.triggers.Add(down);
-        EventTrigger.Entry up = new EventTrigger.Entry { eventID = EventTriggerType.PointerUp };
-        up.callback.AddListener(data => onUp());
-        trigger.triggers.Add(up);
     }
 
     static void SetPrivate(object target, string field, object value)

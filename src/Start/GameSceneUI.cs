@@ -2,19 +2,17 @@ using System.Collections.Generic;
 using Nova;
 using TMPro;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// The game scene's canvas: HUD (points, energy, rolls, distance, energy bar, buy-roll button), the shop, the dice and its
-// face selection, the tiles bar, the relic bar, the lose and win menus, the tutorial, the pause (settings) menu, the
-// tooltip, the unlock notice, the refresh notice, the big "energy" text and the fades.
+// The game scene's canvas: HUD, shop, dice, menus, tutorial, notices and fades.
 public static partial class GameScene
 {
     static UIManager ui;
 
     static void BuildCanvas()
     {
-        canvas = UI.Obj("Canvas");
-        canvas.AddComponent<RectTransform>();
+        canvas = UI.Rect("Canvas");
         canvas.AddComponent<Canvas>();
         Transform c = canvas.transform;
 
@@ -23,15 +21,14 @@ public static partial class GameScene
         ui.curseTextColor = new Color(0.75f, 0.2f, 0.9f);
         ui.blessingTextColor = new Color(1f, 0.85f, 0.3f);
 
-        // ---- HUD ----
-        CanvasGroup mainUI = Group("Main UI", c);
+        CanvasGroup mainUI = UI.Group("Main UI", c);
         ui.mainUI = mainUI.gameObject;
         Transform m = mainUI.transform;
 
-        ui.pointsTextContainer = Rect("Points", m);
+        ui.pointsTextContainer = UI.Rect("Points", m);
         ui.pointsText = UI.Text("Points Text", ui.pointsTextContainer.transform, "0");
 
-        ui.energyObject = Rect("Energy", m);
+        ui.energyObject = UI.Rect("Energy", m);
         Image energyIcon = UI.Image("Energy Icon", ui.energyObject.transform);
         energyIcon.color = new Color(0.4f, 0.9f, 1f);
         ui.energyIcon = energyIcon.gameObject;
@@ -39,13 +36,13 @@ public static partial class GameScene
 
         ui.rollsLeftText = UI.Text("Rolls Left Text", m, "0");
         ui.distanceText = UI.Text("Distance Text", m, "0");
-        ui.refreshCostText = UI.Text("Refresh Cost Text", m, "");
-        ui.freeRefreshesText = GroupText("Free Refreshes Text", m, "");
-        ui.rollText = GroupText("Roll Text", m, "");
+        ui.refreshCostText = UI.Text("Refresh Cost Text", m);
+        ui.freeRefreshesText = UI.GroupText("Free Refreshes Text", m);
+        ui.rollText = UI.GroupText("Roll Text", m);
         ui.rollText.GetComponent<CanvasGroup>().alpha = 0f;
         ui.timerText = UI.Text("Timer Text", m, "15:00");
         ui.timerText.gameObject.SetActive(false);
-        ui.tierNotificationText = GroupText("Tier Notification Text", m, "");
+        ui.tierNotificationText = UI.GroupText("Tier Notification Text", m);
         ui.tierNotificationText.GetComponent<CanvasGroup>().alpha = 0f;
 
         UI.Button("Pause Button", m, () => GameManager.instance.OpenIngameMenu());
@@ -56,12 +53,10 @@ public static partial class GameScene
         BuildTilesBar(m);
         BuildShop(m);
 
-        GameObject relicBar = Rect("Relic Bar", m);
-        gm.relicManager.relicPanel = relicBar;
+        gm.relicManager.relicPanel = UI.Rect("Relic Bar", m);
 
-        // ---- particles of the HUD ----
-        ui.winGameParticles = Particles("Win Game Particles", c);
-        ui.openPortalParticles = Particles("Open Portal Particles", c);
+        ui.winGameParticles = UI.Add<ParticleController>("Win Game Particles", c);
+        ui.openPortalParticles = UI.Add<ParticleController>("Open Portal Particles", c);
 
         BuildChallengeBanner(c);
         BuildDiceSelectionPanel(c);
@@ -69,7 +64,7 @@ public static partial class GameScene
         ui.refreshNotification = BuildRefreshNotification(c);
 
         BigTextAnimation bigText = UI.Add<BigTextAnimation>("Big Text Animation", c);
-        bigText.background = Rect("Big Text", bigText.transform, false);
+        bigText.background = UI.Rect("Big Text", bigText.transform, false);
         bigText.bigTexts = new List<GameObject>
         {
             UI.Text("Big Text 1", bigText.background.transform, "+ENERGY").gameObject,
@@ -91,59 +86,41 @@ public static partial class GameScene
         gm.achievementManager.unlockEntryPrefab = unlockEntry;
         gm.achievementManager.unlockEntryParent = c;
 
-        BuildTooltip(c);
+        UI.TooltipSystem(c, canvasCamera, "Tooltip ", 60);
 
-        // ---- fades (last: drawn over everything) ----
-        GameObject blackFade = Rect("Black Fade", c, false);
+        GameObject blackFade = UI.Rect("Black Fade", c, false);
         blackFade.AddComponent<Image>().color = Color.black;
         blackFade.AddComponent<CanvasGroup>().alpha = 0f;
         ui.blackFadeImage = blackFade;
 
         Image startFade = UI.Image("Start Fade", c);
         startFade.color = Color.black;
-        startFade.fillAmount = 1f;
         ui.startFadeImage = startFade.gameObject;
     }
 
-    // ---- energy bar (RollProgressBar) and the buy-roll button ----
     static void BuildEnergyBar(Transform parent)
     {
         RollManager rollManager = gm.rollManager;
-        RollProgressBar bar = ProgressBarObject<RollProgressBar>("Energy Bar", parent, "Energy Bar Text");
+        RollProgressBar bar = UI.ProgressBar<RollProgressBar>("Energy Bar", parent, 0.3f, 0.3f, "Energy Bar Text");
         Tip(bar.gameObject);
         rollManager.progressBar = bar;
 
-        rollManager.notificationText = UI.Text("Energy Bar Notification Text", parent, "");
+        rollManager.notificationText = UI.Text("Energy Bar Notification Text", parent);
         rollManager.notificationText.transform.localScale = Vector3.zero;
 
         GameObject buyRolls = UI.Image("Buy Roll Button", parent).gameObject;
         Tip(buyRolls);
-        HoldTrigger(buyRolls, () => GameManager.instance.rollManager.HoldBuyRollsButton(false),
-            () => GameManager.instance.rollManager.LetGoBuyRollsButton(false));
+        UI.Trigger(buyRolls, (EventTriggerType.PointerDown, () => GameManager.instance.rollManager.HoldBuyRollsButton(false)),
+            (EventTriggerType.PointerUp, () => GameManager.instance.rollManager.LetGoBuyRollsButton(false)));
         rollManager.buyRollsButton = buyRolls;
     }
 
-    static T ProgressBarObject<T>(string name, Transform parent, string textName) where T : ProgressBar
-    {
-        T bar = UI.Add<T>(name, parent);
-        bar.gameObject.AddComponent<RectTransform>();
-        bar.background = UI.Image(name + " Background", bar.transform);
-        bar.fill = UI.Image(name + " Fill", bar.transform);
-        bar.fill.rectTransform.offsetMax = new Vector2(-300f, 0f); // empty: the fill's right edge 300 left of full
-        bar.isHorizontal = true;
-        bar.speed = 0.3f;
-        bar.fullDuration = 0.3f;
-        bar.progressText = UI.Text(textName, bar.transform, "");
-        return bar;
-    }
-
-    // ---- the dice: the 3D dice (DiceRoller, six DiceFaces) inside the dice UI; clicking it rolls ----
     static void BuildDice(Transform parent)
     {
-        GameObject diceUI = Rect("Dice UI", parent);
+        GameObject diceUI = UI.Rect("Dice UI", parent);
         ui.diceUI = diceUI;
-        GameObject diceContainerParent = Rect("Dice Container Parent", diceUI.transform);
-        GameObject diceContainer = Rect("Dice Container", diceContainerParent.transform);
+        GameObject diceContainerParent = UI.Rect("Dice Container Parent", diceUI.transform);
+        GameObject diceContainer = UI.Rect("Dice Container", diceContainerParent.transform);
         GameObject pivot = UI.Obj("Dice Pivot", diceContainer.transform);
         pivot.transform.localRotation = Quaternion.Euler(90f, -90f, 0f);
 
@@ -157,10 +134,8 @@ public static partial class GameScene
         rollButton.onClick.AddListener(() => GameManager.instance.RollAll());
 
         gm.diceManager.dices = new List<Dice> { dice };
-        gm.diceManager.diceFaceMaterials = new List<Material>();
         for (int i = 1; i <= 10; i++) gm.diceManager.diceFaceMaterials.Add(UI.Material("Dice Face " + i));
 
-        roller.diceFaces = new List<DiceFace>();
         for (int i = 1; i <= 6; i++)
         {
             GameObject faceObject = UI.Obj("Dice Face " + i, diceObject.transform);
@@ -171,7 +146,6 @@ public static partial class GameScene
             face.image10 = UI.Obj("Face Ten", faceObject.transform, false);
             face.image10.AddComponent<MeshRenderer>().material = gm.diceManager.diceFaceMaterials[9];
             face.text = UI.Add<TextMeshPro>("Face Value", faceObject.transform);
-            face.text.text = "";
             face.text.gameObject.SetActive(false);
             face.selectionImage = UI.Obj("Face Selection", faceObject.transform, false);
             face.selectionImage.AddComponent<MeshRenderer>().material = UI.Material("Face Selection");
@@ -180,14 +154,14 @@ public static partial class GameScene
             roller.diceFaces.Add(face);
         }
 
-        diceUIParts = (roller, diceContainer, diceContainerParent); // for the face selection panel (drawn later)
+        diceUIParts = (roller, diceContainer, diceContainerParent);
     }
 
     static (DiceRoller roller, GameObject container, GameObject containerParent) diceUIParts;
 
     static void BuildDiceSelectionPanel(Transform parent)
     {
-        CanvasGroup panelGroup = Group("Dice Selection Panel", parent);
+        CanvasGroup panelGroup = UI.Group("Dice Selection Panel", parent);
         panelGroup.alpha = 0f;
         DiceSelectionPanel panel = panelGroup.gameObject.AddComponent<DiceSelectionPanel>();
         panel.diceRoller = diceUIParts.roller;
@@ -199,20 +173,19 @@ public static partial class GameScene
         confirmGroup.alpha = 0.3f;
         confirmGroup.interactable = false;
         panel.selectionButton = confirm.gameObject;
-        panel.selectionButtonText = UI.Text("Confirm Face Text", confirm.transform, "");
+        panel.selectionButtonText = UI.Text("Confirm Face Text", confirm.transform);
         ui.diceSelectionPanel = panel;
     }
 
-    // ---- the shop ----
     static void BuildShop(Transform parent)
     {
-        GameObject shopObject = Rect("Shop", parent);
+        GameObject shopObject = UI.Rect("Shop", parent);
         Shop shop = shopObject.AddComponent<Shop>();
         gm.shop = shop;
         shop.costIntervals = GameData.CostIntervals;
         shop.shopUpgradeBlinkColor = new Color(1f, 0.85f, 0.3f);
 
-        GameObject background = Rect("Shop Background", shopObject.transform);
+        GameObject background = UI.Rect("Shop Background", shopObject.transform);
         background.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0.5f);
         background.GetComponent<RectTransform>().sizeDelta = new Vector2(600f, 200f);
         shop.backgroundContainer = background;
@@ -222,8 +195,8 @@ public static partial class GameScene
 
         Button refresh = UI.Button("Refresh Button", shopObject.transform);
         Tip(refresh.gameObject);
-        HoldTrigger(refresh.gameObject, () => GameManager.instance.shop.HoldBuyRefreshButton(false),
-            () => GameManager.instance.shop.LetGoBuyRefreshButton(false));
+        UI.Trigger(refresh.gameObject, (EventTriggerType.PointerDown, () => GameManager.instance.shop.HoldBuyRefreshButton(false)),
+            (EventTriggerType.PointerUp, () => GameManager.instance.shop.LetGoBuyRefreshButton(false)));
         shop.refreshButton = refresh;
         shop.refreshIcon = UI.Image("Refresh Icon", refresh.transform).gameObject;
 
@@ -231,20 +204,17 @@ public static partial class GameScene
         Tip(upgradeShop.gameObject);
         UI.Image("Upgrade Shop Icon", upgradeShop.transform);
         shop.upgradeShopButton = upgradeShop;
-        shop.upgradeShopParticleController = Particles("Upgrade Shop Particles", shopObject.transform);
+        shop.upgradeShopParticleController = UI.Add<ParticleController>("Upgrade Shop Particles", shopObject.transform);
 
-        shop.allShopEntries = new List<ShopEntry>();
         for (int i = 1; i <= 5; i++)
             shop.allShopEntries.Add(BuildShopEntry<ShopEntry>("Shop Entry " + i, shopObject.transform, i <= 3));
         shop.allShopEntries.Add(BuildShopEntry<TemporaryShopEntry>("Temporary Shop Entry", shopObject.transform, false));
         shop.curseShopEntry = BuildShopEntry<CurseShopEntry>("Curse Shop Entry", shopObject.transform, false);
     }
 
-    // A shop slot; clicking it buys its offer. The temporary slot (its offer is held while it shows, free) and the curse
-    // slot (forces its upgrade) have no buy button.
     static T BuildShopEntry<T>(string name, Transform parent, bool unlocked) where T : ShopEntry
     {
-        GameObject entryObject = Rect(name, parent, unlocked);
+        GameObject entryObject = UI.Rect(name, parent, unlocked);
         entryObject.AddComponent<Image>();
         T entry = entryObject.AddComponent<T>();
         entry.unlocked = unlocked;
@@ -259,41 +229,37 @@ public static partial class GameScene
         entry.uiBlock2D.Gradient.Color = new Color(0.3f, 0.3f, 0.35f);
         entry.hoverColor = new Color(0.5f, 0.5f, 0.6f);
 
-        CanvasGroup texts = Group(name + " Texts", entryObject.transform);
+        CanvasGroup texts = UI.Group(name + " Texts", entryObject.transform);
         texts.alpha = 0.6f;
         entry.textsContainer = texts.gameObject;
         entry.costBackground = UI.Image("Cost Background", texts.transform).gameObject;
-        entry.costText = UI.Text("Cost Text", entry.costBackground.transform, "");
-        entry.valueText = UI.Text("Value Text", texts.transform, "");
-        entry.probabilityText = UI.Text("Probability Text", texts.transform, "");
-        entry.rarityText = UI.Text("Rarity Text", texts.transform, "");
+        entry.costText = UI.Text("Cost Text", entry.costBackground.transform);
+        entry.valueText = UI.Text("Value Text", texts.transform);
+        entry.probabilityText = UI.Text("Probability Text", texts.transform);
+        entry.rarityText = UI.Text("Rarity Text", texts.transform);
         entry.iconImage = UI.Image("Icon", entryObject.transform);
         entry.bottomBorder = UI.Image("Bottom Border", entryObject.transform).gameObject;
         entry.darkIcon = UI.Sprite("Dark Tile Icon");
         entry.lightIcon = UI.Sprite("Light Tile Icon");
         entry.allIcon = UI.Sprite("All Tiles Icon");
 
-        // The "bought" flash: ShopEntry copies it onto the canvas when the mirror relic doubles a buy.
-        GameObject buyFeedback = Rect("Buy Feedback", entryObject.transform);
-        buyFeedback.AddComponent<CanvasGroup>();
-        entry.buyPlayer = buyFeedback.AddComponent<MoreMountains.Feedbacks.MMF_Player>();
+        // ShopEntry copies this flash onto the canvas when the mirror relic doubles a buy.
+        entry.buyPlayer = UI.Group("Buy Feedback", entryObject.transform).gameObject.AddComponent<MoreMountains.Feedbacks.MMF_Player>();
         return entry;
     }
 
-    // ---- the tiles bar: one entry per tile type (chance and values in its tooltip) ----
     static void BuildTilesBar(Transform parent)
     {
-        GameObject barObject = Rect("Tiles Bar", parent);
+        GameObject barObject = UI.Rect("Tiles Bar", parent);
         TilesBar tilesBar = barObject.AddComponent<TilesBar>();
         ui.tilesBar = tilesBar;
-        tilesBar.allTileEntries = new List<TileEntry>();
         TileType[] types = { TileType.LIGHT, TileType.DARK, TileType.ROLL, TileType.ENERGY, TileType.REFRESH,
             TileType.MULTIPLY, TileType.CURSE, TileType.BLESSING };
         foreach (TileType type in types)
         {
             bool normal = type == TileType.LIGHT || type == TileType.DARK;
             string label = type.ToString().Substring(0, 1) + type.ToString().Substring(1).ToLower();
-            GameObject entryObject = Rect(label + " Tile Entry", barObject.transform, normal);
+            GameObject entryObject = UI.Rect(label + " Tile Entry", barObject.transform, normal);
             entryObject.AddComponent<Image>().sprite = UI.Sprite(label + " Tile Icon");
             TileEntry entry = entryObject.AddComponent<TileEntry>();
             entry.tileType = type;
@@ -303,59 +269,52 @@ public static partial class GameScene
         }
     }
 
-    // ---- challenge banner ("You're in!") ----
     static void BuildChallengeBanner(Transform parent)
     {
         ChallengeManager challenge = gm.challengeManager;
-        CanvasGroup banner = Group("Challenge Banner", parent);
-        banner.gameObject.SetActive(false);
+        CanvasGroup banner = UI.Group("Challenge Banner", parent, false);
         challenge.enteredChallengeObject = banner.gameObject;
-        challenge.enteredChallengeText = UI.Text("Challenge Text", banner.transform, "");
-        challenge.enteredChallengeParticleController = Particles("Challenge Particles", parent);
+        challenge.enteredChallengeText = UI.Text("Challenge Text", banner.transform);
+        challenge.enteredChallengeParticleController = UI.Add<ParticleController>("Challenge Particles", parent);
     }
 
     static RefreshNotification BuildRefreshNotification(Transform parent)
     {
-        CanvasGroup group = Group("Refresh Notification", parent);
+        CanvasGroup group = UI.Group("Refresh Notification", parent);
         group.alpha = 0f;
         UI.Text("Refresh Notification Text", group.transform, "Out of rolls? Refresh the shop to earn energy!");
         return group.gameObject.AddComponent<RefreshNotification>();
     }
 
-    // ---- lose / win menus ----
     static T BuildFinalMenu<T>(string name, string prefix, Transform parent, string title) where T : FinalMenu
     {
-        CanvasGroup group = Group(name, parent);
-        group.gameObject.SetActive(false);
-        T menu = group.gameObject.AddComponent<T>();
+        T menu = UI.Group(name, parent, false).gameObject.AddComponent<T>();
         Transform t = menu.transform;
 
         menu.blurBackground = UI.Add<UIBlock2D>(prefix + " Blur", t, false);
         menu.blurBackground.Color = new Color(0f, 0f, 0f, 0f);
-        menu.title = GroupText(prefix + " Title", t, title);
-        menu.subTitle = GroupText(prefix + " Subtitle", t, "");
-        if (typeof(T) == typeof(WinMenu)) menu.challengeText = GroupText(prefix + " Challenge Text", t, "");
+        menu.title = UI.GroupText(prefix + " Title", t, title);
+        menu.subTitle = UI.GroupText(prefix + " Subtitle", t);
+        if (typeof(T) == typeof(WinMenu)) menu.challengeText = UI.GroupText(prefix + " Challenge Text", t);
 
-        menu.rankText = UI.Text(prefix + " Rank Text", t, "");
+        menu.rankText = UI.Text(prefix + " Rank Text", t);
         menu.rankImage = UI.Image(prefix + " Rank Icon", t);
-        menu.levelText = UI.Text(prefix + " Level Text", t, "");
+        menu.levelText = UI.Text(prefix + " Level Text", t);
 
-        EndingProgressBar xpBar = ProgressBarObject<EndingProgressBar>(prefix + " XP Bar", t, prefix + " XP Text");
+        EndingProgressBar xpBar = UI.ProgressBar<EndingProgressBar>(prefix + " XP Bar", t, 1f, 0.3f, prefix + " XP Text");
         xpBar.gameObject.AddComponent<CanvasGroup>();
-        xpBar.speed = 1f;
-        xpBar.fullDuration = 0.3f;
         menu.endingProgressBar = xpBar;
 
-        menu.tabText = GroupText(prefix + " Tab Text", t, "Press X to start a new run, Escape for the main menu");
-        menu.levelUpParticles = Particles(prefix + " Level Up Particles", t);
-        menu.rankUpParticles = Particles(prefix + " Rank Up Particles", t);
+        menu.tabText = UI.GroupText(prefix + " Tab Text", t, "Press X to start a new run, Escape for the main menu");
+        menu.levelUpParticles = UI.Add<ParticleController>(prefix + " Level Up Particles", t);
+        menu.rankUpParticles = UI.Add<ParticleController>(prefix + " Rank Up Particles", t);
 
-        CanvasGroup overlay = Group(prefix + " Rank Up Overlay", t);
+        CanvasGroup overlay = UI.Group(prefix + " Rank Up Overlay", t);
         overlay.alpha = 0f;
         menu.rankUpEmblemOverlay = overlay.gameObject;
         menu.rankUpEmblemIcon = UI.Image(prefix + " Rank Up Emblem", overlay.transform).gameObject;
 
-        CanvasGroup buttons = Group(prefix + " Buttons", t);
+        CanvasGroup buttons = UI.Group(prefix + " Buttons", t);
         buttons.alpha = 0f;
         buttons.interactable = false;
         buttons.blocksRaycasts = false;
@@ -366,40 +325,36 @@ public static partial class GameScene
         return menu;
     }
 
-    // ---- tutorial: panels in turn (roll, points, shop, the end) ----
     static TutorialManager BuildTutorial(Transform parent)
     {
-        CanvasGroup group = Group("Tutorial", parent);
+        CanvasGroup group = UI.Group("Tutorial", parent);
         group.alpha = 0f;
         group.interactable = false;
         group.blocksRaycasts = false;
         TutorialManager tutorial = group.gameObject.AddComponent<TutorialManager>();
 
-        GameObject blocker = Rect("Tutorial Raycast Blocker", tutorial.transform, false);
+        GameObject blocker = UI.Rect("Tutorial Raycast Blocker", tutorial.transform, false);
         blocker.AddComponent<Image>().color = new Color(0f, 0f, 0f, 0.3f);
         tutorial.raycastBlocker = blocker;
 
         tutorial.tutorialPanels = new List<TutorialPanel>
         {
             TutorialPanelObject("Tutorial Panel 1", tutorial.transform,
-                "Press Space or click the dice to roll. Each tile you cover gives its points.", false, false, false),
+                "Press Space or click the dice to roll. Each tile you cover gives its points.", false),
             TutorialPanelObject("Tutorial Panel 2", tutorial.transform,
-                "Points fill the energy bar. Each fill gives energy: buy rolls with it (B) or refresh the shop (R).", true, false, false),
+                "Points fill the energy bar. Each fill gives energy: buy rolls with it (B) or refresh the shop (R).", true),
             TutorialPanelObject("Tutorial Panel 3", tutorial.transform,
-                "Spend your points in the shop: click an offer to buy it.", false, false, false),
+                "Spend your points in the shop: click an offer to buy it.", false),
             TutorialPanelObject("Tutorial Panel 4", tutorial.transform,
-                "Reach the monuments and choose their relics. Good luck!", true, false, false),
+                "Reach the monuments and choose their relics. Good luck!", true),
         };
         return tutorial;
     }
 
-    static TutorialPanel TutorialPanelObject(string name, Transform parent, string text, bool canContinue, bool disableInput, bool blockRaycast)
+    static TutorialPanel TutorialPanelObject(string name, Transform parent, string text, bool canContinue)
     {
-        CanvasGroup group = Group(name, parent);
-        TutorialPanel panel = group.gameObject.AddComponent<TutorialPanel>();
+        TutorialPanel panel = UI.Group(name, parent).gameObject.AddComponent<TutorialPanel>();
         panel.canContinue = canContinue;
-        panel.disableInput = disableInput;
-        panel.blockRaycast = blockRaycast;
         UI.Text(name + " Text", panel.transform, text);
 
         Button continueButton = UI.Button(canContinue ? "Continue Button" : name + " Continue", panel.transform, () => panel.PressContinue());
@@ -407,20 +362,19 @@ public static partial class GameScene
         continueGroup.interactable = false;
         continueGroup.blocksRaycasts = false;
         panel.continueButton = continueButton;
-        CanvasGroup icon = Group(name + " Continue Icon", continueButton.transform);
+        CanvasGroup icon = UI.Group(name + " Continue Icon", continueButton.transform);
         icon.gameObject.AddComponent<Image>();
         panel.continueIcon = icon.gameObject;
         return panel;
     }
 
-    // ---- pause menu: settings over the stopped game, resume / restart / main menu / loadout / surrender ----
     static IngameSettingsMenu BuildSettingsMenu(Transform parent)
     {
-        GameObject menuObject = Rect("Ingame Settings Menu", parent);
+        GameObject menuObject = UI.Rect("Ingame Settings Menu", parent);
         IngameSettingsMenu menu = menuObject.AddComponent<IngameSettingsMenu>();
         menu.blurBackground = UI.Add<UIBlock2D>("Pause Blur", menuObject.transform, false);
 
-        CanvasGroup panel = Group("Pause Menu", menuObject.transform);
+        CanvasGroup panel = UI.Group("Pause Menu", menuObject.transform);
         panel.alpha = 0f;
         panel.interactable = false;
         panel.blocksRaycasts = false;
@@ -429,7 +383,7 @@ public static partial class GameScene
 
         UI.SettingsControls(menu, p);
 
-        GameObject buttons = Rect("Pause Buttons", p);
+        GameObject buttons = UI.Rect("Pause Buttons", p);
         UI.Button("Resume Button", buttons.transform, () => GameManager.instance.CloseIngameMenu());
         UI.Button("Restart Button", buttons.transform, () => GameManager.instance.uiManager.StartNewRun());
         UI.Button("Main Menu Button", buttons.transform, () => GameManager.instance.uiManager.OpenMainMenu(false));
@@ -438,18 +392,17 @@ public static partial class GameScene
         return menu;
     }
 
-    // ---- the unlock notice (skins and achievements); SkinManager/AchievementManager copy it ----
     static UnlockEntry BuildUnlockEntry(Transform parent)
     {
-        GameObject entryObject = Rect("Unlock Entry", parent, false);
+        GameObject entryObject = UI.Rect("Unlock Entry", parent, false);
         UnlockEntry entry = entryObject.AddComponent<UnlockEntry>();
         Transform t = entryObject.transform;
 
-        GameObject skin = Rect("Skin Container", t);
+        GameObject skin = UI.Rect("Skin Container", t);
         skin.transform.localPosition = new Vector3(700f, 0f, 0f);
         entry.skinContainer = skin;
         UI.Text("Skin Unlocked Title", skin.transform, "New skin unlocked!");
-        entry.skinDescription = UI.Text("Skin Description", skin.transform, "");
+        entry.skinDescription = UI.Text("Skin Description", skin.transform);
         entry.icon = UI.Image("Skin Icon", skin.transform);
         entry.backgroundIcon = UI.Image("Skin Background Icon", skin.transform).gameObject;
         entry.raysIcon = UI.Image("Skin Rays Icon", skin.transform).gameObject;
@@ -459,63 +412,17 @@ public static partial class GameScene
         entry.cubeHolder = UI.Obj("Skin Cube Holder", skin.transform);
         entry.cubeRenderer = UI.Add<MeshRenderer>("Skin Cube", entry.cubeHolder.transform);
 
-        GameObject achievement = Rect("Achievement Container", t);
+        GameObject achievement = UI.Rect("Achievement Container", t);
         achievement.transform.localPosition = new Vector3(700f, 0f, 0f);
         achievement.AddComponent<Image>();
         entry.achievementContainer = achievement;
-        entry.achievementTitle = UI.Text("Achievement Title", achievement.transform, "");
-        entry.achievementDescription = UI.Text("Achievement Description", achievement.transform, "");
+        entry.achievementTitle = UI.Text("Achievement Title", achievement.transform);
+        entry.achievementDescription = UI.Text("Achievement Description", achievement.transform);
         return entry;
     }
 
-    // ---- tooltip ----
-    static void BuildTooltip(Transform parent)
+    static void Tip(GameObject go)
     {
-        TooltipSystem system = UI.Add<TooltipSystem>("Tooltip System", parent);
-        GameObject tooltipObject = Rect("Tooltip", system.transform);
-        tooltipObject.AddComponent<CanvasGroup>();
-        LayoutElement layout = tooltipObject.AddComponent<LayoutElement>();
-        layout.preferredWidth = 300f;
-        Tooltip tooltip = tooltipObject.AddComponent<Tooltip>();
-        tooltip.layoutElement = layout;
-        tooltip.headerField = UI.Text("Tooltip Header", tooltipObject.transform, "");
-        tooltip.contentField = UI.Text("Tooltip Content", tooltipObject.transform, "");
-        tooltip.chararacterWrapLimit = 60;
-        tooltip.canvasCamera = canvasCamera;
-        system.tooltip = tooltip;
-    }
-
-    // ---- helpers ----
-    static GameObject Rect(string name, Transform parent, bool active = true)
-    {
-        GameObject go = UI.Obj(name, parent, active);
-        go.AddComponent<RectTransform>();
-        return go;
-    }
-
-    static CanvasGroup Group(string name, Transform parent)
-    {
-        return Rect(name, parent).AddComponent<CanvasGroup>();
-    }
-
-    static TextMeshProUGUI GroupText(string name, Transform parent, string text)
-    {
-        TextMeshProUGUI t = UI.Text(name, parent, text);
-        t.gameObject.AddComponent<CanvasGroup>();
-        return t;
-    }
-
-    static TooltipTrigger Tip(GameObject go)
-    {
-        TooltipTrigger trigger = go.AddComponent<TooltipTrigger>();
-        trigger.header = "";
-        trigger.content = "";
-        trigger.chararacterWrapLimit = 60;
-        return trigger;
-    }
-
-    static ParticleController Particles(string name, Transform parent)
-    {
-        return UI.Add<ParticleController>(name, parent);
+        go.AddComponent<TooltipTrigger>().chararacterWrapLimit = 60;
     }
 }

@@ -1,14 +1,10 @@
 using System.Collections.Generic;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-// The main-menu scene (build index 0), built the way its scene file would hold it:
-// the managers, the main menu with its category tabs and panels, the sub menus, the intro
-// panels and the overlays, every serialized field set and every button wired.
-// The pieces are in MenuSceneMenus.cs (sub menus and settings) and MenuScenePanels.cs (intro, overlays).
+// The main-menu scene (build index 0), built the way its scene file would hold it.
 public static partial class MenuScene
 {
     public static void Build()
@@ -16,7 +12,7 @@ public static partial class MenuScene
         Camera camera = UI.Add<Camera>("Main Camera");
         camera.tag = "MainCamera";
 
-        // Managers. GameEvents first: the others subscribe to it in their Awake/Start.
+        // Awake order is creation order: GameEvents first, MenuManager before the tabs.
         UI.Add<GameEvents>("GameEvents");
         UI.Add<PersistenceManager>("PersistenceManager");
         UI.Add<SettingsData>("SettingsData");
@@ -24,32 +20,34 @@ public static partial class MenuScene
         SoundManager soundManager = UI.SoundManager();
         AccountManager accountManager = UI.AccountManager();
 
-        // MenuManager before the UI: its Awake marks the first tab before the tabs' own Awake.
         MenuManager menu = UI.Add<MenuManager>("MenuManager");
         menu.accountManager = accountManager;
         menu.soundManager = soundManager;
-        Leaderboards(menu);
+        LeastSquares.SteamLeaderboard[] boards = UI.Leaderboards();
+        menu.highestTileLeaderboardCasual = boards[0];
+        menu.highestTileLeaderboardNormal = boards[1];
+        menu.highestRollLeaderboardCasual = boards[2];
+        menu.highestRollLeaderboardNormal = boards[3];
+        menu.mayhemTimedLeaderboardCasual = boards[4];
+        menu.mayhemTimedLeaderboardNormal = boards[5];
 
-        Transform canvas = Panel("Canvas", null).transform;
+        Transform canvas = UI.Rect("Canvas").transform;
         MainMenu(menu, canvas);
         menu.skinMenu = SkinMenu(canvas);
-        leaderboardsMenu = LeaderboardsMenu(canvas);
+        leaderboardsMenu = LeaderboardsMenu(canvas, boards);
         menu.creditsPanel = CreditsPanel(menu, canvas);
-        // After the other menus: Escape presses the first active "Back Button", and this menu is active at load.
         menu.achievementsMenu = AchievementsMenu(canvas);
         IntroPanel(menu, canvas);
         menu.updatePanel = UpdatePanel(canvas);
         menu.japanesePanel = JapanesePanel(canvas);
         IntroMenu(menu, canvas);
         menu.fadeImage = FadeImage(canvas);
-        TooltipSystem(canvas, camera);
+        UI.TooltipSystem(canvas, camera, "", 40);
 
         WireMenuButtons(menu);
     }
 
     static LeaderboardsMenu leaderboardsMenu;
-
-    // ---- Managers ----
 
     static void MusicManager()
     {
@@ -66,47 +64,32 @@ public static partial class MenuScene
         music.choosePortalMusicEvent = GameData.ChoosePortalMusic;
     }
 
-    // The six boards that MenuManager.UpdateLeaderBoards sends the stored records to.
-    static void Leaderboards(MenuManager menu)
-    {
-        Transform parent = UI.Obj("Leaderboards").transform;
-        menu.highestTileLeaderboardCasual = UI.Leaderboard("HighestTile_Casual", parent);
-        menu.highestTileLeaderboardNormal = UI.Leaderboard("HighestTile_Normal", parent);
-        menu.highestRollLeaderboardCasual = UI.Leaderboard("HighestRoll_Casual", parent);
-        menu.highestRollLeaderboardNormal = UI.Leaderboard("HighestRoll_Normal", parent);
-        menu.mayhemTimedLeaderboardCasual = UI.Leaderboard("MayhemTimed_Casual", parent);
-        menu.mayhemTimedLeaderboardNormal = UI.Leaderboard("MayhemTimed_Normal", parent);
-    }
-
-    // ---- Main menu: category tabs and their panels, user panel, bottom buttons ----
-
     static MenuButton achievementsButton, loadoutButton, challengesButton;
 
     static void MainMenu(MenuManager menu, Transform canvas)
     {
-        GameObject mainMenu = Panel("Main Menu", canvas, true, true);
+        GameObject mainMenu = UI.Group("Main Menu", canvas).gameObject;
         menu.mainMenu = mainMenu;
         Transform t = mainMenu.transform;
 
-        GameObject playPanel = Panel("Play Panel", t);
-        GameObject collectionPanel = Panel("Collection Panel", t, false);
-        GameObject settingsPanel = Panel("Settings Panel", t, false);
+        GameObject playPanel = UI.Rect("Play Panel", t);
+        GameObject collectionPanel = UI.Rect("Collection Panel", t, false);
+        GameObject settingsPanel = UI.Rect("Settings Panel", t, false);
         menu.categoryPanelsOrder = new List<GameObject> { playPanel, collectionPanel, settingsPanel };
 
-        Transform tabs = Panel("Tabs", t).transform;
+        Transform tabs = UI.Rect("Tabs", t).transform;
         TextButton playTab = Tab("Play", tabs, playPanel);
         Tab("Collection", tabs, collectionPanel);
         Tab("Settings", tabs, settingsPanel);
         menu.activeCategoryPanel = playPanel;
         menu.activeTextButton = playTab;
 
-        // Play: the four game modes; each starts the game scene in its mode.
         ModeButton("Standard Button", playPanel.transform, "Standard", GameMode.STANDARD, menu);
         ModeButton("Journey Button", playPanel.transform, "Journey", GameMode.JOURNEY, menu);
         ModeButton("Mayhem Button", playPanel.transform, "Mayhem", GameMode.MAYHEM, menu);
         ModeButton("Timed Button", playPanel.transform, "Timed", GameMode.MAYHEM_TIMED, menu);
 
-        // Collection: Achievements, Loadout, Challenges (their onClickDelayed is wired once the menus exist).
+        // Their onClickDelayed is wired once the menus exist (WireMenuButtons).
         achievementsButton = MenuButton<MenuButton>("Achievements Button", collectionPanel.transform, "Achievements", true);
         loadoutButton = MenuButton<ProgressMenuButton>("Loadout Button", collectionPanel.transform, "Loadout", true);
         ProgressMenuButton loadout = (ProgressMenuButton)loadoutButton;
@@ -152,35 +135,31 @@ public static partial class MenuScene
         button.stayFaded = true;
         AddDelayed(button, menu.PressStandardButton);
 
-        // Shown (enabled) on the locked icon when the previous mode is unlocked but not won.
+        // Enabled when the previous mode is unlocked but not won.
         TooltipTrigger tooltip = button.lockedIcon.AddComponent<TooltipTrigger>();
         tooltip.header = "Locked";
         tooltip.content = "Win the previous game mode to unlock.";
         tooltip.enabled = false;
     }
 
-    // A MenuButton with the parts MenuButton animates; its Button's onClick calls OnButtonClick,
-    // its EventTrigger the pointer enter/exit/down/up methods.
+    // A MenuButton with the parts it animates; its Button and EventTrigger call its handlers.
     static T MenuButton<T>(string name, Transform parent, string title, bool withProgressText) where T : MenuButton
     {
         Button button = UI.Button(name, parent);
         T menuButton = button.gameObject.AddComponent<T>();
         button.onClick.AddListener(menuButton.OnButtonClick);
-        EventTrigger trigger = button.gameObject.AddComponent<EventTrigger>();
-        Trigger(trigger, EventTriggerType.PointerEnter, menuButton.OnButtonEnter);
-        Trigger(trigger, EventTriggerType.PointerExit, menuButton.OnButtonExit);
-        Trigger(trigger, EventTriggerType.PointerDown, menuButton.OnButtonDown);
-        Trigger(trigger, EventTriggerType.PointerUp, menuButton.OnButtonUp);
+        UI.Trigger(button.gameObject, (EventTriggerType.PointerEnter, menuButton.OnButtonEnter), (EventTriggerType.PointerExit, menuButton.OnButtonExit),
+            (EventTriggerType.PointerDown, menuButton.OnButtonDown), (EventTriggerType.PointerUp, menuButton.OnButtonUp));
 
-        menuButton.animationContainer = Panel("Animation Container", button.transform);
+        menuButton.animationContainer = UI.Rect("Animation Container", button.transform);
         Transform container = menuButton.animationContainer.transform;
         menuButton.shadow = UI.Image("Shadow", container).gameObject;
         menuButton.shadow.AddComponent<CanvasGroup>();
         menuButton.background = UI.Image("Background", container).gameObject;
         menuButton.backgroundIcons = UI.Image("Background Icons", container).gameObject;
         menuButton.transitionOverlay = UI.Image("Transition Overlay", container).gameObject;
-        menuButton.transitionOverlayTween = Panel("Transition Overlay Tween", container);
-        menuButton.content = Panel("Content", container);
+        menuButton.transitionOverlayTween = UI.Rect("Transition Overlay Tween", container);
+        menuButton.content = UI.Rect("Content", container);
         menuButton.title = UI.Text("Title", menuButton.content.transform, title);
         if (withProgressText)
         {
@@ -195,14 +174,6 @@ public static partial class MenuScene
         return menuButton;
     }
 
-    static void Trigger(EventTrigger trigger, EventTriggerType type, UnityAction action)
-    {
-        EventTrigger.Entry entry = new EventTrigger.Entry();
-        entry.eventID = type;
-        entry.callback.AddListener(data => action());
-        trigger.triggers.Add(entry);
-    }
-
     static void AddDelayed(MenuButton button, UnityAction action)
     {
         UnityEvent unityEvent = new UnityEvent();
@@ -212,34 +183,14 @@ public static partial class MenuScene
 
     static void UserPanel(MenuManager menu, Transform parent)
     {
-        GameObject panel = Panel("User Panel", parent);
+        GameObject panel = UI.Rect("User Panel", parent);
         UserPanel userPanel = panel.AddComponent<UserPanel>();
         userPanel.rankIcon = UI.Image("Rank Icon", panel.transform).gameObject;
         menu.rankText = UI.Text("Rank Text", panel.transform);
 
-        GameObject barObject = Panel("Account Progress Bar", panel.transform);
-        barObject.AddComponent<Image>();
-        AccountProgressBar bar = barObject.AddComponent<AccountProgressBar>();
-        bar.background = UI.Image("Background", barObject.transform);
-        bar.fill = UI.Image("Fill", barObject.transform);
-        bar.fill.rectTransform.offsetMax = new Vector2(-400, 0);  // the empty bar: fill inset by the bar's width
-        bar.isHorizontal = true;
-        bar.speed = 1f;
-        bar.fullDuration = 0.5f;
-        bar.levelText = UI.Text("Level Text", barObject.transform);
-        bar.progressText = UI.Text("Progress Text", barObject.transform);
+        AccountProgressBar bar = UI.ProgressBar<AccountProgressBar>("Account Progress Bar", panel.transform, 1f, 0.5f, "Progress Text", "Level Text");
+        bar.gameObject.AddComponent<Image>();
         bar.progressText.gameObject.AddComponent<CanvasGroup>();
         menu.accountProgressBar = bar;
-    }
-
-    // ---- Small helpers ----
-
-    // A UI object (RectTransform), with a CanvasGroup when the scripts fade it.
-    static GameObject Panel(string name, Transform parent, bool active = true, bool canvasGroup = false)
-    {
-        GameObject go = UI.Obj(name, parent, active);
-        go.AddComponent<RectTransform>();
-        if (canvasGroup) go.AddComponent<CanvasGroup>();
-        return go;
     }
 }

@@ -1,23 +1,22 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// The main menu's sub menus: achievements, loadout (skins), leaderboards, and the settings panel.
+// The main menu's sub menus and the settings panel.
 public static partial class MenuScene
 {
     // Inactive until opened: the Achievements button's Start reads its progress, which fills the entries.
     static AchievementsMenu AchievementsMenu(Transform canvas)
     {
-        GameObject menuObject = Panel("Achievements Menu", canvas, false);
+        GameObject menuObject = UI.Rect("Achievements Menu", canvas, false);
         AchievementsMenu menu = menuObject.AddComponent<AchievementsMenu>();
         Transform t = menuObject.transform;
         menu.progressText = UI.Text("Progress Text", t);
         menu.winsText = UI.Text("Wins Text", t);
 
-        Transform list = Panel("Entries", t).transform;
+        Transform list = UI.Rect("Entries", t).transform;
         for (int i = 0; i < GameData.Achievements.Count; i++)
         {
-            AchievementEntry entry = UI.Add<AchievementEntry>("Achievement Entry " + (i + 1), list);
-            entry.gameObject.AddComponent<RectTransform>();
+            AchievementEntry entry = UI.Rect("Achievement Entry " + (i + 1), list).AddComponent<AchievementEntry>();
             entry.titleText = UI.Text("Title", entry.transform);
             entry.descriptionText = UI.Text("Description", entry.transform);
             entry.rewardText = UI.Text("Reward", entry.transform);
@@ -29,12 +28,11 @@ public static partial class MenuScene
         return menu;
     }
 
-    // The loadout: one SkinEntry per skin; inactive until opened.
     static SkinMenu SkinMenu(Transform canvas)
     {
-        GameObject menuObject = Panel("Loadout Menu", canvas, false);
+        GameObject menuObject = UI.Rect("Loadout Menu", canvas, false);
         SkinMenu menu = menuObject.AddComponent<SkinMenu>();
-        Transform list = Panel("Skins", menuObject.transform).transform;
+        Transform list = UI.Rect("Skins", menuObject.transform).transform;
         foreach (Skin skin in GameData.AllSkins)
         {
             SkinEntry(skin, list);
@@ -43,7 +41,6 @@ public static partial class MenuScene
         return menu;
     }
 
-    // Named after the skin.
     static void SkinEntry(Skin skin, Transform parent)
     {
         Button button = UI.Button(skin.skinName, parent);
@@ -73,17 +70,15 @@ public static partial class MenuScene
         entry.speakerIcon = UI.Image("Speaker Icon", t).gameObject;
     }
 
-    // The leaderboards (opened by the Challenges button): inactive until opened.
-    static LeaderboardsMenu LeaderboardsMenu(Transform canvas)
+    static LeaderboardsMenu LeaderboardsMenu(Transform canvas, LeastSquares.SteamLeaderboard[] boards)
     {
-        GameObject menuObject = Panel("Leaderboards Menu", canvas, false, true);
-        LeaderboardsMenu menu = menuObject.AddComponent<LeaderboardsMenu>();
-        Transform t = menuObject.transform;
+        LeaderboardsMenu menu = UI.Group("Leaderboards Menu", canvas, false).gameObject.AddComponent<LeaderboardsMenu>();
+        Transform t = menu.transform;
 
-        menu.highestRollLeaderboardNormal = Board("Highest Roll Board", t, "HighestRoll_Normal");
-        menu.highestTileLeaderboardNormal = Board("Highest Tile Board", t, "HighestTile_Normal");
+        menu.highestRollLeaderboardNormal = Board("Highest Roll Board", t, boards[3]);
+        menu.highestTileLeaderboardNormal = Board("Highest Tile Board", t, boards[1]);
         menu.mayhemTimedTitle = UI.Text("Mayhem Timed Title", t, "Mayhem Timed");
-        menu.mayhemTimedLeaderboardNormal = Board("Mayhem Timed Board", t, "MayhemTimed_Normal");
+        menu.mayhemTimedLeaderboardNormal = Board("Mayhem Timed Board", t, boards[5]);
         menu.mayhemTimedLockedImage = UI.Image("Mayhem Timed Locked", t).gameObject;
         menu.mayhemTimedLockedImage.AddComponent<TooltipTrigger>();
         menu.mayhemTimedLockedImage.SetActive(false);
@@ -95,11 +90,11 @@ public static partial class MenuScene
         challengeTooltip.enabled = false;
         menu.openChallengeButton = challengeButton.gameObject;
 
-        GameObject challengePanel = Panel("Challenge Panel", t, false, true);
+        GameObject challengePanel = UI.Group("Challenge Panel", t, false).gameObject;
         menu.challengePanel = challengePanel;
         UI.Text("Title", challengePanel.transform, "Challenge");
-        menu.challengeLeaderboardNormal = Board("Challenge Board", challengePanel.transform, "Challenge_Normal");
-        // Made before the menu's own Back Button: Escape (the first active "Back Button") closes the panel first.
+        menu.challengeLeaderboardNormal = Board("Challenge Board", challengePanel.transform, boards[6]);
+        // Before the menu's own Back Button: Escape presses the first active one.
         UI.Button("Back Button", challengePanel.transform, menu.CloseChallengePanel);
 
         UI.Button("Refresh Button", t, menu.RefreshLeaderboards);
@@ -107,14 +102,14 @@ public static partial class MenuScene
         return menu;
     }
 
-    static LeastSquares.LeaderboardUI Board(string name, Transform parent, string leaderboardName)
+    static LeastSquares.LeaderboardUI Board(string name, Transform parent, LeastSquares.SteamLeaderboard leaderboard)
     {
-        LeastSquares.LeaderboardUI board = Panel(name, parent).AddComponent<LeastSquares.LeaderboardUI>();
-        board.leaderboard = UI.Leaderboard(leaderboardName, board.transform);
+        LeastSquares.LeaderboardUI board = UI.Rect(name, parent).AddComponent<LeastSquares.LeaderboardUI>();
+        board.leaderboard = leaderboard;
         return board;
     }
 
-    // The settings category panel: every control wired to its SettingsMenu setter; the difficulty holds Normal, SettingsData's default.
+    // The difficulty holds Normal, SettingsData's default.
     static void SettingsMenu(GameObject panel)
     {
         SettingsMenu settings = panel.AddComponent<SettingsMenu>();

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 // Helpers that both scene builders use to make the objects a scene file would hold.
@@ -20,10 +21,29 @@ public static class UI
         return Obj(name, parent, active).AddComponent<T>();
     }
 
+    public static GameObject Rect(string name, Transform parent = null, bool active = true)
+    {
+        GameObject go = Obj(name, parent, active);
+        go.AddComponent<RectTransform>();
+        return go;
+    }
+
+    public static CanvasGroup Group(string name, Transform parent, bool active = true)
+    {
+        return Rect(name, parent, active).AddComponent<CanvasGroup>();
+    }
+
     public static TextMeshProUGUI Text(string name, Transform parent, string text = "")
     {
         TextMeshProUGUI t = Add<TextMeshProUGUI>(name, parent);
         t.text = text;
+        return t;
+    }
+
+    public static TextMeshProUGUI GroupText(string name, Transform parent, string text = "")
+    {
+        TextMeshProUGUI t = Text(name, parent, text);
+        t.gameObject.AddComponent<CanvasGroup>();
         return t;
     }
 
@@ -59,8 +79,48 @@ public static class UI
         return toggle;
     }
 
-    // The settings controls both scenes hold. SettingsMenu does not set brightness, vsync and quality
-    // from the saved settings: they hold SettingsData's defaults, set before the setters are wired.
+    // An EventTrigger that calls each action on its pointer event.
+    public static void Trigger(GameObject go, params (EventTriggerType type, UnityAction action)[] entries)
+    {
+        EventTrigger trigger = go.AddComponent<EventTrigger>();
+        foreach ((EventTriggerType type, UnityAction action) in entries)
+        {
+            EventTrigger.Entry entry = new EventTrigger.Entry { eventID = type };
+            entry.callback.AddListener(data => action());
+            trigger.triggers.Add(entry);
+        }
+    }
+
+    // A horizontal bar whose fill starts empty: inset by the bar's width.
+    public static T ProgressBar<T>(string name, Transform parent, float speed, float fullDuration, string textName, string levelTextName = null) where T : ProgressBar
+    {
+        T bar = Rect(name, parent).AddComponent<T>();
+        bar.background = Image("Background", bar.transform);
+        bar.fill = Image("Fill", bar.transform);
+        bar.fill.rectTransform.offsetMax = new Vector2(-300f, 0f);
+        bar.isHorizontal = true;
+        bar.speed = speed;
+        bar.fullDuration = fullDuration;
+        if (levelTextName != null) bar.levelText = Text(levelTextName, bar.transform);
+        bar.progressText = Text(textName, bar.transform);
+        return bar;
+    }
+
+    // Its texts are named prefix + "Header" and prefix + "Content".
+    public static void TooltipSystem(Transform parent, Camera camera, string prefix, int wrapLimit)
+    {
+        TooltipSystem system = Rect("Tooltip System", parent).AddComponent<TooltipSystem>();
+        Tooltip tooltip = Group("Tooltip", system.transform).gameObject.AddComponent<Tooltip>();
+        tooltip.headerField = Text(prefix + "Header", tooltip.transform);
+        tooltip.contentField = Text(prefix + "Content", tooltip.transform);
+        tooltip.layoutElement = tooltip.gameObject.AddComponent<LayoutElement>();
+        tooltip.layoutElement.preferredWidth = 300;
+        tooltip.chararacterWrapLimit = wrapLimit;
+        tooltip.canvasCamera = camera;
+        system.tooltip = tooltip;
+    }
+
+    // SettingsMenu does not load brightness, vsync and quality: they hold SettingsData's defaults.
     public static void SettingsControls(SettingsMenu settings, Transform t)
     {
         settings.musicVolumeSlider = Slider("Music Volume", t, settings.SetMusicVolume);
@@ -101,17 +161,17 @@ public static class UI
         return material;
     }
 
-    public static AudioClip Clip(string name)
+    // The Steam boards: highest tile, highest roll and mayhem timed (casual, normal), then the challenge.
+    public static LeastSquares.SteamLeaderboard[] Leaderboards()
     {
-        return AudioClip.Create(name, 1, 1, 44100, false);
-    }
-
-    // A Steam leaderboard named after its board.
-    public static LeastSquares.SteamLeaderboard Leaderboard(string name, Transform parent)
-    {
-        LeastSquares.SteamLeaderboard board = Add<LeastSquares.SteamLeaderboard>(name, parent);
-        board.leaderboardName = name;
-        return board;
+        Transform parent = Obj("Leaderboards").transform;
+        return System.Array.ConvertAll(new[] { "HighestTile_Casual", "HighestTile_Normal", "HighestRoll_Casual", "HighestRoll_Normal",
+            "MayhemTimed_Casual", "MayhemTimed_Normal", "Challenge_Normal" }, name =>
+        {
+            LeastSquares.SteamLeaderboard board = Add<LeastSquares.SteamLeaderboard>(name, parent);
+            board.leaderboardName = name;
+            return board;
+        });
     }
 
     // The SoundManager both scenes hold: one AudioSource child per Sound, named after it.
@@ -124,7 +184,7 @@ public static class UI
         foreach (Sound sound in System.Enum.GetValues(typeof(Sound)))
         {
             AudioSource source = Add<AudioSource>(sound.ToString(), soundManager.transform);
-            source.clip = GameData.SoundClip(sound);
+            source.clip = GameData.Clip(sound.ToString());
             source.playOnAwake = false;
         }
         return soundManager;
