@@ -1,4 +1,4 @@
-// Stand-in for Unity's rendering types (UnityEngine): Camera, Renderer, Material, Shader, Texture2D, Sprite, MeshFilter, Canvas, CanvasGroup, AnimationCurve. Plain: they hold their values.
+// Stand-in for Unity's rendering types (UnityEngine): Camera, Renderer, Material, Shader, Texture2D, Sprite, Canvas, CanvasGroup, AnimationCurve. Plain: they hold their values.
 using System;
 using System.Collections.Generic;
 
@@ -33,8 +33,6 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
     }
-
-    public class MeshFilter : Component { }
 
     public class Renderer : Component
     {
