@@ -4,7 +4,6 @@ using System.Reflection;
 using MoreMountains.Feedbacks;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
 
@@ -195,7 +194,6 @@ public static partial class GameScene
         EventBox eventBox = eventBoxObject.AddComponent<EventBox>();
         eventBox.hideObjectsOnStart = true;
         eventBox.activateObjects = new List<GameObject> { rocks };
-        eventBox.onHitEventBox = new UnityEvent();
         eventBox.onHitEventBox.AddListener(() => eventBox.SetGameObjects(true));
         eventBox.onHitEventBox.AddListener(() => eventBox.EnableRigidBodies(true));
         eventBox.onHitEventBox.AddListener(() => eventBox.AddForce(100));

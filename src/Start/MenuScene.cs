@@ -170,7 +170,6 @@ public static partial class MenuScene
 
         menuButton.pressedColor = new Color(0.8f, 0.8f, 0.8f, 1f);
         menuButton.lockedBackgroundColor = new Color(0.3f, 0.3f, 0.3f, 1f);
-        menuButton.onClickDelayed = new List<UnityEvent>();
         return menuButton;
     }
 
