@@ -86,8 +86,6 @@ namespace UnityEngine
             Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
         }
 
-        // ---- helpers ----
-
         static string PathOf(GameObject go)
         {
             string path = go.name;

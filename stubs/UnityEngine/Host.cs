@@ -28,7 +28,6 @@ namespace UnityEngine
         internal static bool inFrame;
         static bool quitRequested, quitDone;
 
-        // ---------------- objects & life cycle ----------------
         internal static void OnCreated(GameObject go)
         {
             go.sceneField = SceneManager.activeScene;
@@ -54,8 +53,7 @@ namespace UnityEngine
             }
         }
 
-        /// Brings a component's messages in line with its state: Awake once when first active (even if disabled),
-        /// OnEnable/OnDisable when enabled-and-active changes. Assets (prefabs) get nothing.
+        /// Awake once when first active (even if disabled), OnEnable/OnDisable when enabled-and-active changes; not for assets.
         internal static void Refresh(Component c)
         {
             if (c.destroyed || c.pending || c.go == null || c.go.destroyed || c.go.IsAsset) return;
@@ -106,7 +104,6 @@ namespace UnityEngine
             Send(so, "OnEnable");
         }
 
-        // ---------------- messages ----------------
         static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// A message method by name (private and inherited ones too); with argCount 1, a parameterless one also answers.
@@ -137,7 +134,6 @@ namespace UnityEngine
             catch (Exception e) { Debug.LogException(e); }
         }
 
-        // ---------------- destroy ----------------
         static readonly List<Object> destroyQueue = new List<Object>();
 
         internal static void QueueDestroy(Object o) { if (!destroyQueue.Contains(o)) destroyQueue.Add(o); }
@@ -176,7 +172,6 @@ namespace UnityEngine
             components.Remove(c);
         }
 
-        // ---------------- coroutines ----------------
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         /// Runs the routine at once up to its first yield; then it resumes in the frames' coroutine phase.
@@ -220,9 +215,7 @@ namespace UnityEngine
                 if (!co.done && Object.Alive(co.owner) && co.owner.go.activeInHierarchy && co.frame < Time.frameCount) Step(co);
         }
 
-        // ---------------- the frame ----------------
-        /// One frame: input edges, Start (before a behaviour's first Update), physics, Update, coroutines,
-        /// OnFrame hooks, then the destroy queue and a pending scene load.
+        /// One frame: input, Start, physics, Update, coroutines, OnFrame hooks, destroys, then a pending scene load.
         public static void Frame()
         {
             inFrame = true;
@@ -265,7 +258,6 @@ namespace UnityEngine
             for (int i = 0; i < n && !quitRequested; i++) Frame();
         }
 
-        // ---------------- registration ----------------
         internal static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         internal static readonly List<(string path, Object asset)> resources = new List<(string, Object)>();
 
@@ -310,7 +302,6 @@ namespace UnityEngine
             OnReset?.Invoke();
         }
 
-        // ---------------- quitting ----------------
         internal static void RequestQuit() => quitRequested = true;
         public static bool QuitRequested => quitRequested;
 
@@ -324,7 +315,6 @@ namespace UnityEngine
                 if (c.enabledCalled && !c.destroyed) { c.enabledCalled = false; Send(c, "OnDisable"); }
         }
 
-        // ---------------- the command loop ----------------
         /// Reads commands until `quit`, the end of input or Application.Quit(); then OnApplicationQuit and OnDisable.
         public static void Run(TextReader input)
         {
