@@ -51,6 +51,12 @@ public class GameTests : Play
         Assert.Equal(fills + 2 + 2 + 2, GM.GetEnergy()); // the fill that levels up gives the new level's energy
         Assert.Equal("1 | " + level2.costIncrement, Text("Energy Bar Text"));
         Assert.Equal("Level 2 (2/" + level2.upperLimit + ")", GM.rollManager.progressBar.GetComponent<TooltipTrigger>().header);
+
+        int top = GameData.CostIntervals.Count - 1; // the last level's last fill: the bar stays at the last level's numbers
+        (GM.rollManager.rollLevel, GM.rollManager.currentIteration) = (top, GameData.CostIntervals[top].upperLimit - 1);
+        GM.AddPoints(GameData.CostIntervals[top].costIncrement);
+        Run("wait 2");
+        Assert.Equal("Level " + (top + 2) + " (0/" + GameData.CostIntervals[top].upperLimit + ")", GM.rollManager.progressBar.GetComponent<TooltipTrigger>().header);
     }
 
     [Fact] // job 15
@@ -305,6 +311,9 @@ public class GameTests : Play
         Assert.Equal((1, 1), (Int("Wins"), Int("STANDARD")));
         Assert.Equal(1, Int("Champion"));
         Assert.Equal(GM.monumentManager.GetCurrentTier() * 100 + 300, Int("TotalExperience")); // tiers + the Champion reward
+        GM.uiManager.winMenu.Open(false);
+        Run("wait 1");
+        Assert.Equal(GM.monumentManager.GetCurrentTier() * 100 + 300, Int("TotalExperience"));
         Assert.Contains("[leaderboard] HighestTile_Normal", text);
         Assert.Contains("[sound] OPEN_PORTAL", text);
         Assert.Contains("[sound] WIN_GAME", text);
@@ -320,8 +329,14 @@ public class GameTests : Play
         Faces(1);
         Roll(9);
         Assert.False(GM.lostGame);
-        Roll();
+        Run("key Space", "wait 0.3");
+        GM.postActivationCooldown = true; // pending while the lose check runs
         Run("wait 1.5");
+        Assert.False(GM.lostGame);
+        GM.postActivationCooldown = false;
+        Run("wait 0.3");
+        GameEvents.instance.BlockActivated(GM.blockManager.blocks[0]); // during the lose check
+        Run("wait 2");
         Assert.True(GM.lostGame);
         Assert.Contains("distance of <color=yellow>10 <color=white>tiles", Text("Lose Subtitle"));
         Assert.Equal(10, Int("BestScore"));
@@ -458,6 +473,10 @@ public class GameTests : Play
         Run("hold LeftAlt 0.2");
         Host.OnFrame -= look;
         Assert.Equal("Min: 1\nExpected: 1 + (3*0.5) = 2.5\nMax: 1 + 3 = 4\n", withAlt);
+        GM.alwaysShowDetails = Tiles(TileType.DARK).showDetails = true; // as Start reads the setting
+        Tiles(TileType.DARK).UpdateToolTip();
+        Run("wait 0.1");
+        Assert.Equal(withAlt, Text("Tooltip Content"));
         Run("leave Dark Tile Entry");
 
         ShopEntry entry = GM.shop.allShopEntries[0];
@@ -570,6 +589,9 @@ public class GameTests : Play
         Assert.True(GM.blockManager.blocks[9].groundModel.transform.position.y > GM.blockManager.blocks[0].groundModel.transform.position.y,
             "the ground box lifts the ground under its blocks");
         Assert.True(Shown("Falling Rocks"), "the event box fires when a block enters it");
+        BoxCollider blockBox = GM.blockManager.blocks[9].GetComponentInChildren<BoxCollider>();
+        Bounds seen = Host.FindActive("Ground Box").GetComponent<GroundBox>().TransformBoundsToWorldSpace(blockBox);
+        Assert.True((blockBox.bounds.center - seen.center).magnitude < 0.01f, "the ground box sees a block where it is");
         Assert.False(Host.FindActive("Rock 1").GetComponent<Rigidbody>().isKinematic);
 
         Quaternion before = Dice.transform.rotation;

@@ -180,6 +180,11 @@ public class MenuTests : Play
         Assert.False(SettingsData.vsync);
         Assert.Equal(1, SettingsData.qualityIndex);
         Assert.Equal(0.8f, SettingsData.brightness, 3);
+        Assert.False(Host.FindActive("VSync").GetComponent<Toggle>().isOn);
+        Assert.Equal(1, Host.FindActive("Quality").GetComponent<TMPro.TMP_Dropdown>().value);
+        Assert.Equal(0.8f, Host.FindActive("Brightness").GetComponent<Slider>().value, 3);
+        Assert.Equal(0, QualitySettings.vSyncCount);
+        Assert.Equal(1, QualitySettings.GetQualityLevel());
         GameData.Mixer.GetFloat("MusicMasterVolume", out music);
         Assert.Equal(Mathf.Log10(0.25f) * 20, music, 3);
 
@@ -233,6 +238,10 @@ public class MenuTests : Play
         Assert.Equal(1, Int("FirstTimeJapanese"));
         Run("click Japanese Panel/Close Button", "wait 0.5");
         Assert.False(Shown("Japanese Panel"));
+        MenuManager.instance.japanesePanel.Open(); // shown again after its fade out
+        Assert.Equal(1f, MenuManager.instance.japanesePanel.GetComponent<CanvasGroup>().alpha);
+        MenuManager.instance.japanesePanel.Close();
+        Run("wait 0.5");
         Restart();
         Run("wait 3.1", "key Space", "wait 0.8");
         Assert.False(Shown("Japanese Panel"));

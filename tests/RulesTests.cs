@@ -127,14 +127,14 @@ public class RulesTests : Play
     public void WinsAndLossesKeepTheirRecords()
     {
         Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
-        StartGame(GameMode.MAYHEM_TIMED, ("MAYHEM", 1), ("BestScore", 50));
+        StartGame(GameMode.MAYHEM_TIMED, ("MAYHEM", 1), ("BestScore", 50), ("MAYHEM_TIMED_NORMAL_BestTime", 200.75f));
         GM.gameTime = 10f;
         Run("wait 0.02");
         Assert.Equal("14:50", Text("Timer Text"));
         GM.gameTime = 100.5f;
         Run("key Keypad9", "wait 1");
         Assert.InRange(FBPP.GetFloat("MAYHEM_TIMED_NORMAL_BestTime", -1), 100.5f, 100.55f);
-        Assert.Contains("01:40", Text("Win Subtitle"));
+        Assert.Contains("PB of 03:20.75 with a new time of <color=yellow>01:40", Text("Win Subtitle"));
         Assert.Equal((1, 1), (Int("Wins"), Int("MAYHEM_TIMED")));
 
         Restart();

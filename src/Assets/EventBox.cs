@@ -63,6 +63,7 @@ public class EventBox : MonoBehaviour
     public void AddForce(int force) {
         foreach (GameObject gameObject in activateObjects) {
             List<Rigidbody> rigidbodies = new List<Rigidbody>(gameObject.GetComponentsInChildren<Rigidbody>());
+            rigidbodies.Remove(gameObject.GetComponent<Rigidbody>());
             foreach (Rigidbody rb in rigidbodies) {
                 if (flipRigidBodyDirection) {
                     rb.AddForce(rb.transform.up * force);

@@ -82,7 +82,7 @@ public class GroundBox : MonoBehaviour
     public Bounds TransformBoundsToWorldSpace(BoxCollider boxCollider)
     {
         Transform transform = boxCollider.transform;
-        Bounds bounds = boxCollider.bounds;
+        Bounds bounds = new Bounds(boxCollider.center, boxCollider.size);
         Vector3 center = transform.TransformPoint(bounds.center);
         Vector3 extents = bounds.extents;
         Vector3 vector = transform.TransformVector(extents.x, 0, 0);

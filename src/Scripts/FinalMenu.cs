@@ -49,6 +49,10 @@ public class FinalMenu : MonoBehaviour
 
     public virtual void Open(bool isSurrender)
     {
+        if (isOpen)
+        {
+            return;
+        }
 
         int finalExperience = 0;
 
@@ -64,12 +68,6 @@ public class FinalMenu : MonoBehaviour
         }
         );
 
-
-
-        if (isOpen)
-        {
-            return;
-        }
         isOpen = true;
 
         buttonsContainer.GetComponent<CanvasGroup>().blocksRaycasts = false;

@@ -6,6 +6,7 @@ public class JapanesePanel : MonoBehaviour
     public void Open()
     {
         gameObject.SetActive(true);
+        gameObject.GetComponent<CanvasGroup>().alpha = 1;
     }
 
     public void Close()

@@ -23,7 +23,7 @@ public static partial class GameData
 
     static void MakeNumbers()
     {
-        // The last level never ends: RollManager reads costIntervals[rollLevel] without a bound.
+        // The last level never ends.
         CostIntervals = new List<CostInterval>
         {
             Interval(4, 3), Interval(5, 4), Interval(6, 6), Interval(8, 12), Interval(10, 22), Interval(12, 40),

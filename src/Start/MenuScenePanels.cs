@@ -69,6 +69,7 @@ public static partial class MenuScene
     static GameObject FadeImage(Transform canvas)
     {
         Image image = UI.Image("Fade Image", canvas);
+        image.type = Image.Type.Filled;
         image.fillMethod = Image.FillMethod.Radial90;
         image.fillAmount = 0;
         image.gameObject.SetActive(false);

@@ -11,6 +11,7 @@ namespace UnityEngine
         public bool enabled { get => enabledField; set => enabledField = value; }
         public bool isTrigger;
         internal virtual Vector3 LocalSize => Vector3.one;
+        internal virtual Vector3 LocalCenter => Vector3.zero;
 
         /// World axis-aligned box around the (rotated, scaled) collider box.
         public Bounds bounds
@@ -26,15 +27,17 @@ namespace UnityEngine
                     Mathf.Abs(ax.x) * sx + Mathf.Abs(ay.x) * sy + Mathf.Abs(az.x) * sz,
                     Mathf.Abs(ax.y) * sx + Mathf.Abs(ay.y) * sy + Mathf.Abs(az.y) * sz,
                     Mathf.Abs(ax.z) * sx + Mathf.Abs(ay.z) * sy + Mathf.Abs(az.z) * sz);
-                return new Bounds(t.position, size);
+                return new Bounds(t.TransformPoint(LocalCenter), size);
             }
         }
     }
 
     public class BoxCollider : Collider
     {
+        public Vector3 center;
         public Vector3 size = Vector3.one;
         internal override Vector3 LocalSize => size;
+        internal override Vector3 LocalCenter => center;
     }
 
     public class Rigidbody : Component

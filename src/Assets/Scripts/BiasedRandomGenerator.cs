@@ -4,6 +4,7 @@ public class BiasedRandomGenerator {
     private double probabilityA;
     private double probabilityB;
     private double smoothingFactor;
+    private static readonly Random random = new Random();
 
     public BiasedRandomGenerator(double initialProbabilityA = 0.5, double smoothingFactor = 0.1) {
         probabilityA = initialProbabilityA;
@@ -13,7 +14,7 @@ public class BiasedRandomGenerator {
 
     public Tuple<string, double> Generate() {
 
-        double randomValue = new Random().NextDouble();
+        double randomValue = random.NextDouble();
 
         if (randomValue < probabilityA) {
             UpdateProbabilities("A");

@@ -67,7 +67,7 @@ public class DiceRoller : MonoBehaviour
             if (!animateRotation) {
                 return;
             }
-			transform.localRotation = Quaternion.RotateTowards(transform.rotation, GetTargetRotation(), 0);
+			transform.localRotation = Quaternion.RotateTowards(transform.localRotation, GetTargetRotation(), 0);
         }
     }
 

@@ -154,6 +154,9 @@ public class RollManager : MonoBehaviour
     }
 
     public int GetMaxIterations(int level) {
+        if(level >= costIntervals.Count) {
+            return costIntervals[costIntervals.Count - 1].upperLimit;
+        }
         return costIntervals[level].upperLimit;
     }
 

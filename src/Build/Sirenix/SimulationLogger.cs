@@ -55,9 +55,9 @@ public class SimulationLogger : MonoBehaviour
         foreach(string l in fpsLogs)
             log += l + "\n";
 
-        logFilePath += "Run" + PlayerPrefs.GetInt("logIndex", 0).ToString() + " " + fileName + ".txt";
+        string runFilePath = logFilePath + "Run" + PlayerPrefs.GetInt("logIndex", 0).ToString() + " " + fileName + ".txt";
         PlayerPrefs.SetInt("logIndex", PlayerPrefs.GetInt("logIndex", 0) + 1);
-        File.WriteAllText(logFilePath, log);
+        File.WriteAllText(runFilePath, log);
         
     }
 

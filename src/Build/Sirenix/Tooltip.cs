@@ -44,7 +44,7 @@ public class Tooltip : MonoBehaviour
 
         if (string.IsNullOrEmpty(header))
         {
-            
+            headerField.text = "";
             headerField.gameObject.SetActive(false);
         }
         else

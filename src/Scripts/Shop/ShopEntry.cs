@@ -251,7 +251,7 @@ public class ShopEntry : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
         upgradeIsBought = true;
         GameManager.instance.soundManager.PlaySound(Sound.UPGRADE_BUY);
-        GameManager.instance.shop.rarityAmounts[Rarity.COMMON] += 1;
+        GameManager.instance.shop.rarityAmounts[upgrade.rarity] += 1;
 
         OnPointerExit(null);
         GameManager.instance.AddPoints(-cost);

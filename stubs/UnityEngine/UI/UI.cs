@@ -29,9 +29,11 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
+        public enum Type { Simple = 0, Filled = 3 }
         public enum FillMethod { Radial90 = 2, Radial360 = 4 }
 
         public Sprite sprite;
+        public Type type;
         public FillMethod fillMethod = FillMethod.Radial360;
         public int fillOrigin;
         [SerializeField] float m_FillAmount = 1f;

@@ -34,7 +34,7 @@ public class WinMenu : FinalMenu {
         if (gameMode == GameMode.MAYHEM_TIMED) {
             float bestTime = FBPP.GetFloat($"{gameMode.ToString()}_{difficulty.ToString()}_BestTime", -1f);
             float dt = GameManager.instance.gameTime;
-            string bestTimeString = GameManager.instance.GetTimeString(Mathf.FloorToInt(bestTime));
+            string bestTimeString = GameManager.instance.GetTimeString(bestTime);
             string dtString = GameManager.instance.GetGameTime();
             if (bestTime == -1) {
                 FBPP.SetFloat($"{gameMode.ToString()}_{difficulty.ToString()}_BestTime", dt);

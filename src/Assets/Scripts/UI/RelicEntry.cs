@@ -95,7 +95,7 @@ public class RelicEntry : MonoBehaviour
             statusText.GetComponent<CanvasGroup>().LeanAlpha(1f, 0.2f)
                 .setOnComplete(() =>
                 {
-                    LeanTween.delayedCall(duration, () =>
+                    LeanTween.delayedCall(statusText.gameObject, duration, () =>
                     {
                         statusText.GetComponent<CanvasGroup>().LeanAlpha(0f, 0.2f);
                     });

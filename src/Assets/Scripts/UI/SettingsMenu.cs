@@ -48,6 +48,9 @@ public class SettingsMenu : MonoBehaviour
         musicVolumeSlider.value = SettingsData.musicVolume;
         effectsVolumeSlider.value = SettingsData.effectsVolume;
         screenShakeToggle.isOn = SettingsData.screenShake;
+        qualityDropdown.value = SettingsData.qualityIndex;
+        vsyncToggle.isOn = SettingsData.vsync;
+        brightnessSlider.value = SettingsData.brightness;
 
         if (difficultyDropdown != null)
         {
@@ -81,6 +84,8 @@ public class SettingsMenu : MonoBehaviour
         SetDifficulty((int)SettingsData.difficulty);
         SetDisplayMode(SettingsData.displayModeIndex);
         SetResolution(resolutionDropdown.value);
+        SetQuality(SettingsData.qualityIndex);
+        SetVSync(SettingsData.vsync);
     }
 
     public void OnDisable()

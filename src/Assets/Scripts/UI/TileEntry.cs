@@ -42,7 +42,7 @@ public class TileEntry : MonoBehaviour
 			UpdateToolTip();
 		}
 
-		if (!Input.GetKey(KeyCode.LeftAlt) && showDetails)
+		if (!Input.GetKey(KeyCode.LeftAlt) && showDetails && !GameManager.instance.alwaysShowDetails)
 		{
 			showDetails = false;
 			UpdateToolTip();

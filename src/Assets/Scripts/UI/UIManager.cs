@@ -141,7 +141,7 @@ public class UIManager : MonoBehaviour
 
                 string startColorString = "<color=#" + ColorUtility.ToHtmlStringRGB(textColor) + ">";
 
-                tierNotificationText.text += "\n" + (startColorString + startColorString + typeString + "</color>") + " Tile chance " + curseUpgrade.GetValueDescription();
+                tierNotificationText.text += "\n" + (startColorString + typeString + "</color>") + " Tile chance " + curseUpgrade.GetValueDescription();
             }
 
             float delay = 0;

@@ -149,7 +149,7 @@ public class GameManager : MonoBehaviour
         return minutes.ToString("00") + ":" + seconds.ToString("00");
     }
 
-    public string GetTimeString(int totalSeconds)
+    public string GetTimeString(float totalSeconds)
     {
         int minutes = Mathf.FloorToInt(totalSeconds) / 60;
         int seconds = Mathf.FloorToInt(totalSeconds) % 60;
@@ -458,6 +458,7 @@ public class GameManager : MonoBehaviour
                         falseAlarm = false;
                         return;
                     }
+                    falseAlarm = true;
                 }
                 else
                 {
@@ -595,6 +596,7 @@ public class GameManager : MonoBehaviour
 
         this.postActivationCooldown = true;
         LeanTween.cancel(gameObject);
+        isCheckingLose = false;
         LeanTween.delayedCall(gameObject, 0.4f, () =>
         {
             this.postActivationCooldown = false;

@@ -15,7 +15,7 @@ public static class HugeIntegerUtils
     {
         int lowerBits = FBPP.GetInt(key + "_LOWER", 0);
         int upperBits = FBPP.GetInt(key + "_UPPER", 0);
-        if (FBPP.GetInt(key + "_LOWER", -1) == -1)
+        if (FBPP.GetInt(key + "_LOWER", -1) == -1 && lowerBits == 0)
         {
             return new HugeInteger(notFoundValue);
         }
