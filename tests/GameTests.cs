@@ -6,12 +6,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 13-37: the game (scene 1), started from the main menu.
+// The game (scene 1), started from the main menu.
 public class GameTests : Play
 {
     static void Dev() => Environment.SetEnvironmentVariable("DEV_HOTKEYS", "1");
 
-    [Fact] // job 13
+    [Fact]
     public void ARollShowsTheFaceAndMakesThatManyBlocksOneAfterAnother()
     {
         StartGame();
@@ -30,7 +30,7 @@ public class GameTests : Play
         Assert.Equal(Enumerable.Range(1, 6), GM.blockManager.blocks.Select(b => b.GetTile().sequenceNumber));
     }
 
-    [Fact] // job 14
+    [Fact]
     public void PointsFillTheEnergyBarAndAFillGivesEnergy()
     {
         StartGame();
@@ -59,7 +59,7 @@ public class GameTests : Play
         Assert.Equal("Level " + (top + 2) + " (0/" + GameData.CostIntervals[top].upperLimit + ")", GM.rollManager.progressBar.GetComponent<TooltipTrigger>().header);
     }
 
-    [Fact] // job 15
+    [Fact]
     public void BuyingARollCostsEnergyAndNotWithoutIt()
     {
         Dev();
@@ -77,7 +77,7 @@ public class GameTests : Play
         Assert.Equal(30, GM.GetRollsLeft() + GM.GetEnergy());
     }
 
-    [Fact] // job 16
+    [Fact]
     public void BuyingAnOfferTakesItsPointsAndItsEffectShows()
     {
         Dev();
@@ -109,7 +109,7 @@ public class GameTests : Play
         Assert.All(light, t => Assert.Equal(2L, t.value));
     }
 
-    [Fact] // job 17
+    [Fact]
     public void RefreshingUsesFreeRefreshesThenEnergyAndRepeatsWhenHeld()
     {
         Dev();
@@ -131,7 +131,7 @@ public class GameTests : Play
         Assert.Equal(20, GM.shop.refreshCount + GM.GetEnergy());
     }
 
-    [Fact] // job 18
+    [Fact]
     public void TheShopTierCostsPointsAndUnlocksItsUpgradesAndPool()
     {
         Dev();
@@ -154,7 +154,7 @@ public class GameTests : Play
         Assert.StartsWith("(U) Shop Tier 2 | Costs " + GameData.ShopTiers[1].cost, GM.shop.upgradeShopButton.GetComponent<TooltipTrigger>().header);
     }
 
-    [Fact] // job 19
+    [Fact]
     public void ADiceFaceUpgradeLetsThePlayerPickTheFaceThatGrows()
     {
         Dev();
@@ -169,7 +169,7 @@ public class GameTests : Play
         Assert.Equal(new List<int> { 1, 2, 4, 4, 5, 6 }, Dice.GetCalculatedFaces());
     }
 
-    [Fact] // job 20
+    [Fact]
     public void PurpleTilesGiveRollsEnergyRefreshesAndMultiply()
     {
         StartGame();
@@ -197,7 +197,7 @@ public class GameTests : Play
         Assert.Equal(tiles.OfType<NormalTile>().Sum(t => t.value), GM.GetPoints());
     }
 
-    [Fact] // job 21
+    [Fact]
     public void TheRollStopsAtTheMonumentAndGoesOnWithTheChosenRelic()
     {
         StartGame();
@@ -229,7 +229,7 @@ public class GameTests : Play
         Assert.True(GM.lostGame);
     }
 
-    [Fact] // job 22
+    [Fact]
     public void ThePathChosenAtTheSplitBringsItsMonument()
     {
         StartGame();
@@ -254,7 +254,7 @@ public class GameTests : Play
         Assert.Equal(550, PathBlock(0).GetTile().sequenceNumber);
     }
 
-    [Fact] // job 23
+    [Fact]
     public void AHeldRelicTriggersOnItsConditionAndShowsItsStatus()
     {
         StartGame();
@@ -271,7 +271,7 @@ public class GameTests : Play
         Assert.Equal("9", relic.statusText.text);
     }
 
-    [Fact] // job 24
+    [Fact]
     public void MayhemTiersBringCurseTilesThatTheCurseSlotForces()
     {
         StartGame(GameMode.MAYHEM, ("JOURNEY", 1));
@@ -293,7 +293,7 @@ public class GameTests : Play
         Assert.Contains(forced, GM.upgradeManager.unlockedUpgrades);
     }
 
-    [Fact] // job 25
+    [Fact]
     public void TheLastMonumentWinsTheRunAndRecordsIt()
     {
         StartGame();
@@ -304,7 +304,7 @@ public class GameTests : Play
         Assert.True(GM.wonGame);
         Assert.Equal("Ending", ((YellowBlock)GM.blockManager.GetLastBlock()).monument.monumentName);
         Transform decoration = Host.FindActive("Follow Camera").transform;
-        Assert.True(decoration.position.z < decoration.parent.position.z, "job 37: the Ending's decoration has moved along with the camera");
+        Assert.True(decoration.position.z < decoration.parent.position.z, "the Ending's decoration has moved along with the camera");
         text += Run("wait 1");
         Assert.True(Shown("Win Menu"));
         Assert.Contains("JOURNEY MODE", Text("Win Subtitle"));
@@ -319,7 +319,7 @@ public class GameTests : Play
         Assert.Contains("[sound] WIN_GAME", text);
     }
 
-    [Fact] // job 26
+    [Fact]
     public void OutOfRollsAndEnergyTheRunIsLostAndItsXpFillsTheAccount()
     {
         StartGame(GameMode.STANDARD, ("TotalExperience", 440), ("XPFromLastTime", 100)); // level 2, 240/250
@@ -349,7 +349,7 @@ public class GameTests : Play
         Assert.Equal("90/300", Text("Lose XP Text"));
     }
 
-    [Fact] // job 27
+    [Fact]
     public void PauseStopsTheGameAndItsButtonsRestartOrLeave()
     {
         StartGame();
@@ -377,7 +377,7 @@ public class GameTests : Play
         Assert.True(Shown("Loadout Menu"));
     }
 
-    [Fact] // job 28
+    [Fact]
     public void TheFirstGameShowsTheTutorialPanelsInTurnOnlyOnce()
     {
         StartGame(GameMode.STANDARD, ("Tutorial", 0));
@@ -404,7 +404,7 @@ public class GameTests : Play
         Assert.False(Shown("Tutorial"));
     }
 
-    [Fact] // job 29
+    [Fact]
     public void AChallengeRunShowsTheBannerAndAWinSendsItsDistance()
     {
         Dev();
@@ -422,7 +422,7 @@ public class GameTests : Play
         Assert.Matches(@"\[leaderboard\] \S+ 32", text);
     }
 
-    [Fact] // job 30
+    [Fact]
     public void AHighTileUnlocksItsAchievementAndTheRecordsAreKept()
     {
         Dev();
@@ -445,7 +445,7 @@ public class GameTests : Play
         Assert.Equal(100 + 300 + 200, Int("TotalExperience"));
     }
 
-    [Fact] // job 31
+    [Fact]
     public void ReachingAMonumentUnlocksItsSkinOnceWithANotice()
     {
         StartGame();
@@ -457,7 +457,7 @@ public class GameTests : Play
         Assert.Contains("[sound] CONFIRM_RELIC", text);
     }
 
-    [Fact] // job 32
+    [Fact]
     public void TooltipsShowOnHoverAndTheTilesBarShowsChancesAndValues()
     {
         StartGame();
@@ -496,7 +496,7 @@ public class GameTests : Play
         Assert.Equal(GameData.GetRelic(RelicType.SAME_COLOR_STREAK).upgradeName, Text("Tooltip Header"));
     }
 
-    [Fact] // job 33
+    [Fact]
     public void OutOfRollsTheRefreshRelicShowsTheRefreshNotice()
     {
         StartGame();
@@ -510,7 +510,7 @@ public class GameTests : Play
         Assert.Equal(0f, Host.FindActive("Refresh Notification").GetComponent<CanvasGroup>().alpha);
     }
 
-    [Fact] // job 34
+    [Fact]
     public void WithWriteLogsOnTheEndOfAGameWritesARunLog()
     {
         Environment.SetEnvironmentVariable("WRITE_LOGS", "1");
@@ -528,7 +528,7 @@ public class GameTests : Play
         finally { if (Directory.Exists(logs)) Directory.Delete(logs, true); }
     }
 
-    [Fact] // job 35
+    [Fact]
     public void DevKeysDoWhatTheScriptsSay()
     {
         Dev();
@@ -555,7 +555,7 @@ public class GameTests : Play
         Assert.True(GM.wonGame);
     }
 
-    [Fact] // job 36
+    [Fact]
     public void MusicAndSoundsFollowTheGame()
     {
         string text = Start();
@@ -576,7 +576,7 @@ public class GameTests : Play
         Assert.Contains("[sound] Music Lose Game", text);
     }
 
-    [Fact] // job 37
+    [Fact]
     public void TheCameraFollowsTheDiceTurnsAndTheWayReacts()
     {
         StartGame();

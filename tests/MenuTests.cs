@@ -3,10 +3,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 1-12: the main menu (scene 0).
+// The main menu (scene 0).
 public class MenuTests : Play
 {
-    [Fact] // job 1
+    [Fact]
     public void FirstStartGoesFromIntroToDifficultyToMainMenuAndShowsTheUpdateOnce()
     {
         Start();
@@ -39,7 +39,7 @@ public class MenuTests : Play
         Assert.False(Shown("Update Panel"));
     }
 
-    [Fact] // job 2
+    [Fact]
     public void TabsSlideTheirPanelsAndEscapePressesTheBackButton()
     {
         StartMenu();
@@ -57,7 +57,7 @@ public class MenuTests : Play
         Assert.False(Shown("Loadout Menu"));
     }
 
-    [Fact] // job 3
+    [Fact]
     public void AModeButtonStartsTheGameInItsModeAndALockedOneDoesNothing()
     {
         StartMenu(("STANDARD", 1));
@@ -74,7 +74,7 @@ public class MenuTests : Play
         Assert.Equal("Garden", GM.monumentManager.GetCurrentMonument().monumentName);
     }
 
-    [Fact] // job 4
+    [Fact]
     public void AchievementsShowCountWinsAndHideLockedOnes()
     {
         StartMenu(("Champion", 1), ("Wins", 3));
@@ -92,7 +92,7 @@ public class MenuTests : Play
         Assert.Equal("", mayhem.descriptionText.text);
     }
 
-    [Fact] // job 5
+    [Fact]
     public void LoadoutListsSkinsWithHintsAndTheChosenSoundSkinIsPlayedInTheGame()
     {
         StartMenu(("City", 1)); // the City monument's skin: the "City Sounds"
@@ -125,7 +125,7 @@ public class MenuTests : Play
         Assert.False(Shown("Loadout Menu"));
     }
 
-    [Fact] // job 6
+    [Fact]
     public void LeaderboardsLockMayhemAndChallengeUntilWonAndTheChallengePanelOpensAndCloses()
     {
         StartMenu();
@@ -150,7 +150,7 @@ public class MenuTests : Play
             Assert.Contains(board, asked);
     }
 
-    [Fact] // job 7
+    [Fact]
     public void SettingsTakeEffectAndAreThereAgainAtTheNextStart()
     {
         StartMenu();
@@ -174,7 +174,7 @@ public class MenuTests : Play
         Assert.Equal(0.5f, Host.FindActive("Effects Volume").GetComponent<Slider>().value, 3);
         Assert.False(Host.FindActive("Screen Shake").GetComponent<Toggle>().isOn);
         Assert.Equal(2, Host.FindActive("Display Mode").GetComponent<TMPro.TMP_Dropdown>().value);
-        Assert.Equal(0, Host.FindActive("Difficulty").GetComponent<TMPro.TMP_Dropdown>().value);
+        Assert.Equal((int)Difficulty.EASY, Host.FindActive("Difficulty").GetComponent<TMPro.TMP_Dropdown>().value);
         Assert.Equal(0, Host.FindActive("Resolution").GetComponent<TMPro.TMP_Dropdown>().value);
         Assert.Equal(720, UnityEngine.Screen.height);
         Assert.False(SettingsData.vsync);
@@ -198,7 +198,7 @@ public class MenuTests : Play
         Assert.Equal(FullScreenMode.FullScreenWindow, UnityEngine.Screen.fullScreenMode);
     }
 
-    [Fact] // job 8
+    [Fact]
     public void AccountShowsLevelXpOfNextLevelNextRankAndRank()
     {
         StartMenu(("TotalExperience", 500)); // 200 (to lvl 2) + 250 (to lvl 3) + 50
@@ -216,7 +216,7 @@ public class MenuTests : Play
         Assert.DoesNotContain("Next Rank", Text("Account Progress Bar/Progress Text")); // the top rank has no next
     }
 
-    [Fact] // job 9
+    [Fact]
     public void CreditsOpenAndCloseTheLinkPrintsItsAddressAndQuitEnds()
     {
         StartMenu();
@@ -229,7 +229,7 @@ public class MenuTests : Play
         Assert.True(Host.QuitRequested);
     }
 
-    [Fact] // job 10
+    [Fact]
     public void AJapaneseSteamLanguageShowsTheJapanesePanelOnce()
     {
         System.Environment.SetEnvironmentVariable("LANG", "ja_JP.UTF-8");
@@ -247,7 +247,7 @@ public class MenuTests : Play
         Assert.False(Shown("Japanese Panel"));
     }
 
-    [Fact] // job 11
+    [Fact]
     public void HoldingKeypad0AndPWipesTheSavedProgress()
     {
         StartMenu(("TotalExperience", 900), ("Wins", 2));
@@ -256,7 +256,7 @@ public class MenuTests : Play
         Assert.Equal(0, Int("Wins"));
     }
 
-    [Fact] // job 12
+    [Fact]
     public void TheFirstStartSendsTheStoredRecordsToTheLeaderboards()
     {
         Saved(("HighestTile_NORMAL_LOWER", 1234), ("HighestTile_NORMAL_UPPER", 0), ("MAYHEM_TIMED_EASY_BestTime", 600.5f));

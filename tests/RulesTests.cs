@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on, related cases grouped.
+// The rules the other tests rest on, related cases grouped.
 public class RulesTests : Play
 {
     [Fact]
