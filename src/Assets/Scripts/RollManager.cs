@@ -135,7 +135,7 @@ public class RollManager : MonoBehaviour
     }
 
     public int GetRollCost(int tier) {
-        if((int)PersistenceManager.currentGameMode == 0 && tier == 5) {
+        if(PersistenceManager.currentGameMode == GameMode.STANDARD && tier == 5) {
             return 10;
         }
         return 1 + tier;

@@ -24,7 +24,7 @@ public class SettingsData : MonoBehaviour
         vsync = PlayerPrefs.GetInt("vsync", 1) == 1;
         qualityIndex = PlayerPrefs.GetInt("qualityIndex", 2);
         brightness = PlayerPrefs.GetFloat("brightness", 0.5f);
-        difficulty = (Difficulty)FBPP.GetInt("Difficulty", 1);
+        difficulty = (Difficulty)FBPP.GetInt("Difficulty", (int)Difficulty.NORMAL);
     }
 
     public static void SaveSettings()
