@@ -183,16 +183,16 @@ public class BlockManager : MonoBehaviour
     {
         float spacing = 1.25f;
 
-        Vector3 movementDirection = Vector3.zero;
+        Vector3 lastPosition = Vector3.zero;
 
         Block lastBlock = GetLastBlock();
 
         if (lastBlock != null)
         {
-            movementDirection = lastBlock.transform.position;
+            lastPosition = lastBlock.transform.position;
         }
 
-        currentPosition = movementDirection + new Vector3(0f, 0f, spacing);
+        currentPosition = lastPosition + new Vector3(0f, 0f, spacing);
     }
 
     public void SpawnBlock(Tile tile, float spawnDuration)

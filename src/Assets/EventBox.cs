@@ -42,18 +42,18 @@ public class EventBox : MonoBehaviour
     }
 
     public void SetGameObjects(bool state) {
-        foreach (GameObject gameObject in activateObjects) {
-            gameObject.SetActive(state);
+        foreach (GameObject activateObject in activateObjects) {
+            activateObject.SetActive(state);
         }
     }
 
     public void EnableRigidBodies(bool state) {
-        foreach (GameObject gameObject in activateObjects) {
-            List<Rigidbody> rigidbodies = new List<Rigidbody>(gameObject.GetComponentsInChildren<Rigidbody>());
+        foreach (GameObject activateObject in activateObjects) {
+            List<Rigidbody> rigidbodies = new List<Rigidbody>(activateObject.GetComponentsInChildren<Rigidbody>());
             foreach (Rigidbody rb in rigidbodies) {
                 rb.isKinematic = !state;
             }
-            Rigidbody rootRB = gameObject.GetComponent<Rigidbody>();
+            Rigidbody rootRB = activateObject.GetComponent<Rigidbody>();
             if (rootRB != null) {
                 rootRB.isKinematic = !state;
             }
@@ -61,9 +61,9 @@ public class EventBox : MonoBehaviour
     }
 
     public void AddForce(int force) {
-        foreach (GameObject gameObject in activateObjects) {
-            List<Rigidbody> rigidbodies = new List<Rigidbody>(gameObject.GetComponentsInChildren<Rigidbody>());
-            rigidbodies.Remove(gameObject.GetComponent<Rigidbody>());
+        foreach (GameObject activateObject in activateObjects) {
+            List<Rigidbody> rigidbodies = new List<Rigidbody>(activateObject.GetComponentsInChildren<Rigidbody>());
+            rigidbodies.Remove(activateObject.GetComponent<Rigidbody>());
             foreach (Rigidbody rb in rigidbodies) {
                 if (flipRigidBodyDirection) {
                     rb.AddForce(rb.transform.up * force);
@@ -71,7 +71,7 @@ public class EventBox : MonoBehaviour
                 }
                 rb.AddForce(rb.transform.forward * force);
             }
-            Rigidbody rootRB = gameObject.GetComponent<Rigidbody>();
+            Rigidbody rootRB = activateObject.GetComponent<Rigidbody>();
             if (rootRB != null) {
                 if (flipRigidBodyDirection) {
                     rootRB.AddForce(rootRB.transform.up * force);

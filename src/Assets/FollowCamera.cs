@@ -15,8 +15,8 @@ public class FollowCamera : MonoBehaviour
 
     public void Update() {
         float currentPointPercentage = (Camera.main.transform.position.z - cameraOffset - startingPoint) / (endingPoint - startingPoint);
-        float currentDistance = endingPoint - startingPoint;
-        float newPositionZ = startingPoint + (currentDistance * currentPointPercentage / 2);
+        float totalDistance = endingPoint - startingPoint;
+        float newPositionZ = startingPoint + (totalDistance * currentPointPercentage / 2);
         transform.position = new Vector3(transform.position.x, transform.position.y, newPositionZ);
     }
 

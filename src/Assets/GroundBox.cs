@@ -79,17 +79,17 @@ public class GroundBox : MonoBehaviour
         return boxCollider.bounds.Intersects(bounds);
     }
 
-    public Bounds TransformBoundsToWorldSpace(BoxCollider boxCollider)
+    public Bounds TransformBoundsToWorldSpace(BoxCollider otherCollider)
     {
-        Transform transform = boxCollider.transform;
-        Bounds bounds = new Bounds(boxCollider.center, boxCollider.size);
-        Vector3 center = transform.TransformPoint(bounds.center);
+        Transform colliderTransform = otherCollider.transform;
+        Bounds bounds = new Bounds(otherCollider.center, otherCollider.size);
+        Vector3 center = colliderTransform.TransformPoint(bounds.center);
         Vector3 extents = bounds.extents;
-        Vector3 vector = transform.TransformVector(extents.x, 0, 0);
-        Vector3 vector2 = transform.TransformVector(0, extents.y, 0);
-        Vector3 vector3 = transform.TransformVector(0, 0, extents.z);
-        Vector3 min = center - vector - vector2 - vector3;
-        Vector3 max = center + vector + vector2 + vector3;
+        Vector3 axisX = colliderTransform.TransformVector(extents.x, 0, 0);
+        Vector3 axisY = colliderTransform.TransformVector(0, extents.y, 0);
+        Vector3 axisZ = colliderTransform.TransformVector(0, 0, extents.z);
+        Vector3 min = center - axisX - axisY - axisZ;
+        Vector3 max = center + axisX + axisY + axisZ;
         return new Bounds(center, max - min);
     }
     public void OnTriggerEnter(Collider otherCollider)

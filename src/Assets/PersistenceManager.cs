@@ -40,14 +40,14 @@ public class PersistenceManager : MonoBehaviour
         {
             return monument.icon;
         }
-        int num = ParseStringToInt(source);
-        if (num != 0)
+        int rankNumber = ParseStringToInt(source);
+        if (rankNumber != 0)
         {
             if (MenuManager.instance != null)
             {
-                return MenuManager.instance.accountManager.ranks[num - 1].emblemIcon;
+                return MenuManager.instance.accountManager.ranks[rankNumber - 1].emblemIcon;
             }
-            return GameManager.instance.accountManager.ranks[num - 1].emblemIcon;
+            return GameManager.instance.accountManager.ranks[rankNumber - 1].emblemIcon;
         }
         return null;
     }

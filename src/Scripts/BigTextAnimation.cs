@@ -44,12 +44,12 @@ public class BigTextAnimation : MonoBehaviour
             GameObject bigText = bigTexts[i];
 
             //We start for 0 and we go by delay in delay
-            float appearDelay = delay * i;
+            float textAppearDelay = delay * i;
             float appearSymmetricDelay = delay * (bigTexts.Count - 1 - i);
 
-            Debug.Log(bigText.name + "Delay: " + appearDelay + " Symmetric: " + appearSymmetricDelay + " Stay: " + stayTime);
+            Debug.Log(bigText.name + "Delay: " + textAppearDelay + " Symmetric: " + appearSymmetricDelay + " Stay: " + stayTime);
 
-            LeanTween.delayedCall(appearDelay, () =>
+            LeanTween.delayedCall(textAppearDelay, () =>
             {
                 bigText.SetActive(true);
             });

@@ -28,11 +28,11 @@ public static class LeanTweenExt
     public static LTDescr LeanRotateAroundLocal(this GameObject gameObject, Vector3 axis, float degrees, float time)
     {
         Transform t = gameObject.transform;
-        float done = 0f;
-        return LeanTween.Float(gameObject, degrees, time, () => { done = 0f; return 0f; }, a =>
+        float turned = 0f;
+        return LeanTween.Float(gameObject, degrees, time, () => { turned = 0f; return 0f; }, a =>
         {
-            t.localRotation = t.localRotation * Quaternion.AngleAxis(a - done, axis);
-            done = a;
+            t.localRotation = t.localRotation * Quaternion.AngleAxis(a - turned, axis);
+            turned = a;
         });
     }
 

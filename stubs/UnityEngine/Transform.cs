@@ -36,14 +36,14 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p)
         {
-            var q = localPositionField + localRotationField * Vector3.Scale(localScaleField, p);
-            return parentField == null ? q : parentField.TransformPoint(q);
+            var inParent = localPositionField + localRotationField * Vector3.Scale(localScaleField, p);
+            return parentField == null ? inParent : parentField.TransformPoint(inParent);
         }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (parentField != null) p = parentField.InverseTransformPoint(p);
-            var q = Quaternion.Inverse(localRotationField) * (p - localPositionField);
-            return new Vector3(Div(q.x, localScaleField.x), Div(q.y, localScaleField.y), Div(q.z, localScaleField.z));
+            var unrotated = Quaternion.Inverse(localRotationField) * (p - localPositionField);
+            return new Vector3(Div(unrotated.x, localScaleField.x), Div(unrotated.y, localScaleField.y), Div(unrotated.z, localScaleField.z));
         }
         static float Div(float a, float b) => b == 0f ? 0f : a / b;
         public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);

@@ -83,25 +83,24 @@ public class Dice : MonoBehaviour
         if (roll20Relic != null) {
             float probability = roll20Relic.GetProbability();
             if (UnityEngine.Random.Range(0, 100) < probability * 100f || debug20) {
-                int highestFace = 0;
+                int highestFaceIndex = 0;
                 for (int i = 0; i < faces.Count; i++) {
-                    if (faces[i] > faces[highestFace]) {
-                        highestFace = i;
+                    if (faces[i] > faces[highestFaceIndex]) {
+                        highestFaceIndex = i;
                     }
                 }
                 if (debug20) {
                     debug20 = false;
                     roll20Relic.Trigger();
-                    return new Roll(highestFace, (int)roll20Relic.GetValue());
+                    return new Roll(highestFaceIndex, (int)roll20Relic.GetValue());
                 }
                 roll20Relic.Trigger();
-                return new Roll(highestFace, (int)roll20Relic.GetValue());
+                return new Roll(highestFaceIndex, (int)roll20Relic.GetValue());
             }
         }
 
-        int roll = UnityEngine.Random.Range(0, faces.Count);
-        Roll result = new Roll(roll, faces[roll]);
+        int faceIndex = UnityEngine.Random.Range(0, faces.Count);
         
-        return result;
+        return new Roll(faceIndex, faces[faceIndex]);
     }
 }

@@ -14,26 +14,26 @@ public class DiceRoller : MonoBehaviour
 
     public void UpdateMaterials() {
         foreach(DiceFace face in diceFaces) {
-            int num = GameManager.instance.diceManager.dices[0].GetCalculatedFaces()[face.index - 1];
+            int faceValue = GameManager.instance.diceManager.dices[0].GetCalculatedFaces()[face.index - 1];
 
-            if (num >= 20 || num <= 0) {
+            if (faceValue >= 20 || faceValue <= 0) {
                 face.image.SetActive(false);
                 face.image10.SetActive(false);
-                if (num == 0) {
+                if (faceValue == 0) {
                     face.text.gameObject.SetActive(false);
                 } else {
                     face.text.gameObject.SetActive(true);
-                    face.text.text = "" + num;
+                    face.text.text = "" + faceValue;
                 }
             } else {
                 face.text.gameObject.SetActive(false);
-                if (num == 10) {
+                if (faceValue == 10) {
                     face.image.SetActive(false);
                 } else {
                     face.image.SetActive(true);
-                    face.image.GetComponent<MeshRenderer>().material = GameManager.instance.diceManager.diceFaceMaterials[(num - 1) % 10];
+                    face.image.GetComponent<MeshRenderer>().material = GameManager.instance.diceManager.diceFaceMaterials[(faceValue - 1) % 10];
                 }
-                if (num > 9) {
+                if (faceValue > 9) {
                     face.image10.SetActive(true);
                 } else {
                     face.image10.SetActive(false);

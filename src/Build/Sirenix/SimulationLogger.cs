@@ -158,9 +158,9 @@ public class SimulationLogger : MonoBehaviour
             monumentLogs.Add(block.GetTile().sequenceNumber.ToString() + " " + splitBlock.monument.monumentName);
         }
 
-        if(block is YellowBlock fpsBlock)
+        if(block is YellowBlock yellowBlock)
         {
-            fpsLogs.Add(m_lastFramerate.ToString() + " " + fpsBlock.monument.monumentName);
+            fpsLogs.Add(m_lastFramerate.ToString() + " " + yellowBlock.monument.monumentName);
         }
     }
 

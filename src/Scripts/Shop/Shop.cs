@@ -182,14 +182,14 @@ public class Shop : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
             return;
         }
 
-        List<Upgrade> previousAll = GameManager.instance.upgradeManager.GetAllUpgradesFromShopLevel(shopLevel);
-        List<Upgrade> all = GameManager.instance.upgradeManager.GetAllUpgradesFromShopLevel(shopLevel + 1);
+        List<Upgrade> previousLevelUpgrades = GameManager.instance.upgradeManager.GetAllUpgradesFromShopLevel(shopLevel);
+        List<Upgrade> nextLevelUpgrades = GameManager.instance.upgradeManager.GetAllUpgradesFromShopLevel(shopLevel + 1);
 
-        previousAll.RemoveAll(x => x.upgradeType != UpgradeType.TILE_ADD);
-        all.RemoveAll(x => x.upgradeType != UpgradeType.TILE_ADD);
+        previousLevelUpgrades.RemoveAll(x => x.upgradeType != UpgradeType.TILE_ADD);
+        nextLevelUpgrades.RemoveAll(x => x.upgradeType != UpgradeType.TILE_ADD);
 
-        if (previousAll.Count > 0 && all.Count > 0 && previousAll[0].rarity == all[0].rarity) {
-            foreach (Upgrade upgrade in previousAll)
+        if (previousLevelUpgrades.Count > 0 && nextLevelUpgrades.Count > 0 && previousLevelUpgrades[0].rarity == nextLevelUpgrades[0].rarity) {
+            foreach (Upgrade upgrade in previousLevelUpgrades)
             {
                 upgrade.shopLevel = 1000;
             }
@@ -354,8 +354,8 @@ public class Shop : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         {
             foreach (ShopEntry shopEntry in GetUnlockedEntries())
             {
-                Upgrade rollUpgrade = GameManager.instance.upgradeManager.GetRandomUpgrade();
-                shopEntry.SetUpgrade(rollUpgrade);
+                Upgrade randomUpgrade = GameManager.instance.upgradeManager.GetRandomUpgrade();
+                shopEntry.SetUpgrade(randomUpgrade);
             }
 
             UpdateRefreshTooltip();
@@ -395,8 +395,8 @@ public class Shop : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 
         foreach (ShopEntry shopEntry in GetUnlockedEntries())
         {
-            Upgrade rollUpgrade = GameManager.instance.upgradeManager.GetRandomUpgrade();
-            shopEntry.SetUpgrade(rollUpgrade);
+            Upgrade randomUpgrade = GameManager.instance.upgradeManager.GetRandomUpgrade();
+            shopEntry.SetUpgrade(randomUpgrade);
         }
 
         UpdateRefreshTooltip();
@@ -440,7 +440,7 @@ public class Shop : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
         ShopUpgrade shopUpgrade = GetNextShopUpgrade();
 
         Image icon = upgradeShopButton.GetComponentsInChildren<Image>()
-         .Where(component => component.gameObject != upgradeShopButton.gameObject)
+         .Where(image => image.gameObject != upgradeShopButton.gameObject)
          .ToList()[0];
 
         if (shopUpgrade != null && GameManager.instance.GetPoints() >= shopUpgrade.cost)

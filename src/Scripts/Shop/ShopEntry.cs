@@ -94,16 +94,16 @@ public class ShopEntry : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
         if (upgrade.upgradeType == UpgradeType.TILE_CHANCE_ADD && (upgrade.tileType == TileType.LIGHT || upgrade.tileType == TileType.DARK))
         {
-            TileType tileType2 = upgrade.tileType;
-            TileType tileType1 = tileType2 == TileType.LIGHT ? TileType.DARK : TileType.LIGHT;
+            TileType toTileType = upgrade.tileType;
+            TileType fromTileType = toTileType == TileType.LIGHT ? TileType.DARK : TileType.LIGHT;
 
-            string tileTypeString1 = tileType1.ToString().ToLower().FirstCharacterToUpper();
-            string tileTypeString2 = tileType2.ToString().ToLower().FirstCharacterToUpper();
+            string fromTileTypeString = fromTileType.ToString().ToLower().FirstCharacterToUpper();
+            string toTileTypeString = toTileType.ToString().ToLower().FirstCharacterToUpper();
 
             string upgradeValueDescription = upgrade.GetValueDescription();
             GetComponent<TooltipTrigger>().SetText(
                 "",
-                $"{upgradeValueDescription} chance that a {tileTypeString1} tile becomes a {tileTypeString2} tile instead."
+                $"{upgradeValueDescription} chance that a {fromTileTypeString} tile becomes a {toTileTypeString} tile instead."
             );
         } else
         {

@@ -148,13 +148,13 @@ public class SkinEntry : MonoBehaviour, IPointerEnterHandler
                 soundIconBackground.SetActive(false);
                 soundIcon.SetActive(false);
 
-                Material tMaterial = cubeRenderer.material;
+                Material sourceMaterial = cubeRenderer.material;
                 if(skin is MaterialSkin) 
                 {
-                    tMaterial = (skin as MaterialSkin).material;
+                    sourceMaterial = (skin as MaterialSkin).material;
                 }
 
-                Material new_material = new Material(tMaterial);
+                Material cubeMaterial = new Material(sourceMaterial);
 
                 if(skin is ParticleSkin)
                 {
@@ -172,19 +172,19 @@ public class SkinEntry : MonoBehaviour, IPointerEnterHandler
                     }
 
                     iconPlane.gameObject.SetActive(true);
-                    Material tMaterial2 = new Material(iconPlane.material);
+                    Material iconMaterial = new Material(iconPlane.material);
 
                     Sprite imageSprite = PersistenceManager.FindSkinIcon(skin.source);
                     if(imageSprite != null)
                     {
-                        tMaterial2.mainTexture = imageSprite.texture;
+                        iconMaterial.mainTexture = imageSprite.texture;
                     }
                     else
                     {
                         iconPlane.gameObject.SetActive(false);
                     }
 
-                    iconPlane.material = tMaterial2;
+                    iconPlane.material = iconMaterial;
                 }
                 else
                 {
@@ -195,23 +195,23 @@ public class SkinEntry : MonoBehaviour, IPointerEnterHandler
                 Monument monument = PersistenceManager.GetMonument(skin.source);
                 if(monument != null)
                 {
-                    UpgradeMonument m = (UpgradeMonument)monument;
+                    UpgradeMonument upgradeMonument = (UpgradeMonument)monument;
 
                     if(skin.useDarkColor)
                     {
-                        ToonColor.Set(m.darkColor, new_material);
+                        ToonColor.Set(upgradeMonument.darkColor, cubeMaterial);
                     }
                     else
                     {
-                        ToonColor.Set(m.lightColor, new_material);
+                        ToonColor.Set(upgradeMonument.lightColor, cubeMaterial);
                     }
                 }
                 else
                 {
-                    ToonColor.Set(new ToonColor(tMaterial), new_material);
+                    ToonColor.Set(new ToonColor(sourceMaterial), cubeMaterial);
                 }
 
-                cubeRenderer.material = new_material;
+                cubeRenderer.material = cubeMaterial;
                 
 
             }
@@ -226,17 +226,17 @@ public class SkinEntry : MonoBehaviour, IPointerEnterHandler
                 Monument monument = PersistenceManager.GetMonument(skin.source);
                 if(monument != null)
                 {
-                    UpgradeMonument m = (UpgradeMonument)monument;
+                    UpgradeMonument upgradeMonument = (UpgradeMonument)monument;
 
                     if(skin.useDarkColor)
                     {
-                        speakerIcon.GetComponent<Image>().color = m.darkColor.baseColor;
-                        soundIcon.GetComponent<Image>().color = m.darkColor.baseColor;
+                        speakerIcon.GetComponent<Image>().color = upgradeMonument.darkColor.baseColor;
+                        soundIcon.GetComponent<Image>().color = upgradeMonument.darkColor.baseColor;
                     }
                     else
                     {
-                        speakerIcon.GetComponent<Image>().color = m.lightColor.baseColor;
-                        soundIcon.GetComponent<Image>().color = m.lightColor.baseColor;
+                        speakerIcon.GetComponent<Image>().color = upgradeMonument.lightColor.baseColor;
+                        soundIcon.GetComponent<Image>().color = upgradeMonument.lightColor.baseColor;
                     }
                 }
                 speakerIcon.SetActive(true);

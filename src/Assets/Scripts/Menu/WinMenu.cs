@@ -12,7 +12,7 @@ public class WinMenu : FinalMenu {
         GameMode gameMode = PersistenceManager.currentGameMode;
         Difficulty difficulty = PersistenceManager.GetDifficulty();
 
-        int wonLastGame = FBPP.GetInt($"{gameMode.ToString()}", 0);
+        int modeWinCount = FBPP.GetInt($"{gameMode.ToString()}", 0);
         if (GameManager.instance.challengeManager.enteredChallenge)
         {
             challengeText.text = "<color=yellow>Challenge completed!";
@@ -21,7 +21,7 @@ public class WinMenu : FinalMenu {
             challengeText.text = "";
         }
         
-        if (gameMode != GameMode.MAYHEM_TIMED && wonLastGame == 1) {
+        if (gameMode != GameMode.MAYHEM_TIMED && modeWinCount == 1) {
             GameMode newGameMode = gameMode + 1;
             subTitle.text = $"NEW GAME MODE \"<color=yellow>{GetGameModeName(newGameMode)} MODE<color=white>\" UNLOCKED!";
             if (gameMode == GameMode.JOURNEY) {
@@ -33,19 +33,19 @@ public class WinMenu : FinalMenu {
         }
         if (gameMode == GameMode.MAYHEM_TIMED) {
             float bestTime = FBPP.GetFloat($"{gameMode.ToString()}_{difficulty.ToString()}_BestTime", -1f);
-            float dt = GameManager.instance.gameTime;
+            float gameTime = GameManager.instance.gameTime;
             string bestTimeString = GameManager.instance.GetTimeString(bestTime);
-            string dtString = GameManager.instance.GetGameTime();
+            string gameTimeString = GameManager.instance.GetGameTime();
             if (bestTime == -1) {
-                FBPP.SetFloat($"{gameMode.ToString()}_{difficulty.ToString()}_BestTime", dt);
+                FBPP.SetFloat($"{gameMode.ToString()}_{difficulty.ToString()}_BestTime", gameTime);
                 FBPP.Save();
                 subTitle.text = "You won with a time of <color=yellow>" + GameManager.instance.GetGameTime() +
                                 "<color=white>! Can you do even better?";
-            } else if (dt < bestTime) {
-                FBPP.SetFloat($"{gameMode.ToString()}_{difficulty.ToString()}_BestTime", dt);
+            } else if (gameTime < bestTime) {
+                FBPP.SetFloat($"{gameMode.ToString()}_{difficulty.ToString()}_BestTime", gameTime);
                 FBPP.Save();
                 subTitle.text = "You beat your PB of " + bestTimeString + " with a new time of <color=yellow>" +
-                                dtString + "<color=white>!";
+                                gameTimeString + "<color=white>!";
             } else {
                 subTitle.text = "You won with a time of <color=yellow>" + GameManager.instance.GetGameTime()
                                 + "<color=white>! Your best time is <color=yellow>" +

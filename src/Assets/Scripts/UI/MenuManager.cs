@@ -183,29 +183,29 @@ public class MenuManager : MonoBehaviour {
     }
 
     public void UpdateLeaderBoards() {
-        HugeInteger hiECasual = HugeIntegerUtils.GetHugeInteger("HighestTile_" + Difficulty.EASY.ToString());
-        HugeInteger hrECasual = HugeIntegerUtils.GetHugeInteger("HighestRoll_" + Difficulty.EASY.ToString());
-        HugeInteger hiENormal = HugeIntegerUtils.GetHugeInteger("HighestTile_" + Difficulty.NORMAL.ToString());
-        HugeInteger hrENormal = HugeIntegerUtils.GetHugeInteger("HighestRoll_" + Difficulty.NORMAL.ToString());
+        HugeInteger highestTileCasual = HugeIntegerUtils.GetHugeInteger("HighestTile_" + Difficulty.EASY.ToString());
+        HugeInteger highestRollCasual = HugeIntegerUtils.GetHugeInteger("HighestRoll_" + Difficulty.EASY.ToString());
+        HugeInteger highestTileNormal = HugeIntegerUtils.GetHugeInteger("HighestTile_" + Difficulty.NORMAL.ToString());
+        HugeInteger highestRollNormal = HugeIntegerUtils.GetHugeInteger("HighestRoll_" + Difficulty.NORMAL.ToString());
             
         float bestTimeTimedEasy = FBPP.GetFloat("MAYHEM_TIMED_EASY_BestTime", -1);
         float bestTimeTimedNormal = FBPP.GetFloat("MAYHEM_TIMED_NORMAL_BestTime", -1);
         
-        if (hiECasual.value != 0)
+        if (highestTileCasual.value != 0)
         {
-            highestTileLeaderboardCasual.ReplaceScore(hiECasual);
+            highestTileLeaderboardCasual.ReplaceScore(highestTileCasual);
         }
-        if (hrECasual.value != 0)
+        if (highestRollCasual.value != 0)
         {
-            highestRollLeaderboardCasual.ReplaceScore(hrECasual);
+            highestRollLeaderboardCasual.ReplaceScore(highestRollCasual);
         }
-        if (hiENormal.value != 0)
+        if (highestTileNormal.value != 0)
         {
-            highestTileLeaderboardNormal.ReplaceScore(hiENormal);
+            highestTileLeaderboardNormal.ReplaceScore(highestTileNormal);
         }
-        if (hrENormal.value != 0)
+        if (highestRollNormal.value != 0)
         {
-            highestRollLeaderboardNormal.ReplaceScore(hrENormal);
+            highestRollLeaderboardNormal.ReplaceScore(highestRollNormal);
         }
         if (bestTimeTimedEasy != -1)
         {

@@ -79,11 +79,11 @@ public class ProgressBarObsolete : MonoBehaviour, IPointerEnterHandler, IPointer
                 float newProgress = overflowingCurrent / rollRequiredPoints;
                 float newWidth = GetWidthFromProgress(newProgress);
 
-                float val2 = Mathf.Lerp(fill.rectTransform.offsetMax.y, newWidth, val);
+                float height = Mathf.Lerp(fill.rectTransform.offsetMax.y, newWidth, val);
 
                 progressText.text = overflowingCurrent.ToString() + "/" + rollRequiredPoints.ToString();
 
-                fill.rectTransform.offsetMax = new Vector2(fill.rectTransform.offsetMax.x, val2);
+                fill.rectTransform.offsetMax = new Vector2(fill.rectTransform.offsetMax.x, height);
             }).setOnComplete(() => {
                 isFull = false;
                 overflowingCurrent = 0;

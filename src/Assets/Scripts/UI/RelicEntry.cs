@@ -46,16 +46,16 @@ public class RelicEntry : MonoBehaviour
             return false;
         }
 
-        if (float.TryParse(statusText.text, out var result))
+        if (float.TryParse(statusText.text, out var statusValue))
         {
             var conditionValue = GetConditionValue();
 
-            if (result > GetConditionValue())
+            if (statusValue > GetConditionValue())
             {
-                result = result % conditionValue;
+                statusValue = statusValue % conditionValue;
             }
 
-            if (result >= GetConditionValuePulse() && result != GetConditionValue())
+            if (statusValue >= GetConditionValuePulse() && statusValue != GetConditionValue())
             {
                 return true;
             }

@@ -275,10 +275,10 @@ public class TileEntry : MonoBehaviour
 
 			foreach (var t in Enum.GetValues(typeof(TileType)))
             {
-				TileType tileType = (TileType)t;
-				if (tileType != TileType.ALL && tileType != TileType.DARK && tileType != TileType.NONE)
+				TileType type = (TileType)t;
+				if (type != TileType.ALL && type != TileType.DARK && type != TileType.NONE)
                 {
-					otherTileChance += GameManager.instance.upgradeManager.GetTileChance(tileType);
+					otherTileChance += GameManager.instance.upgradeManager.GetTileChance(type);
                 }
             }
 

@@ -263,7 +263,7 @@ public class UIManager : MonoBehaviour
         UpdateDistanceText();
     }
 
-    public void OnRefreshed(int cost)
+    public void OnRefreshed(int count)
     {
     }
 

@@ -43,7 +43,7 @@ public class LoseMenu : FinalMenu
         }
 
         GameMode gameMode = PersistenceManager.currentGameMode;
-        int modeBestScore = FBPP.GetInt(gameMode.ToString(), 0);
+        int modeWins = FBPP.GetInt(gameMode.ToString(), 0);
 
         int maxScore = 1500;
         if (PersistenceManager.currentGameMode > GameMode.STANDARD)

@@ -488,8 +488,8 @@ public class GameManager : MonoBehaviour
 
     public int CalculateFinalExperience()
     {
-        int lastTime = FBPP.GetInt("XPFromLastTime", 0);
-        return monumentManager.GetCurrentTier() * 100 + lastTime;
+        int xpFromLastTime = FBPP.GetInt("XPFromLastTime", 0);
+        return monumentManager.GetCurrentTier() * 100 + xpFromLastTime;
     }
 
     public bool WaitingForActivation()
@@ -631,10 +631,10 @@ public class GameManager : MonoBehaviour
 
     public void OnRankUp(Rank rank)
     {
-        int num = accountManager.ranks.IndexOf(rank) + 1;
-        if (FBPP.GetInt("Tier" + num, 0) == 0)
+        int tier = accountManager.ranks.IndexOf(rank) + 1;
+        if (FBPP.GetInt("Tier" + tier, 0) == 0)
         {
-            skinManager.UnlockSkin("Tier" + num);
+            skinManager.UnlockSkin("Tier" + tier);
         }
     }
 

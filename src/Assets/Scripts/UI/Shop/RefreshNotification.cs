@@ -30,7 +30,7 @@ public class RefreshNotification : MonoBehaviour {
 	    });
     }
 
-    public void Close() { // Close
+    public void Close() {
     	isOpen = false;
     	LeanTween.cancel(gameObject);
 	    gameObject.GetComponent<CanvasGroup>().LeanAlpha(0, 0.2f).setEaseInOutSine();
