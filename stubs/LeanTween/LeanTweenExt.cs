@@ -63,9 +63,3 @@ public static class LeanTweenExt
     public static void LeanCancel(this Component component) => LeanTween.cancel(component.gameObject);
     public static bool LeanIsTweening(this GameObject gameObject) => LeanTween.isTweening(gameObject);
 }
-
-namespace LeanTween_Extension
-{
-    // The namespace some files import; the extensions themselves are global (LeanTweenExt), as LeanTween has them.
-    internal static class Marker { }
-}

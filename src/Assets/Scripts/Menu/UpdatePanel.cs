@@ -1,4 +1,3 @@
-using LeanTween_Extension;
 using MoreMountains.Feedbacks;
 using UnityEngine;
 using UnityEngine.SceneManagement;

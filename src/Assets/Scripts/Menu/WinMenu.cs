@@ -1,5 +1,4 @@
 using FileBasedPrefs;
-using LeanTween_Extension;
 using TMPro;
 using UnityEngine;
 

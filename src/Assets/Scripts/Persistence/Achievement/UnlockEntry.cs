@@ -1,4 +1,3 @@
-using LeanTween_Extension;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
