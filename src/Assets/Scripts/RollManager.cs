@@ -58,10 +58,10 @@ public class RollManager : MonoBehaviour
     public void UpdateToolTip() {
         int max = GetMaxIterations(rollLevel);
         int current = currentIteration;
-        string part1 = "Level " + (rollLevel + 1) + " (" + current + "/" + GetMaxIterations(rollLevel) + ")";
+        string header = "Level " + (rollLevel + 1) + " (" + current + "/" + GetMaxIterations(rollLevel) + ")";
 
-        string part2 = "Rewards +" + (rollLevel + 1) + " energy everytime this is filled. Going to the next energy bar level will give you more energy per fill!";
-        progressBar.GetComponent<TooltipTrigger>().SetText(part1, part2);
+        string content = "Rewards +" + (rollLevel + 1) + " energy everytime this is filled. Going to the next energy bar level will give you more energy per fill!";
+        progressBar.GetComponent<TooltipTrigger>().SetText(header, content);
     }
 
     public void OnPointsChanged(long points) {
