@@ -100,13 +100,13 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, FullScreenMode mode)
         {
             width = w; height = h; fullScreenMode = mode;
-            PlayerPrefs.SetInt("Screen width", w); PlayerPrefs.SetInt("Screen height", h); PlayerPrefs.SetInt("Screen mode", (int)mode);
+            PlayerPrefs.SetInt("Screenmanager Resolution Width", w); PlayerPrefs.SetInt("Screenmanager Resolution Height", h); PlayerPrefs.SetInt("Screenmanager Fullscreen mode", (int)mode);
         }
         static Screen() => ResetState();
         internal static void ResetState()
         {
-            width = PlayerPrefs.GetInt("Screen width", 1920); height = PlayerPrefs.GetInt("Screen height", 1080);
-            fullScreenMode = (FullScreenMode)PlayerPrefs.GetInt("Screen mode", (int)FullScreenMode.FullScreenWindow);
+            width = PlayerPrefs.GetInt("Screenmanager Resolution Width", 1920); height = PlayerPrefs.GetInt("Screenmanager Resolution Height", 1080);
+            fullScreenMode = (FullScreenMode)PlayerPrefs.GetInt("Screenmanager Fullscreen mode", (int)FullScreenMode.FullScreenWindow);
         }
     }
 
