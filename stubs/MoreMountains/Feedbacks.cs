@@ -12,17 +12,17 @@ namespace MoreMountains.Feedbacks
     }
 
     [Serializable]
+    public class MMCameraShakeProperties
+    {
+        public float Duration = 0.2f;
+        public float Amplitude = 2f;
+        public float Frequency = 40f;
+    }
+
+    [Serializable]
     public class MMF_CameraShake : MMF_Feedback
     {
-        [Serializable]
-        public class ShakeProperties
-        {
-            public float Duration = 0.2f;
-            public float Amplitude = 2f;
-            public float Frequency = 40f;
-        }
-
-        public ShakeProperties CameraShakeProperties = new ShakeProperties();
+        public MMCameraShakeProperties CameraShakeProperties = new MMCameraShakeProperties();
     }
 
     [Serializable]
