@@ -10,14 +10,19 @@ public class CutoutMaskUI : Image
     {
         get
         {
-            if (cutoutMaterial == null || baseMaterial != base.materialForRendering)
-            {
-                if (cutoutMaterial != null) Destroy(cutoutMaterial);
-                baseMaterial = base.materialForRendering;
-                cutoutMaterial = new Material(baseMaterial);
-                cutoutMaterial.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
-            }
-            return cutoutMaterial;
+            return GetCutoutMaterial(base.materialForRendering, ref baseMaterial, ref cutoutMaterial);
         }
+    }
+
+    public static Material GetCutoutMaterial(Material materialForRendering, ref Material baseMaterial, ref Material cutoutMaterial)
+    {
+        if (cutoutMaterial == null || baseMaterial != materialForRendering)
+        {
+            if (cutoutMaterial != null) Destroy(cutoutMaterial);
+            baseMaterial = materialForRendering;
+            cutoutMaterial = new Material(baseMaterial);
+            cutoutMaterial.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
+        }
+        return cutoutMaterial;
     }
 }

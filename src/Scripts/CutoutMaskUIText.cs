@@ -10,14 +10,7 @@ public class CutoutMaskUIText : TextMeshProUGUI
     {
         get
         {
-            if (cutoutMaterial == null || baseMaterial != base.materialForRendering)
-            {
-                if (cutoutMaterial != null) Destroy(cutoutMaterial);
-                baseMaterial = base.materialForRendering;
-                cutoutMaterial = new Material(baseMaterial);
-                cutoutMaterial.SetInt("_StencilComp", (int)UnityEngine.Rendering.CompareFunction.NotEqual);
-            }
-            return cutoutMaterial;
+            return CutoutMaskUI.GetCutoutMaterial(base.materialForRendering, ref baseMaterial, ref cutoutMaterial);
         }
     }
 }
